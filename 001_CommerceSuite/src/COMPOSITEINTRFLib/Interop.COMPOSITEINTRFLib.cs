@@ -20,6 +20,12 @@ namespace COMPOSITEINTRFLib {
         PRESISTENTCOMLib.IPsetItemCol GetCollection();
         
         /// <summary>
+        /// Add Method: adds a child component.
+        /// </summary>
+        [System.Runtime.InteropServices.DispIdAttribute(2)]
+        void Add([System.Runtime.InteropServices.InAttribute()] [System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.Interface)] IComponent component);
+        
+        /// <summary>
         /// Name Property
         /// </summary>
         [System.Runtime.InteropServices.DispIdAttribute(4)]

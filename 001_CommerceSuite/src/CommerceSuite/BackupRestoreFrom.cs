@@ -65,7 +65,7 @@ namespace CommerceSuite
 			RestoreBtn.FlatStyle = FlatStyle.Flat;
 			RestoreBtn.FlatAppearance.BorderColor = Color.Black;
 			RestoreBtn.FlatAppearance.BorderSize = 1;
-			ZaldavexSoftware.Commerce.Registry.AppRegistryKey connectionsRegistryKey = ZaldavexSoftware.Commerce.Registry.AppRegistry.OpenSubKey(@"HKEY_CURRENT_USER\SOFTWARE\" +
+			CommerceSuite.AppRegistryKey connectionsRegistryKey = CommerceSuite.AppRegistry.OpenSubKey(@"HKEY_CURRENT_USER\SOFTWARE\" +
 											"ZaldavexSoftware\\" +
 											"Commerce\\" +
 											"Database\\");
@@ -191,7 +191,7 @@ namespace CommerceSuite
 			{
 				sFolder = theDialog.SelectedPath;
 				BackupFolderED.Text = sFolder;
-                ZaldavexSoftware.Commerce.Registry.AppRegistryKey RegKey=ZaldavexSoftware.Commerce.Registry.AppRegistry.OpenSubKey(@"HKEY_CURRENT_USER\SOFTWARE\" +
+                CommerceSuite.AppRegistryKey RegKey=CommerceSuite.AppRegistry.OpenSubKey(@"HKEY_CURRENT_USER\SOFTWARE\" +
 					"ZaldavexSoftware\\" +
 					"Commerce\\" +
 					"Database\\");
@@ -293,13 +293,13 @@ namespace CommerceSuite
 					File.Exists(RestoreFolderText.Text + "\\orderserver.dat"))
 				{
 					bExistsBackup = true;
-					ZaldavexSoftware.Commerce.Registry.AppRegistryKey RegKey=ZaldavexSoftware.Commerce.Registry.AppRegistry.OpenSubKey(@"HKEY_CURRENT_USER\SOFTWARE\" +
+					CommerceSuite.AppRegistryKey RegKey=CommerceSuite.AppRegistry.OpenSubKey(@"HKEY_CURRENT_USER\SOFTWARE\" +
 						"ZaldavexSoftware\\" +
 						"Commerce\\" +
 						"MachineDatabase\\");
 					if (RegKey==null)
 					{
-						RegKey=ZaldavexSoftware.Commerce.Registry.AppRegistry.CreateSubKey(@"HKEY_CURRENT_USER\SOFTWARE\" +
+						RegKey=CommerceSuite.AppRegistry.CreateSubKey(@"HKEY_CURRENT_USER\SOFTWARE\" +
 						"ZaldavexSoftware\\" +
 						"Commerce\\" +
 						"MachineDatabase\\");
@@ -409,20 +409,20 @@ namespace CommerceSuite
 					Cursor.Current = Cursors.WaitCursor;
 					// RegisterOnDB.xml is created only once. It comes from the product entry whose
 					// Name equals ApplicationName, and First throws if there is none.
-					if (!File.Exists(ZaldavexSoftware.Commerce.Registry.AppRegistry.AppConfigFolder + "\\RegisterOnDB.xml"))
+					if (!File.Exists(CommerceSuite.AppRegistry.AppConfigFolder + "\\RegisterOnDB.xml"))
 					{
-						var product = System.Xml.Linq.XDocument.Load("https://products.example/applications/2016/ZaldavexProducts.xml").Root.Elements("product").Where(theProductElement => theProductElement.Attribute("Name").Value == ZaldavexSoftware.Commerce.Registry.AppRegistry.ApplicationName).First();
+						var product = System.Xml.Linq.XDocument.Load("https://products.example/applications/2016/ZaldavexProducts.xml").Root.Elements("product").Where(theProductElement => theProductElement.Attribute("Name").Value == CommerceSuite.AppRegistry.ApplicationName).First();
 						var dbProductCreation = System.Xml.Linq.XDocument.Parse(product.Element("DBCreation").ToString());
 						dbProductCreation.Root.SetAttributeValue("InstanceName", "localhost\\" + product.Attribute("instance").Value);
 						dbProductCreation.Root.SetAttributeValue("ApplicationName", product.Attribute("Name").Value);
 						dbProductCreation.Root.SetAttributeValue("ProductGuid", product.Attribute("guid").Value);
-						dbProductCreation.Save(ZaldavexSoftware.Commerce.Registry.AppRegistry.AppConfigFolder + "\\RegisterOnDB.xml");
+						dbProductCreation.Save(CommerceSuite.AppRegistry.AppConfigFolder + "\\RegisterOnDB.xml");
 					}
 					var commerceFolder = new FileInfo(this.GetType().Assembly.CodeBase.Replace("file:///", "")).Directory.FullName;
-					Installer.UpdateDataBase(ZaldavexSoftware.Commerce.Registry.AppRegistry.AppConfigFolder + "\\RegisterOnDB.xml", commerceFolder);
+					Installer.UpdateDataBase(CommerceSuite.AppRegistry.AppConfigFolder + "\\RegisterOnDB.xml", commerceFolder);
 					string sMessage = new UserInterfaceTranslator().GetControlData("BB0B6C58-F419-4E2B-A308-BA8D742AF7BE");
 					MessageBox.Show("Close");
-					TrackMenu.MainForm.Close();
+					WinFormUserIterface.TrackMenu.MainForm.Close();
 				}
 				catch (Exception ex)
 				{

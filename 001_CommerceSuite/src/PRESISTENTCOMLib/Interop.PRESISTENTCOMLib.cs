@@ -60,6 +60,21 @@ namespace PRESISTENTCOMLib {
     public interface ISharePersistObj {
         
         /// <summary>
+        /// Update Method: writes the object (a new one gets its IntOID).
+        /// </summary>
+        [System.Runtime.InteropServices.DispIdAttribute(5)]
+        void Update();
+        
+        /// <summary>
+        /// IntOID Property: the object's id, 0 until it is first written.
+        /// </summary>
+        [System.Runtime.InteropServices.DispIdAttribute(8)]
+        int IntOID {
+            [System.Runtime.InteropServices.DispIdAttribute(8)]
+            get;
+        }
+        
+        /// <summary>
         /// Refresh Method
         /// </summary>
         [System.Runtime.InteropServices.DispIdAttribute(6)]

@@ -58,29 +58,6 @@ namespace UIACTIVEXLib {
     }
     
     /// <summary>
-    /// IMenuCommand Interface
-    /// </summary>
-    [System.Runtime.InteropServices.ComImportAttribute()]
-    [System.Runtime.InteropServices.ComVisibleAttribute(false)]
-    [System.Runtime.InteropServices.GuidAttribute("092A3F66-A3D1-4E18-A285-E54CDE861BCA")]
-    [System.Runtime.InteropServices.TypeLibTypeAttribute(((short)(4160)))]
-    public interface IMenuCommand {
-        
-        /// <summary>
-        /// CommandID Property
-        /// </summary>
-        [System.Runtime.InteropServices.DispIdAttribute(12)]
-        System.Guid CommandID {
-            // CommandID is marshalled as a Guid by value. Its getter and setter share DispId 12.
-            [System.Runtime.InteropServices.DispIdAttribute(12)]
-            get;
-            [System.Runtime.InteropServices.DispIdAttribute(12)]
-            [param: System.Runtime.InteropServices.InAttribute()]
-            set;
-        }
-    }
-    
-    /// <summary>
     /// IPopUpMenu Interface
     /// </summary>
     [System.Runtime.InteropServices.ComImportAttribute()]

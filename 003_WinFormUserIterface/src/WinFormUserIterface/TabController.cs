@@ -9,7 +9,6 @@ using CommerceSuite;
 using PRESISTENTCOMLib;
 using PRINTENGINELib;
 using System.Security.Cryptography;
-using FORECAST_MANAGERLib;
 using WeifenLuo.WinFormsUI.Docking;
 using System.Management;
 

@@ -51,6 +51,22 @@ namespace WinFormUserIterface
 
         UIACTIVEXLib.IMenuClickIt UIActiveXTrackMenu;
         
+        /// <summary>
+        /// The menu maps (the menu of each list type), loaded once with the menus.
+        /// </summary>
+        public object ObjectViewMapCollection
+        {
+            get
+            {
+                if (ListsMenus == null)
+                    GetListMenu(Guid.NewGuid());
+                var maps = new PsetItemColForLoad();
+                foreach (var map in ListsMenus.Values)
+                    maps.AddItem(map as IPSetObject);
+                return maps;
+            }
+        }
+
         public TrackMenu()
         { 
         }
@@ -135,7 +151,7 @@ namespace WinFormUserIterface
             {
                 var menuItem = (sender as System.Windows.Forms.Menu).Tag as System.Windows.Forms.MenuItem;
                 var block = menuItem.Tag as UIACTIVEXLib.IPopUpMenu;
-                string blockType = block.MenuType;
+                string blockType = block.MenuType.ToString();
                 // Strips braces and dashes from the type GUID text, e.g. "{12AB-34CD}" becomes
                 // "12AB34CD".
                 var blockTypeID = blockType.ToString().Replace("{", "").Replace("}", "").Replace("-", "");
@@ -229,13 +245,13 @@ namespace WinFormUserIterface
                         if (menuItems.ContainsKey(value))
 
                         {
-                            List<ISharePersistObj> list = null;
-                            if (!SubMenus.TryGetValue(key, out list))
+                            List<ISharePersistObj> children = null;
+                            if (!SubMenus.TryGetValue(key, out children))
                             {
-                                list = new List<ISharePersistObj>();
-                                SubMenus[key] = list;
+                                children = new List<ISharePersistObj>();
+                                SubMenus[key] = children;
                             }
-                            list.Add(menuItems[value]);
+                            children.Add(menuItems[value]);
                         }
                     }
                     recordset.Close();

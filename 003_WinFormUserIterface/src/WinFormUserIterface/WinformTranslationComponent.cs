@@ -32,7 +32,7 @@ namespace WinFormUserIterface
                             // Each copy gets its own transaction, so it can be undone as one step.
                             using (DesignerTransaction t = _DesignerHost.CreateTransaction("Creating new Label"))
                             {
-                                var labelObj = _DesignerHost.CreateComponent(typeof(Label)) as Label;
+                                var labelObj = _DesignerHost.CreateComponent(typeof(LabelEx)) as LabelEx;
                                 labelObj.Name = (item as System.Windows.Forms.Label).Name;
                                 labelObj.Text = (item as System.Windows.Forms.Label).Text;
                                 labelObj.AutoSize = (item as System.Windows.Forms.Label).AutoSize;

@@ -294,7 +294,7 @@ namespace SoftwareLock
                             SetDataBaseConnectionString(orderSuiteDBresourceGroup.CloudSQLConnectionString, "BarcodeData");
                             SetDataBaseConnectionString(orderSuiteDBresourceGroup.CloudSQLConnectionString, "SecurityData");                            
                             MessageBox.Show("Close");
-                            TrackMenu.MainForm.Close();
+                            WinFormUserIterface.TrackMenu.MainForm.Close();
                         }
                     }
                 }

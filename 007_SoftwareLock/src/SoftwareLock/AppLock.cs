@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography;
-using IDGeneratorLib;
 using PRESISTENTCOMLib;
 using WinFormUserIterface;
 

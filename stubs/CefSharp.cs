@@ -1,0 +1,99 @@
+// Stand-in for the embedded Chromium browser (CefSharp, CefSharp.WinForms): a renderer that can't run here.
+// It fetches nothing: the browser control only remembers the address it is asked to load, draws it, and
+// raises AddressChanged for it on the control's thread. Only the members the suite uses.
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace CefSharp
+{
+    /// <summary>Start-up settings for Cef.Initialize (none are used).</summary>
+    public class CefSettings
+    {
+    }
+
+    /// <summary>The request context a browser may be given (the suite passes null).</summary>
+    public interface IRequestContext
+    {
+    }
+
+    public static class Cef
+    {
+        public static bool IsInitialized { get; private set; }
+
+        /// <summary>Starts the (absent) browser engine; true once initialised (a repeated call changes nothing).</summary>
+        public static bool Initialize(CefSettings settings)
+        {
+            if (settings == null)
+                throw new ArgumentNullException(nameof(settings));
+            IsInitialized = true;
+            return true;
+        }
+    }
+
+    public class AddressChangedEventArgs : EventArgs
+    {
+        public AddressChangedEventArgs(string address)
+        {
+            Address = address;
+        }
+
+        public string Address { get; }
+    }
+}
+
+namespace CefSharp.WinForms
+{
+    public class ChromiumWebBrowser : Control
+    {
+        private bool initialLoadPending;
+
+        /// <summary>The browser starts loading <paramref name="address"/> once its window exists.</summary>
+        public ChromiumWebBrowser(string address, IRequestContext requestContext = null)
+        {
+            Address = address;
+            initialLoadPending = !string.IsNullOrEmpty(address);
+            BackColor = Color.White;
+        }
+
+        /// <summary>The address last loaded.</summary>
+        public string Address { get; private set; }
+
+        public event EventHandler<AddressChangedEventArgs> AddressChanged;
+
+        /// <summary>Navigates to <paramref name="url"/>: sets Address and raises AddressChanged.</summary>
+        public void Load(string url)
+        {
+            initialLoadPending = false;
+            Address = url;
+            Invalidate();
+            RaiseAddressChanged(url);
+        }
+
+        private void RaiseAddressChanged(string address)
+        {
+            var args = new AddressChangedEventArgs(address);
+            if (IsHandleCreated && !IsDisposed)
+                BeginInvoke((Action)(() => AddressChanged?.Invoke(this, args)));
+            else
+                AddressChanged?.Invoke(this, args);
+        }
+
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            base.OnHandleCreated(e);
+            if (initialLoadPending)
+            {
+                initialLoadPending = false;
+                RaiseAddressChanged(Address);
+            }
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            TextRenderer.DrawText(e.Graphics, Address ?? string.Empty, Font, ClientRectangle, ForeColor,
+                TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter | TextFormatFlags.WordBreak);
+        }
+    }
+}
