@@ -82,7 +82,7 @@ namespace CommerceInsaller
 		{
 			var ConnectionDataBaseConfiguration = Context.Parameters["AppConfigParameter"];
 
-			var DirectoryName = new System.IO.FileInfo(this.GetType().Assembly.CodeBase.Replace("file:///", "")).Directory.FullName;
+			var DirectoryName = new System.IO.FileInfo(new Uri(this.GetType().Assembly.CodeBase).LocalPath).Directory.FullName;
 			UpdateDataBase(ConnectionDataBaseConfiguration, DirectoryName);
 			// Firewall rules are only added when a SQL Server registry key exists on this machine.
 			if (IsSQLInstalled())

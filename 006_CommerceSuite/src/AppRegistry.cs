@@ -139,7 +139,7 @@ namespace CommerceSuite
                 }
             }
 
-            element.OwnerDocument.Save(element.OwnerDocument.BaseURI.Substring("file:///".Length));
+            element.OwnerDocument.Save(new Uri(element.OwnerDocument.BaseURI).LocalPath);
             return new AppRegistryKey(element);
         }
 
@@ -256,7 +256,7 @@ namespace CommerceSuite
 
             try
             {
-                child.OwnerDocument.Save(child.OwnerDocument.BaseURI.Substring("file:///".Length));
+                child.OwnerDocument.Save(new Uri(child.OwnerDocument.BaseURI).LocalPath);
             }
             catch (Exception)
             {

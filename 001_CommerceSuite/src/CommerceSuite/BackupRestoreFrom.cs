@@ -418,7 +418,7 @@ namespace CommerceSuite
 						dbProductCreation.Root.SetAttributeValue("ProductGuid", product.Attribute("guid").Value);
 						dbProductCreation.Save(CommerceSuite.AppRegistry.AppConfigFolder + "\\RegisterOnDB.xml");
 					}
-					var commerceFolder = new FileInfo(this.GetType().Assembly.CodeBase.Replace("file:///", "")).Directory.FullName;
+					var commerceFolder = new FileInfo(new Uri(this.GetType().Assembly.CodeBase).LocalPath).Directory.FullName;
 					Installer.UpdateDataBase(CommerceSuite.AppRegistry.AppConfigFolder + "\\RegisterOnDB.xml", commerceFolder);
 					string sMessage = new UserInterfaceTranslator().GetControlData("BB0B6C58-F419-4E2B-A308-BA8D742AF7BE");
 					MessageBox.Show("Close");

@@ -318,7 +318,7 @@ namespace SoftwareLock
                 setupModules.Save("" + cloudXMLFileName + "");
             }
 
-            var installDirName = new System.IO.FileInfo(this.GetType().Assembly.CodeBase.Replace("file:///","")).Directory.FullName;
+            var installDirName = new System.IO.FileInfo(new Uri(this.GetType().Assembly.CodeBase).LocalPath).Directory.FullName;
             UpdateDataBase("" + CommerceSuite.AppRegistry.AppConfigFolder + "\\RegisterOnDB.xml", installDirName);
         }
 
