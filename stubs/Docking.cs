@@ -152,11 +152,17 @@ namespace WeifenLuo.WinFormsUI.Docking
             {
                 // Side contents are laid out before the documents, so they fill what is left; a new one goes
                 // inside those docked earlier (which keep their edges).
-                int innermost = Controls.Count - 1;
+                int own = Controls.GetChildIndex(content);
+                int innermost = -1;
                 foreach (Control control in Controls)
                     if (control != content && control is DockContent && control.Dock != DockStyle.Fill && control.Dock != DockStyle.None)
-                        innermost = Math.Min(innermost, Controls.GetChildIndex(control));
-                Controls.SetChildIndex(content, innermost);
+                    {
+                        int index = Controls.GetChildIndex(control);
+                        if (innermost < 0 || index < innermost)
+                            innermost = index;
+                    }
+                if (innermost >= 0)
+                    Controls.SetChildIndex(content, own < innermost ? innermost - 1 : innermost);
             }
             SizeSide(content);
         }
