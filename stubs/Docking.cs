@@ -338,6 +338,20 @@ namespace WeifenLuo.WinFormsUI.Docking
             }
         }
 
+        /// <summary>
+        /// A docked content never gets a zero width or height (at least 1 pixel): Mono's WinForms recurses
+        /// without end when a child form grows back from zero size.
+        /// </summary>
+        protected override void SetBoundsCore(int x, int y, int width, int height, BoundsSpecified specified)
+        {
+            if (!TopLevel)
+            {
+                width = Math.Max(1, width);
+                height = Math.Max(1, height);
+            }
+            base.SetBoundsCore(x, y, width, height, specified);
+        }
+
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
             base.OnFormClosing(e);
