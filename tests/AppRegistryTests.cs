@@ -18,10 +18,31 @@ namespace Tests
             var key = AppRegistry.CreateSubKey(@"HKEY_CURRENT_USER\SOFTWARE\ZaldavexSoftware\Commerce\Settings");
             key.SetValue("Text", "abc");
             key.SetValue("Number", 42);
+            key.SetValue("Big", 5000000000L);
+            key.SetValue("Flag", true);
+            key.SetValue("Rate", 1.5);
             AppRegistry.Refresh();
             var reopened = AppRegistry.OpenSubKey(@"hkey_current_user\software\zaldavexsoftware\commerce\settings");
-            Assert.Equal("abc", reopened.GetValue("Text"));
+            Assert.Equal("abc", reopened.GetValue("TEXT"));
             Assert.Equal(42, reopened.GetValue("Number"));
+            Assert.Equal(5000000000L, reopened.GetValue("Big"));
+            Assert.Equal(true, reopened.GetValue("Flag"));
+            Assert.Null(reopened.GetValue("Rate")); // only string, int, long and bool come back
+            Assert.Null(reopened.GetValue("Missing"));
+        }
+
+        [Fact]
+        public void MissingKeyIsNullUntilOpenedForWritingAndSubKeysLeaveValuesOut()
+        {
+            var product = @"Software\ZaldavexSoftware\{" + Guid.NewGuid() + "}";
+            Assert.Null(AppRegistry.OpenSubKey(product));
+            AppRegistry.OpenSubKey(product + @"\Modules\Orders", true).SetValue("Name", "orders");
+            AppRegistry.OpenSubKey(product, true).SetValue("ReportFolder", "reports");
+            AppRegistry.Refresh();
+            var key = AppRegistry.OpenSubKey(product);
+            Assert.Equal("reports", key.GetValue("ReportFolder"));
+            var modules = Assert.Single(key.SubKeys);
+            Assert.Equal("orders", Assert.Single(modules.SubKeys).GetValue("Name"));
         }
     }
 }

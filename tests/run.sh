@@ -27,7 +27,7 @@ for i in $(seq 50); do
 done
 
 mkdir -p "$work/home"
-HOME="$work/home" MONO_IOMAP=all COMMERCE_SERVICES_DATA="$work/services.json" \
+HOME="$work/home" MONO_IOMAP=all MONO_REGISTRY_PATH="$work/registry" COMMERCE_SERVICES_DATA="$work/services.json" \
     xvfb-run -a mono "$runner" tests/bin/Debug/net48/Tests.dll -noshadow -parallel none -noappdomain \
     2>&1 | tee "$work/log"
 kill "$sql_pid" "$services_pid" 2>/dev/null

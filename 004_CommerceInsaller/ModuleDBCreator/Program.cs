@@ -15,14 +15,20 @@ namespace ModuleDBCreator
             var parts = string.Join(" ", args).Split(',');
             try
             {
-                CommerceSuite.AppRegistry.ApplicationName = parts[4];
-                WinFormUserIterface.DataBeseMetaDataCreator.CreateMetaData(parts[0], parts[1]);
+                Create(parts);
                 return 1;
             }
             catch (Exception)
             {
+                // Also a suite that can't be loaded: Create is compiled only when called.
                 return 0;
             }
+        }
+
+        static void Create(string[] parts)
+        {
+            CommerceSuite.AppRegistry.ApplicationName = parts[4];
+            WinFormUserIterface.DataBeseMetaDataCreator.CreateMetaData(parts[0], parts[1]);
         }
     }
 }

@@ -53,7 +53,7 @@ namespace CommerceInsaller
 					// The old root is replaced by the new one, so
 					// "C:\ProgramData\arionsoftware\App\x\a.db" becomes
 					// "<LocalAppData>\arionsoftware\App\x\a.db".
-					var NewDirectory = Path.GetDirectoryName(file).Replace(AllUserAppDataFolder, UserAppDataFolder);
+					var NewDirectory = Path.GetDirectoryName(file.Replace(AllUserAppDataFolder, UserAppDataFolder));
 					if (!Directory.Exists(NewDirectory))
 					{
 						Directory.CreateDirectory(NewDirectory);
