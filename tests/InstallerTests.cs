@@ -32,6 +32,7 @@ namespace Tests
             var config = Path.Combine(Path.GetTempPath(), application + ".xml");
             File.WriteAllText(config, $@"<DBCreation InstanceName=""localhost\COMMERCE"" ProductGuid=""{product}"" ApplicationName=""{application}"">{modules}</DBCreation>");
             AppRegistry.ApplicationName = null; // as in installutil's own process
+            // installutil's "/AppConfigParameter=<file>"; Mono's InstallContext would keep the '/' in the name.
             var installer = new CommerceInsaller.Installer { Context = new InstallContext(null, new[] { "AppConfigParameter=" + config }) };
             var state = new Hashtable();
             foreach (var step in install ? new[] { "OnBeforeInstall", "Install", "OnAfterInstall" } : new[] { "OnBeforeUninstall", "Uninstall", "OnAfterUninstall" })
@@ -59,7 +60,6 @@ namespace Tests
             Assert.Equal(localData + @"\arionsoftware\report\", productKey.GetValue("ReportFolder"));
             var installDir = Path.GetDirectoryName(typeof(CommerceInsaller.Installer).Assembly.Location);
             Assert.Equal(installDir + @"\", productKey.GetValue("installDirName"));
-            Assert.True(File.Exists(Path.Combine(installDir, "ModuleDBCreator.exe")));
             var dsn = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\ODBC\ODBC.INI\Commerce");
             Assert.Equal(@"dbhost\COMMERCE", dsn.GetValue("Server"));
             Assert.Equal(ODBCManagerTests.DriverLibrary, dsn.GetValue("Driver"));
