@@ -150,7 +150,7 @@ namespace WinFormUserIterface
             // default size.
             try
             {
-                AppRegistryKey productKey = AppRegistry.OpenSubKey("Software\\ValneLio\\{" + UserInterfaceTranslator.ProductGuid.ToString() + "}");
+                AppRegistryKey productKey = AppRegistry.OpenSubKey("Software\\ZaldavexSoftware\\{" + UserInterfaceTranslator.ProductGuid.ToString() + "}");
                 if (productKey != null)
                 {
                     //Read report folder path from Commerce REGISTRY
@@ -194,7 +194,7 @@ namespace WinFormUserIterface
         /// </summary>
         protected override void OnClosed(EventArgs e)
         {
-            AppRegistryKey productKey = AppRegistry.OpenSubKey("Software\\ValneLio\\{" + UserInterfaceTranslator.ProductGuid.ToString() + "}");
+            AppRegistryKey productKey = AppRegistry.OpenSubKey("Software\\ZaldavexSoftware\\{" + UserInterfaceTranslator.ProductGuid.ToString() + "}");
             if (productKey != null)
             {
                 //Read report folder path from Commerce REGISTRY
