@@ -1,0 +1,324 @@
+using System;
+using System.ComponentModel.Design;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using CommerceSuite;
+using WeifenLuo.WinFormsUI.Docking;
+using WinFormUserIterface;
+using Xunit;
+
+namespace Tests
+{
+    public class WinFormsTests : IDisposable
+    {
+        private const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
+        private readonly UserInterfaceTranslator T = new UserInterfaceTranslator();
+        private readonly string Id = Guid.NewGuid().ToString();
+        private readonly CultureInfo OldCulture = CultureInfo.CurrentCulture;
+        private static readonly string Data = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "/arionsoftware/";
+        private static readonly string Table = Data + "commerce/CommerceStringTable.xml";
+
+        public WinFormsTests()
+        {
+            AppRegistry.ApplicationName = UserInterfaceTranslator.ApplicationName = "WinForms" + Guid.NewGuid().ToString("N");
+            UserInterfaceTranslator.ProductGuid = Guid.NewGuid();
+            CultureInfo.CurrentCulture = new CultureInfo("el-GR");
+            StringTable();
+        }
+
+        public void Dispose() => CultureInfo.CurrentCulture = OldCulture;
+
+        // A new start of the program: the translator reads its file or registry switch again.
+        private static void Restart(string cache) => typeof(UserInterfaceTranslator).GetField(cache, Private).SetValue(null, null);
+
+        // The user's string table (nothing here writes it, and the translator needs it), with the entries added.
+        private static void StringTable(params (string id, string value)[] entries)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(Table));
+            var doc = File.Exists(Table) ? XDocument.Load(Table) : new XDocument(new XElement("StringTable"));
+            foreach (var (id, value) in entries)
+                doc.Root.Add(new XElement("StringTableEntry", new XAttribute("StringID", id), new XAttribute("StringValue", value)));
+            doc.Save(Table);
+            Restart("_OrgStringTable");
+        }
+
+        private static void AllowTranslate()
+        {
+            AppRegistry.CreateSubKey(@"Software\ZaldavexSoftware\{" + UserInterfaceTranslator.ProductGuid + "}").SetValue("TranslateOn", "True");
+            Restart("IsTranslateOn");
+        }
+
+        private static void Pump(Func<bool> done, int rounds = 300)
+        {
+            for (int i = 0; i < rounds && !done(); i++) { Application.DoEvents(); System.Threading.Thread.Sleep(10); }
+        }
+
+        [Fact]
+        public void StringTableKeepsTheFirstOfDuplicateIdsAndStoresIdsLowerCase()
+        {
+            StringTable((Id.ToUpper(), " first "), (Id, "second"));
+            Assert.Equal("first", T.GetStringTableEntryValue(Id));
+            Assert.Single(XDocument.Load(Table).Root.Elements(), e => ((string)e.Attribute("StringID")).ToLower() == Id);
+
+            T.SetStringTableEntryValue("NEW" + Id, "v1");
+            T.SetStringTableEntryValue("new" + Id, "v2");
+            Assert.Equal("v1", T.GetStringTableEntryValue("nEw" + Id));
+            Assert.Equal("v1", (string)XDocument.Load(Table).Root.Elements().Single(e => (string)e.Attribute("StringID") == "new" + Id).Attribute("StringValue"));
+        }
+
+        [Fact]
+        public void ControlDataIsTheCultureTitleElseTheStringTableEntry()
+        {
+            T.SetStringTableEntryValue(Id, "from table");
+            Assert.Equal("from table", T.GetControlData(Id));
+            T.SetControlTitle(Id.ToUpper(), " Τίτλος ");
+            Assert.Equal("Τίτλος", T.GetControlData(Id));
+            Assert.Contains(XDocument.Load(Data + "commerce/CommerceStringTable.ell.xml").Root.Elements(),
+                e => (string)e.Attribute("StringID") == Id && (string)e.Attribute("ZaldavexDefault") == "False");
+            Assert.Equal("", T.GetControlData("unknown" + Id));
+        }
+
+        [Fact]
+        public void LabelAndButtonShowTheTitleOfTheirControlIdAndRefreshOnTranslateToggle()
+        {
+            T.SetControlTitle(Id, "Φάκελος");
+            using (var form = new Form())
+            {
+                var label = new LabelEx { ControlID = Id, Text = "designer" };
+                var button = new ButtonEx { ControlID = "none" + Id, Text = "Έναρξη" };
+                form.Controls.AddRange(new Control[] { label, button });
+                form.Show();
+                Assert.Equal(("Φάκελος", "Έναρξη"), (label.Text, button.Text));
+
+                T.SetControlTitle(button.ControlID, "Start");
+                UserInterfaceTranslator.Translate = false;
+                Assert.Equal("Start", button.Text);
+            }
+        }
+
+        [Fact]
+        public void TranslateModeNeedsTheRegistrySwitchAndEditStoresTheTitleThroughTheLocalizationForm()
+        {
+            Restart("IsTranslateOn");
+            var shown = new System.Collections.Generic.List<string>();
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                var form = Application.OpenForms.OfType<ControlsLocalizationForm>().FirstOrDefault();
+                if (form == null) return;
+                shown.Add(form.OrgTitle.Text);
+                form.Controls.OfType<TextBox>().Single(box => box != form.OrgTitle).Text = "Μενού";
+                ((Button)form.AcceptButton).PerformClick();
+            };
+            timer.Start();
+            try
+            {
+                UserInterfaceTranslator.Translate = true;
+                Assert.False(UserInterfaceTranslator.Translate);
+                Assert.Null(T.Edit(Id, "Menu"));
+                Assert.Empty(shown);
+
+                AllowTranslate();
+                Assert.True(T.TranslateOn);
+                Assert.Null(T.Edit(Id, "Menu"));
+                Assert.Equal(new[] { "Menu" }, shown);
+                Assert.Equal("Μενού", T.GetControlData(Id));
+            }
+            finally
+            {
+                timer.Dispose();
+                UserInterfaceTranslator.Translate = false;
+            }
+        }
+
+        [Fact]
+        public void CulturesComeFromTheLocalLanguagesFileWhenTheServerCannotBeReached()
+        {
+            Directory.CreateDirectory(Data + AppRegistry.ApplicationName);
+            File.WriteAllText(Data + AppRegistry.ApplicationName + "/languages.xml",
+                "<Languages><Language>ell</Language><Language>eng</Language><Language>zzz</Language></Languages>");
+            Restart("LanguagesDoc");
+            Assert.Equal(new[] { "el", "en" }, T.Cultures.Select(c => c.Name));
+        }
+
+        [Fact]
+        public void RegionsIsoNamesAndCountryIds()
+        {
+            int greece = Enumerable.Range(0, T.RegionsCount).Single(i => T.GetRegionName(i) == "Greece");
+            Assert.Equal(("GRC", new RegionInfo("GR").GeoId), (T.GetThreeLetterISORegionName(greece), T.GetGeoId(greece)));
+            Assert.Equal(("GRC", ""), (T.GetThreeLetterISORegionNameFromCountry("Greece"), T.GetThreeLetterISORegionNameFromCountry("Atlantis")));
+            Assert.Equal(("Greece", ""), (T.GetRegionNameFromTwoLetter("GR"), T.GetRegionNameFromTwoLetter("QQ")));
+            Assert.Equal(("EL", "JP", ""), (T.GetCountryID("Greece"), T.GetCountryID("Japan"), T.GetCountryID("Atlantis")));
+        }
+
+        [Fact]
+        public void NumbersAreFormattedAndParsedInTheCurrentCulture()
+        {
+            Assert.Equal(new[] { "3,46", "3,5", "4", "3,5" }, new[] { 2, 2, 0, -1 }.Select((dec, i) => T.FormatNumber(i == 0 ? 3.456 : 3.5, dec)));
+            Assert.Equal(new[] { "3,50", "4" }, new[] { 2, 0 }.Select(dec => T.FormatDouble(3.5, dec)));
+            Assert.Equal(new[] { 1234.25, 0 }, new[] { "1234,25", "abc" }.Select(T.StringToDouble));
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
+            Assert.Equal(("3.50", 3.25), (T.FormatDouble(3.5, 2), T.StringToDouble("3.25")));
+        }
+
+        [Fact]
+        public void TabControllerDocksAFormAndKeepsAnotherDialogInItsHost()
+        {
+            var (oldPanel, oldHelper) = (TabController.DockPanel, TabController.TabControllerHelper);
+            using (var main = new Form())
+            {
+                var panel = new DockPanel { Dock = DockStyle.Fill };
+                main.Controls.Add(panel);
+                main.Show();
+                var controller = new TabController();
+                try
+                {
+                    (TabController.DockPanel, TabController.TabControllerHelper) = (panel, null);
+                    controller.CreateTabForDlg(new Form());
+                    Assert.Empty(panel.Contents);
+
+                    TabController.TabControllerHelper = controller;
+                    var (dialog, other, control) = (new Form(), new object(), new UserControl());
+                    controller.CreateTabForDlg(dialog);
+                    controller.CreateTabForDlg(other);
+                    TabController.CreateTabForDlg(control);
+
+                    var hosts = panel.Contents.Cast<DialogHost>().ToList();
+                    Assert.Equal(3, hosts.Count);
+                    Assert.All(hosts, h => Assert.Equal(DockState.Document, h.DockState));
+                    Assert.Equal((hosts[0].DialogHostPanel, false, DockStyle.Fill), (dialog.Parent, dialog.TopLevel, dialog.Dock));
+                    Assert.Same(other, hosts[1].Tag);
+                    Assert.Equal((hosts[2].DialogHostPanel, true), (control.Parent, control.Visible));
+                }
+                finally
+                {
+                    (TabController.DockPanel, TabController.TabControllerHelper) = (oldPanel, oldHelper);
+                }
+            }
+        }
+
+        [DllImport("libX11.so.6")] private static extern IntPtr XOpenDisplay(IntPtr name);
+        [DllImport("libX11.so.6")] private static extern int XCloseDisplay(IntPtr display);
+        [DllImport("libX11.so.6")] private static extern byte XKeysymToKeycode(IntPtr display, IntPtr keysym);
+        [DllImport("libX11.so.6")] private static extern int XSetInputFocus(IntPtr display, IntPtr window, int revertTo, IntPtr time);
+        [DllImport("libXtst.so.6")] private static extern int XTestFakeKeyEvent(IntPtr display, uint keycode, bool press, IntPtr delay);
+
+        // Presses Ctrl+Alt+<letter> on the X server, as a user at the keyboard would.
+        private static void PressCtrlAlt(Form form, char letter)
+        {
+            IntPtr display = XOpenDisplay(IntPtr.Zero);
+            XSetInputFocus(display, form.Handle, 2, IntPtr.Zero);
+            var keys = new[] { 0xffe3, 0xffe9, letter }.Select(k => (uint)XKeysymToKeycode(display, (IntPtr)k)).ToList();
+            keys.ForEach(key => XTestFakeKeyEvent(display, key, true, IntPtr.Zero));
+            keys.ForEach(key => XTestFakeKeyEvent(display, key, false, IntPtr.Zero));
+            XCloseDisplay(display);
+        }
+
+        [Fact]
+        public void CtrlAltTTogglesTranslateModeAndCtrlAltUReachesTheSecuritySystem()
+        {
+            AllowTranslate();
+            UserInterfaceTranslator.Translate = false;
+            var oldHelper = TabController.TabControllerHelper;
+            TabController.TabControllerHelper = null;
+            new TabController().CreateTabForDlg(new object()); // the first call hooks the keyboard
+            TabController.TabControllerHelper = oldHelper;
+            using (var form = new Form())
+            {
+                form.Show();
+                Pump(() => false, 20);
+                PressCtrlAlt(form, 't');
+                Pump(() => UserInterfaceTranslator.Translate);
+                Assert.True(UserInterfaceTranslator.Translate);
+                PressCtrlAlt(form, 't');
+                Pump(() => !UserInterfaceTranslator.Translate);
+                Assert.False(UserInterfaceTranslator.Translate);
+
+                var security = typeof(TabController).GetField("SecuritySystemController", Private);
+                PressCtrlAlt(form, 'u');
+                Pump(() => security.GetValue(null) != null);
+                // Nobody is logged on as administrator here, so the mode stays off.
+                Assert.Equal(0, ((SECURITYSYSTEMLib.SecuritySystemController)security.GetValue(null)).InSetAccessRightMode);
+            }
+        }
+
+        // A property page (ICOMPropertyPage is an embedded interop type, which the tests can't name).
+        private class Page : RealProxy
+        {
+            public int Parent, Applied;
+            public bool Fails;
+            public object Sheet;
+            public Page() : base(typeof(PropertiesSheet).Assembly.GetType("UIACTIVEXLib.ICOMPropertyPage")) { }
+
+            public override IMessage Invoke(IMessage message)
+            {
+                var call = (IMethodCallMessage)message;
+                object result = null;
+                switch (call.MethodName)
+                {
+                    case "Create": Parent = (int)call.Args[0]; break;
+                    case "OnApply": Applied++; if (Fails) throw new InvalidOperationException(); result = 0; break;
+                    case "get_Caption": result = "Page"; break;
+                    case "set_OptionSheet": Sheet = call.Args[0]; break;
+                    case "GetHashCode": result = GetHashCode(); break;
+                    case "Equals": result = ReferenceEquals(GetTransparentProxy(), call.Args[0]); break;
+                }
+                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
+            }
+        }
+
+        [Fact]
+        public void PropertiesSheetCreatesItsPagesOnLoadAndOkOrApplyAppliesEveryPageAndCloses()
+        {
+            foreach (string button in new[] { "OKBtn", "ApplyBtn" })
+            {
+                var sheet = new PropertiesSheet();
+                var pages = new[] { new Page { Fails = true }, new Page() };
+                foreach (var page in pages) typeof(PropertiesSheet).GetMethod("AddPage").Invoke(sheet, new[] { page.GetTransparentProxy() });
+                Assert.All(pages, p => Assert.Equal(0, p.Parent));
+                sheet.Show();
+                var tabs = sheet.Controls.OfType<TabControl>().Single().TabPages;
+                Assert.Equal(pages.Select((p, i) => ((object)sheet, tabs[i].Controls[0].Handle.ToInt32())), pages.Select(p => (p.Sheet, p.Parent)));
+                ((Button)typeof(PropertiesSheet).GetField(button, Private).GetValue(sheet)).PerformClick();
+                Assert.All(pages, p => Assert.Equal(1, p.Applied));
+                Assert.Equal((DialogResult.OK, true), (sheet.DialogResult, sheet.IsDisposed));
+            }
+        }
+
+        [Fact]
+        public void ExportWritesTheInvoiceAsRichTextUnderTheUsersDocuments()
+        {
+            var printReport = new PRINTENGINELib.PrintReport();
+            new ReportExport().Export(new CRAXDRT.Report { ReportTitle = "Invoice 7" }, printReport);
+            string rtf = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "/Invoices/Invoice" + printReport.GetHashCode() + ".rtf";
+            Assert.Matches(@"^\{\\rtf1.*Invoice 7", File.ReadAllText(rtf).Replace("\r\n", ""));
+            // Without Word the PDF conversion fails, and Email attaches the RTF instead.
+            var convert = typeof(ReportExport).GetMethod("ConvertRTFtoPDF", Private);
+            Assert.Equal(false, convert.Invoke(new ReportExport(), new object[] { rtf, Path.ChangeExtension(rtf, ".pdf") }));
+        }
+
+        [Fact]
+        public void TranslationComponentCopiesEachDesignerLabelIntoALabelExWithANewControlId()
+        {
+            using (var surface = new DesignSurface(typeof(Form)))
+            {
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var label = (Label)host.CreateComponent(typeof(Label), "titleLabel");
+                (label.Name, label.Text, label.AutoSize) = ("titleLabel", "Title", true);
+                host.CreateComponent(typeof(WinformTranslationComponent));
+
+                // Text is not compared: Mono's designer host sets up a designer again for the component the code adds twice.
+                var copy = host.Container.Components.OfType<LabelEx>().Single();
+                Assert.Equal(("titleLabel", true), (copy.Name, copy.AutoSize));
+                Assert.True(Guid.TryParse(copy.ControlID, out _));
+            }
+        }
+    }
+}
