@@ -33,7 +33,11 @@ namespace Tests
             StringTable();
         }
 
-        public void Dispose() => CultureInfo.CurrentCulture = OldCulture;
+        public void Dispose()
+        {
+            CultureInfo.CurrentCulture = OldCulture;
+            Restart("IsTranslateOn");
+        }
 
         // A new start of the program: the translator reads its file or registry switch again.
         private static void Restart(string cache) => typeof(UserInterfaceTranslator).GetField(cache, Private).SetValue(null, null);
@@ -61,7 +65,7 @@ namespace Tests
         }
 
         [Fact]
-        public void StringTableKeepsTheFirstOfDuplicateIdsAndStoresIdsLowerCase()
+        public void StringTableKeepsFirstDuplicateAndLowerCaseIds()
         {
             StringTable((Id.ToUpper(), " first "), (Id, "second"));
             Assert.Equal("first", T.GetStringTableEntryValue(Id));
@@ -74,7 +78,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ControlDataIsTheCultureTitleElseTheStringTableEntry()
+        public void ControlDataIsCultureTitleElseStringTable()
         {
             T.SetStringTableEntryValue(Id, "from table");
             Assert.Equal("from table", T.GetControlData(Id));
@@ -86,7 +90,7 @@ namespace Tests
         }
 
         [Fact]
-        public void LabelAndButtonShowTheTitleOfTheirControlIdAndRefreshOnTranslateToggle()
+        public void LabelAndButtonShowTitleOfControlId()
         {
             T.SetControlTitle(Id, "Φάκελος");
             using (var form = new Form())
@@ -104,7 +108,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TranslateModeNeedsTheRegistrySwitchAndEditStoresTheTitleThroughTheLocalizationForm()
+        public void EditOnlyInTranslateModeWhichTheRegistryMustAllow()
         {
             Restart("IsTranslateOn");
             var shown = new System.Collections.Generic.List<string>();
@@ -139,7 +143,7 @@ namespace Tests
         }
 
         [Fact]
-        public void CulturesComeFromTheLocalLanguagesFileWhenTheServerCannotBeReached()
+        public void CulturesFromLocalLanguagesFile()
         {
             Directory.CreateDirectory(Data + AppRegistry.ApplicationName);
             File.WriteAllText(Data + AppRegistry.ApplicationName + "/languages.xml",
@@ -159,7 +163,7 @@ namespace Tests
         }
 
         [Fact]
-        public void NumbersAreFormattedAndParsedInTheCurrentCulture()
+        public void NumberFormatsFollowCurrentCulture()
         {
             Assert.Equal(new[] { "3,46", "3,5", "4", "3,5" }, new[] { 2, 2, 0, -1 }.Select((dec, i) => T.FormatNumber(i == 0 ? 3.456 : 3.5, dec)));
             Assert.Equal(new[] { "3,50", "4" }, new[] { 2, 0 }.Select(dec => T.FormatDouble(3.5, dec)));
@@ -169,7 +173,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TabControllerDocksAFormAndKeepsAnotherDialogInItsHost()
+        public void CreateTabForDlgDocksFormOrKeepsDialogInHost()
         {
             var (oldPanel, oldHelper) = (TabController.DockPanel, TabController.TabControllerHelper);
             using (var main = new Form())
@@ -222,7 +226,7 @@ namespace Tests
         }
 
         [Fact]
-        public void CtrlAltTTogglesTranslateModeAndCtrlAltUReachesTheSecuritySystem()
+        public void CtrlAltTTogglesTranslateCtrlAltUAccessRights()
         {
             AllowTranslate();
             UserInterfaceTranslator.Translate = false;
@@ -275,7 +279,7 @@ namespace Tests
         }
 
         [Fact]
-        public void PropertiesSheetCreatesItsPagesOnLoadAndOkOrApplyAppliesEveryPageAndCloses()
+        public void OptionSheetCreatesPagesOnLoadOkAndApplyApplyAll()
         {
             foreach (string button in new[] { "OKBtn", "ApplyBtn" })
             {
@@ -293,7 +297,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ExportWritesTheInvoiceAsRichTextUnderTheUsersDocuments()
+        public void ExportWritesInvoiceRtfInDocuments()
         {
             var printReport = new PRINTENGINELib.PrintReport();
             new ReportExport().Export(new CRAXDRT.Report { ReportTitle = "Invoice 7" }, printReport);
@@ -305,7 +309,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TranslationComponentCopiesEachDesignerLabelIntoALabelExWithANewControlId()
+        public void TranslationComponentCopiesDesignerLabels()
         {
             using (var surface = new DesignSurface(typeof(Form)))
             {
