@@ -208,20 +208,34 @@ namespace Tests
             }
         }
 
+        [StructLayout(LayoutKind.Sequential, Size = 192)]
+        private struct XKeyEvent
+        {
+            public int type;
+            public IntPtr serial;
+            public int send_event;
+            public IntPtr display, window, root, subwindow, time;
+            public int x, y, x_root, y_root;
+            public uint state, keycode;
+            public int same_screen;
+        }
+
         [DllImport("libX11.so.6")] private static extern IntPtr XOpenDisplay(IntPtr name);
         [DllImport("libX11.so.6")] private static extern int XCloseDisplay(IntPtr display);
         [DllImport("libX11.so.6")] private static extern byte XKeysymToKeycode(IntPtr display, IntPtr keysym);
-        [DllImport("libX11.so.6")] private static extern int XSetInputFocus(IntPtr display, IntPtr window, int revertTo, IntPtr time);
-        [DllImport("libXtst.so.6")] private static extern int XTestFakeKeyEvent(IntPtr display, uint keycode, bool press, IntPtr delay);
+        [DllImport("libX11.so.6")] private static extern int XSendEvent(IntPtr display, IntPtr window, bool propagate, IntPtr mask, ref XKeyEvent e);
 
-        // Presses Ctrl+Alt+<letter> on the X server, as a user at the keyboard would.
+        // Ctrl, Alt and the letter go down and up in the form's window, as the X server delivers a user's keys.
         private static void PressCtrlAlt(Form form, char letter)
         {
             IntPtr display = XOpenDisplay(IntPtr.Zero);
-            XSetInputFocus(display, form.Handle, 2, IntPtr.Zero);
             var keys = new[] { 0xffe3, 0xffe9, letter }.Select(k => (uint)XKeysymToKeycode(display, (IntPtr)k)).ToList();
-            keys.ForEach(key => XTestFakeKeyEvent(display, key, true, IntPtr.Zero));
-            keys.ForEach(key => XTestFakeKeyEvent(display, key, false, IntPtr.Zero));
+            foreach (int type in new[] { 2, 3 })
+                foreach (var key in keys)
+                {
+                    var e = new XKeyEvent { type = type, display = display, window = form.Handle, keycode = key, same_screen = 1, state = key == keys[2] ? 4u | 8u : 0 };
+                    XSendEvent(display, form.Handle, false, (IntPtr)(type - 1), ref e);
+                }
             XCloseDisplay(display);
         }
 
