@@ -1,4 +1,9 @@
 namespace ORDERSUILib
 {
-    public class NewCategoryCommandFactory : UIACTIVEXLib.PopUpMenuFactory { }
+    public class NewCategoryCommandFactory : PRESISTENTCOMLib.PersistentSet<NewCategoryCommand> { }
+
+    public class NewCategoryCommand : UIACTIVEXLib.MenuCommand
+    {
+        protected internal override string TableName { get { return "newcategorycommand"; } }
+    }
 }

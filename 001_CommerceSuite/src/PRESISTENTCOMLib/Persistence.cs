@@ -3,10 +3,64 @@ using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.InteropServices;
+using System.Security.Cryptography;
+using System.Text;
 
 namespace PRESISTENTCOMLib
 {
+    /// <summary>
+    /// Finds classes by their COM class id, since Mono has no COM activation.
+    /// </summary>
+    internal static class ComClass
+    {
+        /// <summary>
+        /// The class id: the type's [Guid], else (Mono gives an empty GUID for a type without one)
+        /// a GUID made from the full type name.
+        /// </summary>
+        public static Guid ID(Type type)
+        {
+            if (type.GUID != Guid.Empty)
+                return type.GUID;
+            using (var md5 = MD5.Create())
+                return new Guid(md5.ComputeHash(Encoding.UTF8.GetBytes(type.FullName)));
+        }
+
+        /// <summary>The first class of the loaded assemblies that matches.</summary>
+        public static Type Find(Predicate<Type> match)
+        {
+            foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type[] types;
+                try
+                {
+                    types = assembly.GetTypes();
+                }
+                catch (ReflectionTypeLoadException e)
+                {
+                    types = e.Types;
+                }
+                catch (Exception)
+                {
+                    continue;
+                }
+                foreach (var type in types)
+                {
+                    try
+                    {
+                        if (type != null && type.IsClass && !type.IsAbstract && match(type))
+                            return type;
+                    }
+                    catch (Exception)
+                    {
+                    }
+                }
+            }
+            return null;
+        }
+    }
+
     /// <summary>
     /// An object that a set collection (PsetItemColForLoad) can hold.
     /// </summary>
@@ -149,7 +203,7 @@ namespace PRESISTENTCOMLib
         }
 
         /// <summary>A generator on the object's database whose table exists with all its columns.</summary>
-        protected internal IDGenerator.UniqueIDGenerator OpenDataBase()
+        protected internal virtual IDGenerator.UniqueIDGenerator OpenDataBase()
         {
             var connectionString = ConnectionString;
             lock (CheckedTables)
@@ -163,7 +217,8 @@ namespace PRESISTENTCOMLib
                     table.AddColumn("Name", "nvarchar", 255, false);
                     foreach (var column in Columns)
                         table.AddColumn(column.Name, column.SqlType, column.Size, false);
-                    table.UpDate(GetType().GUID.ToString("N"), TableName, GetType().GUID.ToString("N"));
+                    var classID = ComClass.ID(GetType()).ToString("N");
+                    table.UpDate(classID, TableName, classID);
                 }
             }
             var generator = new IDGenerator.UniqueIDGenerator();
@@ -246,6 +301,27 @@ namespace PRESISTENTCOMLib
                         Load(reader);
         }
 
+        /// <summary>The objects of the rows of the prototype's table that the condition selects, in id order.</summary>
+        internal static List<PersistentObject> Select(Func<PersistentObject> create, string condition, Action<SqlCommand> addParameters)
+        {
+            var objects = new List<PersistentObject>();
+            var prototype = create();
+            var generator = prototype.OpenDataBase();
+            var command = generator.Connection.CreateCommand();
+            command.CommandText = string.Format("SELECT * FROM [{0}] {1} ORDER BY [IntOID]", prototype.TableName, condition);
+            if (addParameters != null)
+                addParameters(command);
+            lock (command.Connection)
+                using (var reader = command.ExecuteReader())
+                    while (reader.Read())
+                    {
+                        var item = create();
+                        item.Load(reader);
+                        objects.Add(item);
+                    }
+            return objects;
+        }
+
         internal void Load(System.Data.IDataRecord record)
         {
             for (int i = 0; i < record.FieldCount; i++)
@@ -299,18 +375,8 @@ namespace PRESISTENTCOMLib
         public IPsetItemCol StrSeek(string pQuery)
         {
             var items = new PsetItemColForLoad();
-            var prototype = new T();
-            var generator = prototype.OpenDataBase();
-            var command = generator.Connection.CreateCommand();
-            command.CommandText = string.Format("SELECT * FROM [{0}] {1} ORDER BY [IntOID]", prototype.TableName, pQuery);
-            lock (command.Connection)
-                using (var reader = command.ExecuteReader())
-                    while (reader.Read())
-                    {
-                        var item = new T();
-                        item.Load(reader);
-                        items.AddItem(item);
-                    }
+            foreach (var item in PersistentObject.Select(() => new T(), pQuery, null))
+                items.AddItem(item);
             return items;
         }
     }

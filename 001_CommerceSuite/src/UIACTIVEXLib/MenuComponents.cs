@@ -1,6 +1,9 @@
 using System;
+using System.Linq;
 using System.Runtime.InteropServices;
+using COMPOSITEINTRFLib;
 using PRESISTENTCOMLib;
+using WinFormUserIterface;
 
 namespace UIACTIVEXLib
 {
@@ -17,68 +20,180 @@ namespace UIACTIVEXLib
     {
     }
 
+    /// <summary>
+    /// A menu of the database MenuData; its name is the translator's title for its id (32 hex
+    /// digits) where there is one, else the stored name.
+    /// </summary>
+    public abstract class MenuComponent : PersistentComponent
+    {
+        protected internal override string DataBaseName { get { return "MenuData"; } }
+
+        protected abstract string TitleID { get; }
+
+        public override string Name
+        {
+            get
+            {
+                var title = TitleID == null ? null : new WinFormUserIterface.UserInterfaceTranslator().GetControlData(TitleID);
+                return string.IsNullOrEmpty(title) ? base.Name : title;
+            }
+            set { base.Name = value; }
+        }
+
+        /// <summary>The class of the loaded assemblies whose [Guid] is the given one.</summary>
+        internal static Type FindClass(Guid clsid)
+        {
+            return ComClass.Find(type => type.IsDefined(typeof(GuidAttribute), false) && type.GUID == clsid);
+        }
+    }
+
     [ComVisible(true), Guid("85A03A9C-1B61-11D4-A489-0000E847A92C"), ClassInterface(ClassInterfaceType.None)]
-    public class PopUpMenuFactory : IPersistentSet
+    public class PopUpMenuFactory : PersistentSet<PopUpMenu>
     {
-        public IPsetItemCol GetPsetItemCol() { throw new NotImplementedException(); }
-        public IPsetItemCol StrSeek(string pQuery) { throw new NotImplementedException(); }
     }
 
-    public class PopUpMenu : IPopUpMenu, COMPOSITEINTRFLib.IComponent, ISharePersistObj, IPSetObject
+    public class PopUpMenu : MenuComponent, IPopUpMenu
     {
-        public object MenuType { get; set; }
-        public string Name { get; set; }
-        public int IntOID { get; set; }
-        public IPsetItemCol GetCollection() { throw new NotImplementedException(); }
-        public void Add(COMPOSITEINTRFLib.IComponent component) { throw new NotImplementedException(); }
-        public void Update() { throw new NotImplementedException(); }
-        public void Refresh() { throw new NotImplementedException(); }
+        protected internal override string TableName { get { return "popupmenu"; } }
+        protected internal override PersistentColumn[] Columns { get { return new[] { new PersistentColumn("MenuType", "nvarchar", 32) }; } }
+        protected override string TitleID { get { return GetString("MenuType"); } }
+
+        /// <summary>The menu's type as 32 hex digits.</summary>
+        public object MenuType
+        {
+            get { return GetString("MenuType"); }
+            set { SetValue("MenuType", value == null ? null : new Guid(value.ToString()).ToString("N")); }
+        }
     }
 
-    public class MenuCommand : IMenuCommand, COMPOSITEINTRFLib.IComponent, ISharePersistObj, IPSetObject
+    public class MenuCommand : MenuComponent, IMenuCommand
     {
-        public int CommandType { get; set; }
-        public int MenuPosition { get; set; }
-        public Guid CommandID { get; set; }
-        public string Name { get; set; }
-        public int IntOID { get; set; }
-        public IPsetItemCol GetCollection() { throw new NotImplementedException(); }
-        public void Add(COMPOSITEINTRFLib.IComponent component) { throw new NotImplementedException(); }
-        public void Update() { throw new NotImplementedException(); }
-        public void Refresh() { throw new NotImplementedException(); }
+        protected internal override string TableName { get { return "menucommand"; } }
+        protected internal override PersistentColumn[] Columns
+        {
+            get
+            {
+                return new[] { new PersistentColumn("CommandType", "int"), new PersistentColumn("MenuPosition", "int"),
+                    new PersistentColumn("CommandID", "nvarchar", 32) };
+            }
+        }
+        protected override string TitleID { get { return CommandID.ToString("N"); } }
+
+        public int CommandType { get { return GetInt("CommandType"); } set { SetValue("CommandType", value); } }
+        public int MenuPosition { get { return GetInt("MenuPosition"); } set { SetValue("MenuPosition", value); } }
+        public Guid CommandID { get { return GetGuid("CommandID"); } set { SetValue("CommandID", value); } }
     }
 
     public class MenuCommandView : MenuCommand, IMenuCommandView
     {
-        public Guid TheViewGuid { get; set; }
-        public int ResourceID { get; set; }
-        public int View(object Object, int ParentWindow, int ViewInFrame) { throw new NotImplementedException(); }
+        protected internal override string TableName { get { return "menucommandview"; } }
+        protected internal override PersistentColumn[] Columns
+        {
+            get { return base.Columns.Concat(new[] { new PersistentColumn("TheViewGuid", "nvarchar", 32), new PersistentColumn("ResourceID", "int") }).ToArray(); }
+        }
+
+        public Guid TheViewGuid { get { return GetGuid("TheViewGuid"); } set { SetValue("TheViewGuid", value); } }
+        public int ResourceID { get { return GetInt("ResourceID"); } set { SetValue("ResourceID", value); } }
+
+        /// <summary>Opens the view: the IDialog of the class whose [Guid] is TheViewGuid.</summary>
+        public int View(object Object, int ParentWindow, int ViewInFrame)
+        {
+            var viewClass = FindClass(TheViewGuid);
+            if (viewClass == null)
+                throw new COMException("Class not registered", unchecked((int)0x80040154));
+            return (Activator.CreateInstance(viewClass) as IDialog).View(Object, ParentWindow, ViewInFrame);
+        }
     }
 
     public class MenuCommandEdit : MenuCommand, IEditCommand
     {
-        public int Edit(object EditObj) { throw new NotImplementedException(); }
+        protected internal override string TableName { get { return "menucommandedit"; } }
+
+        /// <summary>
+        /// Opens the edit view of the object: the first view command of the menu that the menu map
+        /// of the object's class (AccesorType) gives.
+        /// </summary>
+        public int Edit(object EditObj)
+        {
+            var classID = ComClass.ID(EditObj.GetType());
+            var map = new MenuMapFactory().GetPsetItemCol().ToList<MenuMap>().FirstOrDefault(item => item.AccesorType == classID);
+            var view = map == null ? null : map.TheMenu as MenuCommandView;
+            if (view == null && map != null && map.TheMenu is IComponent)
+                view = (map.TheMenu as IComponent).GetCollection().ToList<MenuCommandView>().FirstOrDefault();
+            if (view == null)
+                return UserResponse.UR_CANCEL;
+            return view.View(EditObj, 0, 0);
+        }
     }
 
-    public class MenuCommandFactory : PopUpMenuFactory { }
-    public class MenuCommandEditFactory : PopUpMenuFactory { }
-    public class MenuCommandViewFactory : PopUpMenuFactory { }
-    public class MenuCommandNewFactory : PopUpMenuFactory { }
-    public class MenuMapFactory : PopUpMenuFactory { }
-
-    public class MenuMap : ISharePersistObj
+    public class MenuCommandNew : MenuCommand
     {
-        public Guid AccesorType { get; set; }
-        public object TheMenu { get; set; }
-        public string Name { get; set; }
-        public int IntOID { get; set; }
-        public void Update() { throw new NotImplementedException(); }
-        public void Refresh() { throw new NotImplementedException(); }
+        protected internal override string TableName { get { return "menucommandnew"; } }
+    }
+
+    public class MenuCommandFactory : PersistentSet<MenuCommand> { }
+    public class MenuCommandEditFactory : PersistentSet<MenuCommandEdit> { }
+    public class MenuCommandViewFactory : PersistentSet<MenuCommandView> { }
+    public class MenuCommandNewFactory : PersistentSet<MenuCommandNew> { }
+    public class MenuMapFactory : PersistentSet<MenuMap> { }
+
+    /// <summary>The menu of a type of list or object (AccesorType).</summary>
+    public class MenuMap : PersistentObject
+    {
+        private object _TheMenu;
+
+        protected internal override string DataBaseName { get { return "MenuData"; } }
+        protected internal override string TableName { get { return "menumap"; } }
+        protected internal override PersistentColumn[] Columns
+        {
+            get { return new[] { new PersistentColumn("AccesorType", "nvarchar", 32), new PersistentColumn("TheMenu", "int") }; }
+        }
+
+        public Guid AccesorType { get { return GetGuid("AccesorType"); } set { SetValue("AccesorType", value); } }
+
+        /// <summary>The stored menu (a component of MenuData) whose IntOID the map keeps.</summary>
+        public object TheMenu
+        {
+            get
+            {
+                if (_TheMenu == null && GetInt("TheMenu") != 0)
+                {
+                    IComponent menu;
+                    new PopUpMenu().ReadComponents("WHERE [IntOID] = @id", GetInt("TheMenu")).TryGetValue(GetInt("TheMenu"), out menu);
+                    _TheMenu = menu;
+                }
+                return _TheMenu;
+            }
+            set { _TheMenu = value; }
+        }
+
+        public override void Update()
+        {
+            var menu = _TheMenu as ISharePersistObj;
+            if (menu != null)
+            {
+                if (menu.IntOID == 0)
+                    menu.Update();
+                SetValue("TheMenu", menu.IntOID);
+            }
+            base.Update();
+        }
+
+        public override void Refresh()
+        {
+            base.Refresh();
+            _TheMenu = null;
+        }
     }
 
     /// <summary>The menu click handler: runs the clicked command.</summary>
     public class TrackMenu : IMenuClickIt
     {
-        public void ClickMenuCommand(IMenuCommand The_Command) { throw new NotImplementedException(); }
+        public void ClickMenuCommand(IMenuCommand The_Command)
+        {
+            var view = The_Command as MenuCommandView;
+            if (view != null)
+                view.View(null, 0, 0);
+        }
     }
 }

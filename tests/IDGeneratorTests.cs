@@ -1,0 +1,127 @@
+using System;
+using System.Data.SqlClient;
+using System.Diagnostics;
+using System.Reflection;
+using System.Threading;
+using CommerceSuite;
+using IDGenerator;
+using UIACTIVEXLib;
+using Xunit;
+
+namespace Tests
+{
+    public class IDGeneratorTests
+    {
+        static readonly string App = "IDGeneratorTests" + Guid.NewGuid().ToString("N");
+
+        public IDGeneratorTests()
+        {
+            AppRegistry.ApplicationName = App;
+        }
+
+        static string NewDatabase()
+        {
+            return "sqlnet;" + TestDatabase.ConnectionString("IdGen" + Guid.NewGuid().ToString("N").Substring(0, 8));
+        }
+
+        static Table NewTable(string connectionString, params string[] columns)
+        {
+            var table = new Table() { TableName = "Items", ConnectionData = new ConnectionData() { ConnectionString = connectionString } };
+            foreach (var column in columns)
+                table.AddColumn(column, "int", 0, column == "IntOID");
+            return table;
+        }
+
+        static object Scalar(string connectionString, string sql)
+        {
+            using (var connection = new SqlConnection(UniqueIDGenerator.GetConnectionString(connectionString)))
+            {
+                connection.Open();
+                var command = connection.CreateCommand();
+                command.CommandText = sql;
+                return command.ExecuteScalar();
+            }
+        }
+
+        static void AddCommandText(string connectionString, string sql, int id, SQLCommandType type)
+        {
+            typeof(TransactionManager).GetMethod("AddCommandText", BindingFlags.NonPublic | BindingFlags.Static)
+                .Invoke(null, new object[] { UniqueIDGenerator.GetConnectionString(connectionString), sql, id, type });
+        }
+
+        static void WaitFor(Func<bool> done)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!done() && watch.ElapsedMilliseconds < 10000)
+                Thread.Sleep(100);
+        }
+
+        [Fact]
+        public void UpDateCreatesAndRegistersTheTableOnceAndAddsNewColumns()
+        {
+            var database = NewDatabase();
+            NewTable(database, "IntOID", "Price").UpDate("11111111111111111111111111111111", "Items", "f");
+            NewTable(database, "IntOID", "Price", "Amount").UpDate("11111111111111111111111111111111", "Items", "f");
+            Scalar(database, "INSERT INTO Items (IntOID, Price, Amount) VALUES (1, 5, 7)");
+
+            var generator = new UniqueIDGenerator();
+            generator.SetDataBaseConnection(database);
+            var recordset = generator.ExecuteReader("SELECT IntOID, Price, Amount FROM Items");
+            Assert.True(recordset.MoveNext());
+            Assert.Equal(7, Convert.ToInt32(recordset.GetValue("AMOUNT")));
+            Assert.Equal(5, Convert.ToInt32(recordset.GetValue("price")));
+            Assert.Equal(1, Convert.ToInt32(Scalar(database, "SELECT COUNT(*) FROM orgsource WHERE sourcename = 'Items'")));
+        }
+
+        [Fact]
+        public void NextIDAscendsOnAPooledOpenConnection()
+        {
+            var database = NewDatabase();
+            NewTable(database, "IntOID").UpDate("22222222222222222222222222222222", "Items", "f");
+            var generator = new UniqueIDGenerator();
+            generator.SetDataBaseConnection(database);
+            int first = generator.NextID, second = generator.NextID;
+            Assert.True(first > 0 && second > first);
+            Assert.Equal(System.Data.ConnectionState.Open, UniqueIDGenerator.ConnectionsPool[UniqueIDGenerator.GetConnectionString(database)].State);
+        }
+
+        [Fact]
+        public void CommitWritesQueuedNewObjectsThenEnlistedOnes()
+        {
+            var database = TestDatabase.Register("MenuData");
+            var stored = new PopUpMenu() { Name = "stored" };
+            stored.Update();
+            new TransactionManager().StartTransaction();
+            var created = new PopUpMenu() { Name = "created" };
+            created.Update();
+            stored.Name = "changed";
+            stored.Update();
+            Assert.Null(Scalar(database, "SELECT Name FROM popupmenu WHERE IntOID = " + created.IntOID));
+            new TransactionManager().Commit();
+
+            WaitFor(() => "changed" == (Scalar(database, "SELECT Name FROM popupmenu WHERE IntOID = " + stored.IntOID) as string)?.Trim());
+            Assert.Equal("changed", (Scalar(database, "SELECT Name FROM popupmenu WHERE IntOID = " + stored.IntOID) as string).Trim());
+            Assert.Equal("created", (Scalar(database, "SELECT Name FROM popupmenu WHERE IntOID = " + created.IntOID) as string).Trim());
+        }
+
+        [Fact]
+        public void QueuedCommandsKeepTheLastUpdatePerIdSkipFailuresAndNeedATransaction()
+        {
+            var database = NewDatabase();
+            NewTable(database, "IntOID", "Price").UpDate("33333333333333333333333333333333", "Items", "f");
+            new TransactionManager().StartTransaction();
+            AddCommandText(database, "INSERT INTO NoSuchTable (IntOID) VALUES (1)", 1, SQLCommandType.InsertObject);
+            AddCommandText(database, "INSERT INTO Items (IntOID, Price) VALUES (1, 1)", 1, SQLCommandType.InsertObject);
+            AddCommandText(database, "UPDATE Items SET Price = Price + 10 WHERE IntOID = 1", 1, SQLCommandType.UpdateObject);
+            AddCommandText(database, "UPDATE Items SET Price = Price + 100 WHERE IntOID = 1", 1, SQLCommandType.UpdateObject);
+            AddCommandText(database, "INSERT INTO Items (IntOID, Price) VALUES (2, 2)", 2, SQLCommandType.InsertObject);
+            new TransactionManager().Commit();
+
+            WaitFor(() => Convert.ToInt32(Scalar(database, "SELECT COUNT(*) FROM Items")) == 2 && !TransactionManager.TransactionActive);
+            Assert.Equal(101, Convert.ToInt32(Scalar(database, "SELECT Price FROM Items WHERE IntOID = 1")));
+            Assert.Equal(2, Convert.ToInt32(Scalar(database, "SELECT Price FROM Items WHERE IntOID = 2")));
+            var error = Assert.Throws<TargetInvocationException>(() => AddCommandText(database, "SELECT 1", 3, SQLCommandType.InsertObject));
+            Assert.Equal("Invalid state of transaction", error.InnerException.Message);
+        }
+    }
+}
