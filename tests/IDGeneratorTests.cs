@@ -1,6 +1,5 @@
 using System;
 using System.Data.SqlClient;
-using System.Diagnostics;
 using System.Reflection;
 using System.Threading;
 using CommerceSuite;
@@ -51,8 +50,7 @@ namespace Tests
 
         static void WaitFor(Func<bool> done)
         {
-            var watch = Stopwatch.StartNew();
-            while (!done() && watch.ElapsedMilliseconds < 10000)
+            for (int i = 0; i < 100 && !done(); i++)
                 Thread.Sleep(100);
         }
 
@@ -88,7 +86,7 @@ namespace Tests
         [Fact]
         public void CommitWritesQueuedNewObjectsThenEnlistedOnes()
         {
-            var database = TestDatabase.Register("MenuData");
+            var database = TestDatabase.ConnectionString(TestDatabase.Register("MenuData"));
             var stored = new PopUpMenu() { Name = "stored" };
             stored.Update();
             new TransactionManager().StartTransaction();
@@ -96,12 +94,14 @@ namespace Tests
             created.Update();
             stored.Name = "changed";
             stored.Update();
-            Assert.Null(Scalar(database, "SELECT Name FROM popupmenu WHERE IntOID = " + created.IntOID));
+            Func<int, string> name = id => Scalar(database, "SELECT Name FROM popupmenu WHERE IntOID = " + id) as string;
+            Assert.Null(name(created.IntOID));
+            Assert.Equal("stored", name(stored.IntOID));
             new TransactionManager().Commit();
 
-            WaitFor(() => "changed" == (Scalar(database, "SELECT Name FROM popupmenu WHERE IntOID = " + stored.IntOID) as string)?.Trim());
-            Assert.Equal("changed", (Scalar(database, "SELECT Name FROM popupmenu WHERE IntOID = " + stored.IntOID) as string).Trim());
-            Assert.Equal("created", (Scalar(database, "SELECT Name FROM popupmenu WHERE IntOID = " + created.IntOID) as string).Trim());
+            WaitFor(() => name(stored.IntOID) == "changed");
+            Assert.Equal("changed", name(stored.IntOID));
+            Assert.Equal("created", name(created.IntOID));
         }
 
         [Fact]

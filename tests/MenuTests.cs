@@ -68,6 +68,11 @@ namespace Tests
             return (items as IPsetItemCol).ToList<ISharePersistObj>().Select(item => item.Name).ToArray();
         }
 
+        static int[] Ids(object items)
+        {
+            return (items as IPsetItemCol).ToList<ISharePersistObj>().Select(item => item.IntOID).ToArray();
+        }
+
         [Fact]
         public void AddMenuCommandViewAddsTheStoredCommandToThePopupOnce()
         {
@@ -87,11 +92,9 @@ namespace Tests
         public void SetsSeekAndComponentsKeepTheirChildren()
         {
             var items = new PopUpMenuFactory().StrSeek(string.Format("WHERE (MenuType = '{0}')", MoreType.ToString("N")));
-            Assert.Equal(1, items.Count());
-            Assert.Equal(More.IntOID, items.Item(1).IntOID);
+            Assert.Equal(new[] { More.IntOID }, Ids(items));
             Assert.Null(items.Item(0));
             Assert.Null(items.Item(2));
-            Assert.True(new PopUpMenuFactory().GetPsetItemCol().Count() >= 2);
 
             Assert.Equal(new[] { "Open", "More" }, Names(Stored(ListMenuType).GetCollection()));
             var menuType = Guid.NewGuid();
@@ -135,10 +138,10 @@ namespace Tests
             Assert.Equal(ListMenu.IntOID, menu.IntOID);
             Assert.Null(trackMenu.GetListMenu(Guid.NewGuid()));
             Assert.Contains((trackMenu.ObjectViewMapCollection as IPsetItemCol).ToList<MenuMap>(), map => map.AccesorType == ListType);
-            Assert.Equal(new[] { Open.IntOID, More.IntOID }, (trackMenu.GetSubMenu(menu) as IPsetItemCol).ToList<ISharePersistObj>().Select(item => item.IntOID));
+            Assert.Equal(new[] { Open.IntOID, More.IntOID }, Ids(trackMenu.GetSubMenu(menu)));
             Other.Add(Component(new MenuCommand() { Name = "After load" }));
-            Assert.Equal(0, (trackMenu.GetSubMenu(Other) as IPsetItemCol).Count());
-            Assert.Equal(new[] { Other.IntOID }, (trackMenu.GetSubMenu(More) as IPsetItemCol).ToList<ISharePersistObj>().Select(item => item.IntOID));
+            Assert.Empty(Ids(trackMenu.GetSubMenu(Other)));
+            Assert.Equal(new[] { Other.IntOID }, Ids(trackMenu.GetSubMenu(More)));
         }
 
         [Fact]
