@@ -112,8 +112,8 @@ namespace Tests
         [Fact]
         public void NamesAreTheTranslatorsTitlesWhereThereAreSome()
         {
-            var culture = ControlsLocalizationForm.SelectedCulture;
-            ControlsLocalizationForm.SelectedCulture = new CultureInfo("is-IS");
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("is-IS");
             try
             {
                 new UserInterfaceTranslator().SetControlTitle(MoreType.ToString("N"), "Meira");
@@ -126,7 +126,7 @@ namespace Tests
             }
             finally
             {
-                ControlsLocalizationForm.SelectedCulture = culture;
+                Thread.CurrentThread.CurrentCulture = culture;
             }
         }
 
