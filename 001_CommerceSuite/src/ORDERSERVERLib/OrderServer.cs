@@ -1,5 +1,7 @@
 using System;
+using System.Linq;
 using PRESISTENTCOMLib;
+using UNITMEASURELib;
 
 namespace ORDERSERVERLib
 {
@@ -8,15 +10,61 @@ namespace ORDERSERVERLib
         string Email { get; }
     }
 
-    public class SalesDepartmentFactory : IPersistentSet
+    /// <summary>A customer or supplier (database OrderServer), found by its phone number when it calls.</summary>
+    public class FinanceParty : PersistentObject, IFinanceParty
     {
-        public IPsetItemCol GetPsetItemCol() { throw new NotImplementedException(); }
-        public IPsetItemCol StrSeek(string pQuery) { throw new NotImplementedException(); }
+        protected internal override string DataBaseName { get { return "OrderServer"; } }
+        protected internal override string TableName { get { return "financeparty"; } }
+        protected internal override PersistentColumn[] Columns
+        {
+            get { return new[] { new PersistentColumn("Email", "nvarchar", 255), new PersistentColumn("Phone", "nvarchar", 50) }; }
+        }
+
+        public string Email { get { return GetString("Email"); } set { SetValue("Email", value); } }
+        public string Phone { get { return GetString("Phone"); } set { SetValue("Phone", value); } }
     }
 
-    public class SalesDepartment
+    public class SalesDepartmentFactory : PersistentSet<SalesDepartment>
     {
-        public IPsetItemCol GetCurrency() { throw new NotImplementedException(); }
-        public void AddCurrency(UNITMEASURELib.IUnit unit) { throw new NotImplementedException(); }
+    }
+
+    /// <summary>A sales department (database OrderServer) and the currencies it sells in.</summary>
+    public class SalesDepartment : PersistentObject
+    {
+        protected internal override string DataBaseName { get { return "OrderServer"; } }
+        protected internal override string TableName { get { return "salesdepartment"; } }
+        protected internal override PersistentColumn[] Columns { get { return new PersistentColumn[0]; } }
+
+        /// <summary>The department's currencies (units).</summary>
+        public IPsetItemCol GetCurrency()
+        {
+            var items = new PsetItemColForLoad();
+            new SalesDepartmentCurrency().OpenDataBase();
+            foreach (var unit in PersistentObject.Select(() => new Unit(),
+                "WHERE [IntOID] IN (SELECT [Currency] FROM [salesdepartmentcurrency] WHERE [SalesDepartment] = @id)",
+                command => command.Parameters.AddWithValue("@id", IntOID)))
+                items.AddItem(unit);
+            return items;
+        }
+
+        /// <summary>Adds a stored unit to the department's currencies.</summary>
+        public void AddCurrency(IUnit unit)
+        {
+            new SalesDepartmentCurrency() { SalesDepartment = IntOID, Currency = ((ISharePersistObj)unit).IntOID }.Update();
+        }
+    }
+
+    /// <summary>A currency (a stored unit) of a sales department.</summary>
+    public class SalesDepartmentCurrency : PersistentObject
+    {
+        protected internal override string DataBaseName { get { return "OrderServer"; } }
+        protected internal override string TableName { get { return "salesdepartmentcurrency"; } }
+        protected internal override PersistentColumn[] Columns
+        {
+            get { return new[] { new PersistentColumn("SalesDepartment", "int"), new PersistentColumn("Currency", "int") }; }
+        }
+
+        public int SalesDepartment { get { return GetInt("SalesDepartment"); } set { SetValue("SalesDepartment", value); } }
+        public int Currency { get { return GetInt("Currency"); } set { SetValue("Currency", value); } }
     }
 }
