@@ -1,28 +1,124 @@
 using System;
+using System.Linq;
 using System.Runtime.InteropServices;
+using System.Security.Cryptography;
+using PRESISTENTCOMLib;
 
 namespace SECURITYSYSTEMLib
 {
-    [ComVisible(true), Guid("3E13BBB2-9FAD-4CCC-98FF-462AD136E256")]
+    /// <summary>
+    /// The security system of the process: the logged-on account and the access-right setup mode,
+    /// the same for every instance.
+    /// </summary>
+    [ComVisible(true), Guid("3E13BBB2-9FAD-4CCC-98FF-462AD136E256"), ClassInterface(ClassInterfaceType.None)]
     public class SecuritySystemController
     {
-        public int InSetAccessRightMode { get; set; }
-        public UserAccount GetLogonAcount() { throw new NotImplementedException(); }
+        private static int AccessRightMode;
+        private static UserAccount LogonAccount;
+
+        public int InSetAccessRightMode { get { return AccessRightMode; } set { AccessRightMode = value; } }
+
+        /// <summary>The account that logged on, or null before a logon.</summary>
+        public UserAccount GetLogonAcount()
+        {
+            return LogonAccount;
+        }
+
+        /// <summary>The stored account of that name (in any case) when the password is its own; it becomes the logged-on account.</summary>
+        public UserAccount Logon(string name, string password)
+        {
+            var account = PersistentObject.Select(() => new UserAccount(), "", null).Cast<UserAccount>()
+                .FirstOrDefault(item => string.Equals(item.Name, name, StringComparison.OrdinalIgnoreCase) && item.IsPassword(password));
+            if (account != null)
+                LogonAccount = account;
+            return account;
+        }
     }
 
-    public class UserAccount
+    /// <summary>A user (database SecurityData): a salted hash of the password and the security key.</summary>
+    public class UserAccount : PersistentObject
     {
-        public string Name { get; set; }
-        public SecurityKey theSecurityKey { get; set; }
+        protected internal override string DataBaseName { get { return "SecurityData"; } }
+        protected internal override string TableName { get { return "useraccount"; } }
+        protected internal override PersistentColumn[] Columns
+        {
+            get { return new[] { new PersistentColumn("Password", "nvarchar", 100), new PersistentColumn("SecurityKey", "int") }; }
+        }
+
+        public SecurityKey theSecurityKey
+        {
+            get
+            {
+                return PersistentObject.Select(() => new SecurityKey(), "WHERE [IntOID] = @id",
+                    command => command.Parameters.AddWithValue("@id", GetInt("SecurityKey"))).FirstOrDefault() as SecurityKey;
+            }
+            set { SetValue("SecurityKey", value == null ? 0 : value.IntOID); }
+        }
+
+        public void SetPassword(string password)
+        {
+            var salt = new byte[16];
+            using (var random = RandomNumberGenerator.Create())
+                random.GetBytes(salt);
+            SetValue("Password", Convert.ToBase64String(salt) + ":" + Hash(password, salt));
+        }
+
+        public bool IsPassword(string password)
+        {
+            var stored = (GetString("Password") ?? "").Split(':');
+            return stored.Length == 2 && Hash(password, Convert.FromBase64String(stored[0])) == stored[1];
+        }
+
+        private static string Hash(string password, byte[] salt)
+        {
+            using (var hash = new Rfc2898DeriveBytes(password ?? "", salt, 10000))
+                return Convert.ToBase64String(hash.GetBytes(32));
+        }
     }
 
-    public class SecurityKey
+    /// <summary>A security key (database SecurityData): the locks of the commands for the accounts that hold it.</summary>
+    public class SecurityKey : PersistentObject
     {
-        public SecurityLock GetLock(Guid commandID) { throw new NotImplementedException(); }
+        protected internal override string DataBaseName { get { return "SecurityData"; } }
+        protected internal override string TableName { get { return "securitykey"; } }
+        protected internal override PersistentColumn[] Columns { get { return new PersistentColumn[0]; } }
+
+        /// <summary>The key's lock of the command, or null when it has none.</summary>
+        public SecurityLock GetLock(Guid commandID)
+        {
+            return PersistentObject.Select(() => new SecurityLock(), "WHERE [SecurityKey] = @key AND [CommandID] = @command",
+                command =>
+                {
+                    command.Parameters.AddWithValue("@key", IntOID);
+                    command.Parameters.AddWithValue("@command", commandID.ToString("N"));
+                }).FirstOrDefault() as SecurityLock;
+        }
+
+        /// <summary>Gives the command the access type for this key (2: no access).</summary>
+        public void SetLock(Guid commandID, int accessType)
+        {
+            var theLock = GetLock(commandID) ?? new SecurityLock() { SecurityKey = IntOID, CommandID = commandID };
+            theLock.AccessType = accessType;
+            theLock.Update();
+        }
     }
 
-    public class SecurityLock
+    /// <summary>The access type (2: no access) of a command for a security key (database SecurityData).</summary>
+    public class SecurityLock : PersistentObject
     {
-        public int AccessType { get; set; }
+        protected internal override string DataBaseName { get { return "SecurityData"; } }
+        protected internal override string TableName { get { return "securitylock"; } }
+        protected internal override PersistentColumn[] Columns
+        {
+            get
+            {
+                return new[] { new PersistentColumn("SecurityKey", "int"), new PersistentColumn("CommandID", "nvarchar", 32),
+                    new PersistentColumn("AccessType", "int") };
+            }
+        }
+
+        public int SecurityKey { get { return GetInt("SecurityKey"); } set { SetValue("SecurityKey", value); } }
+        public Guid CommandID { get { return GetGuid("CommandID"); } set { SetValue("CommandID", value); } }
+        public int AccessType { get { return GetInt("AccessType"); } set { SetValue("AccessType", value); } }
     }
 }
