@@ -206,6 +206,11 @@ namespace PRESISTENTCOMLib
         protected internal virtual IDGenerator.UniqueIDGenerator OpenDataBase()
         {
             var connectionString = ConnectionString;
+            var generator = new IDGenerator.UniqueIDGenerator();
+            generator.SetDataBaseConnection(connectionString);
+            // Opened first: a database that can't be reached gives its SqlException (not the closed
+            // connection of the table check) and leaves its tables to be checked again.
+            var connection = generator.Connection;
             lock (CheckedTables)
             {
                 if (CheckedTables.Add(IDGenerator.UniqueIDGenerator.GetConnectionString(connectionString).ToLower() + "|" + TableName.ToLower()))
@@ -221,8 +226,6 @@ namespace PRESISTENTCOMLib
                     table.UpDate(classID, TableName, classID);
                 }
             }
-            var generator = new IDGenerator.UniqueIDGenerator();
-            generator.SetDataBaseConnection(connectionString);
             return generator;
         }
 
