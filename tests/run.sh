@@ -28,7 +28,7 @@ done
 
 mkdir -p "$work/home"
 HOME="$work/home" MONO_IOMAP=all MONO_REGISTRY_PATH="$work/registry" COMMERCE_SERVICES_DATA="$work/services.json" \
-    xvfb-run -a mono "$runner" tests/bin/Debug/net48/Tests.dll -noshadow -parallel none -noappdomain \
+    xvfb-run -a -n $((100 + $$ % 400)) mono "$runner" tests/bin/Debug/net48/Tests.dll -noshadow -parallel none -noappdomain \
     2>&1 | tee "$work/log"
 kill "$sql_pid" "$services_pid" 2>/dev/null
 wait 2>/dev/null
