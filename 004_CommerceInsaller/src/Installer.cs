@@ -167,7 +167,7 @@ namespace CommerceInsaller
 			}
 			return "";
 		}
-		private static void AddFirewallException(string appName)
+		internal static void AddFirewallException(string appName)
 		{
 			// An existing "<appName> SQL" rule makes this a no-op, so repeat installs do not add
 			// duplicate rules.
