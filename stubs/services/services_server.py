@@ -7,7 +7,7 @@
 # DATA_FILE (read again on every request; a missing file is empty data):
 # {"owners": [{"UserName": "", "Password": "", "CredentialID": "<guid>",
 #              "AppRegistrations": [{"SerialNumber": "", "ApplicationID": ""}]}],
-#  "apps": [{"ProductID": "<guid>", "AppGuid": "", "AppID": "", "AppName": "", "Rent": false,
+#  "apps": [{"ProductID": "<guid>", "AppID": "", "Rent": false,
 #            "NativeLocks": [{"LockID": "", "LockName": ""}]}],
 #  "resourceGroups": [{"SerialNumber": "", "DeviceID": "", "ApplicationID": "", "CloudSQLConnectionString": ""}]}
 import json
@@ -22,7 +22,7 @@ NIL_GUID = "00000000-0000-0000-0000-000000000000"
 
 # The members of each data contract that the suite reads, in the order the serializer expects (ordinal).
 MEMBERS = {
-    "AppInfo": ["AppGuid", "AppID", "AppName", "NativeLocks", "Rent"],
+    "AppInfo": ["AppID", "NativeLocks", "Rent"],
     "NativeLock": ["LockID", "LockName"],
     "AppOwnerEntry": ["AppRegistrations"],
     "AppRegistrationEntry": ["ApplicationID", "SerialNumber"],
