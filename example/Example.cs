@@ -38,6 +38,8 @@ namespace Example
                     Console.WriteLine("stored {0} {{{1}}}", view.FullName, view.GUID);
                 return 0;
             }
+            // As the start does before the main window: the product's app lockers, which the licence view reads.
+            DataLock.GetDataLockInfos();
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             // What a menu or a view throws is shown, as the suite's frame shows it.
