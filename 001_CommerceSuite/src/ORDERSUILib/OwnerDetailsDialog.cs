@@ -63,7 +63,8 @@ namespace ORDERSUILib
 
         public int ViewModal(object Object)
         {
-            var info = Object as SalesGenInfo;
+            // Opened from a menu with no object, it edits the company's stored info (or new info).
+            var info = Object as SalesGenInfo ?? ((new SalesGenInfoFactory() as PRESISTENTCOMLib.IPersistentSet).GetPsetItemCol().Item(1) as SalesGenInfo ?? new SalesGenInfo());
             Title.Text = info.Title;
             ProductUser.Text = info.ProductUser;
             Email.Text = info.Email;
