@@ -50,7 +50,8 @@ namespace Example
 
         /// <summary>
         /// Registers MenuData when it is not yet registered, stores the start menu and one command view
-        /// per view of the suite (each IDialog class with a [Guid]); the command's id is the view's.
+        /// per view of the suite (each IDialog class with a [Guid] but the access-rights dialog, which the
+        /// main window opens on a command in access-right mode); the command's id is the view's.
         /// </summary>
         public static Type[] StoreMenu(string connectionString)
         {
@@ -70,7 +71,9 @@ namespace Example
                 types = e.Types.Where(type => type != null).ToArray();  // the WPF classes don't load under Mono
             }
             var views = types.Where(type => type.IsClass && !type.IsAbstract && type.IsDefined(typeof(GuidAttribute), false)
-                && type.GetInterfaces().Contains(typeof(UIACTIVEXLib.IDialog))).OrderBy(type => type.Name).ToArray();
+                && type.GetInterfaces().Contains(typeof(UIACTIVEXLib.IDialog))
+                && type != typeof(SECURITYSYSTEMUILib.AccessRightsDlg))  // a view of a menu command, not of the menu
+                .OrderBy(type => type.Name).ToArray();
             for (int i = 0; i < views.Length; i++)
                 RegisterMenu.AddMenuCommandView(new Guid(StartMenuType), views[i].Name, views[i].GUID, views[i].GUID, i + 1);
             return views;
