@@ -38,6 +38,8 @@ namespace CommerceSuite
                 AppRegistry.CreateSubKey(@"HKEY_CURRENT_USER\SOFTWARE\ZaldavexSoftware\Commerce\Settings\");
             }
 
+            // The app lockers are loaded first: the licence dialog below reads the current one.
+            SoftwareLock.DataLock.GetDataLockInfos();
             SOFTWARELOCKERLib.TimePeriodLocker locker = new SOFTWARELOCKERLib.TimePeriodLocker();
             locker.SetLock("{D9EFB322-22E6-4723-9A53-09F3C01B78C2}", 15);
             // When the period lock reports locked, the licence dialog gets one chance. Start-up
@@ -53,7 +55,6 @@ namespace CommerceSuite
                 }
             }   
 
-            SoftwareLock.DataLock.GetDataLockInfos();
             // A failed initialisation closes the splash screen before the menus or the timer are
             // set up.
             if (!CommerceForm.Initialize())
