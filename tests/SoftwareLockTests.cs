@@ -159,16 +159,25 @@ namespace Tests
         }
 
         [Fact]
-        public void CloudTabListsTheResourceGroupsThatHaveACloudConnectionString()
+        public void CloudTabAppearsWithTheResourceGroupsThatHaveACloudConnectionString()
         {
             Locker.CurrentAppLocker = new Locker { AppID = "Perpetual" };
             var device = Locker.GetWebDeviceID();
             Services(groups: "{'SerialNumber':'" + LockCode + "','DeviceID':'" + device + "','CloudSQLConnectionString':'Data Source=shop.database.windows.net;User ID=shop'}," +
                 "{'SerialNumber':'" + LockCode + "','DeviceID':'" + device + "','CloudSQLConnectionString':''}," +
                 "{'SerialNumber':'other','DeviceID':'" + device + "','CloudSQLConnectionString':'Data Source=elsewhere;User ID=stranger'}");
+            // The lookup starts when the sole local database is OrderServer; its answer adds the Cloud tab.
+            AppRegistry.CreateSubKey(@"HKEY_CURRENT_USER\SOFTWARE\ZaldavexSoftware\Commerce\Database\OrderServer")
+                .SetValue("ConnectionString", "SQLNET;Data Source=localhost;Initial Catalog=OrderServer;User ID=sa;Password=commerce");
             using (var form = new BackupRestoreFrom())
             {
-                typeof(BackupRestoreFrom).GetMethod("CheckForCloudSQLService", Private).Invoke(form, null);
+                var tabs = Field<TabControl>(form, "tabControl1");
+                for (var waited = 0; waited < 10000 && !tabs.TabPages.Contains(Field<TabPage>(form, "MigrationTab")); waited += 50)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(50);
+                }
+                Assert.Contains(Field<TabPage>(form, "MigrationTab"), tabs.TabPages.Cast<TabPage>());
                 Assert.Equal(new[] { "shop" }, Field<MasterDataMigrateForm>(form, "MigrateForm").CloudConnectionStrings.Keys);
             }
         }
