@@ -157,7 +157,7 @@ namespace SoftwareLock.ZaldavexAppStore {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Runtime.Serialization.DataContractAttribute(Name="FirewallEntry", Namespace="http://schemas.datacontract.org/2004/07/ZaldavexAppStore")]
     [System.SerializableAttribute()]
-    public partial class FirewallEntry : object, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged {
+    public partial class FirewallEntry : object, System.Runtime.Serialization.IExtensibleDataObject {
         
         [System.NonSerializedAttribute()]
         private System.Runtime.Serialization.ExtensionDataObject extensionDataField;
@@ -171,15 +171,13 @@ namespace SoftwareLock.ZaldavexAppStore {
                 this.extensionDataField = value;
             }
         }
-        
-        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
     }
     
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Runtime.Serialization.DataContractAttribute(Name="CloudServiceInfo", Namespace="http://schemas.datacontract.org/2004/07/ZaldavexAppStore")]
     [System.SerializableAttribute()]
-    public partial class CloudServiceInfo : object, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged {
+    public partial class CloudServiceInfo : object, System.Runtime.Serialization.IExtensibleDataObject {
         
         [System.NonSerializedAttribute()]
         private System.Runtime.Serialization.ExtensionDataObject extensionDataField;
@@ -193,7 +191,5 @@ namespace SoftwareLock.ZaldavexAppStore {
                 this.extensionDataField = value;
             }
         }
-        
-        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
     }
 }
