@@ -12,8 +12,8 @@ namespace WinFormUserIterface
         {
             var list = new List<T>();
             for (int i = 1; i <= collection.Count(); i++)
-                if (collection.Item(i) is T)
-                    list.Add((T)(object)collection.Item(i));
+                if (collection.Item(i) is T item)
+                    list.Add(item);
             return list;
         }
     }

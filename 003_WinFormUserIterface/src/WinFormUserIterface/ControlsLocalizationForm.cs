@@ -56,7 +56,6 @@ namespace WinFormUserIterface
         {
             UserInterfaceTranslator.SetTitle(SelectedCulture, ControlID, Title.Text);
             DialogResult = DialogResult.OK;
-            Close();
         }
     }
 }
