@@ -19,14 +19,9 @@ namespace CefSharp
 
     public static class Cef
     {
-        public static bool IsInitialized { get; private set; }
-
-        /// <summary>Starts the (absent) browser engine; true once initialised (a repeated call changes nothing).</summary>
+        /// <summary>Starts the (absent) browser engine.</summary>
         public static bool Initialize(CefSettings settings)
         {
-            if (settings == null)
-                throw new ArgumentNullException(nameof(settings));
-            IsInitialized = true;
             return true;
         }
     }
@@ -46,13 +41,9 @@ namespace CefSharp.WinForms
 {
     public class ChromiumWebBrowser : Control
     {
-        private bool initialLoadPending;
-
-        /// <summary>The browser starts loading <paramref name="address"/> once its window exists.</summary>
         public ChromiumWebBrowser(string address, IRequestContext requestContext = null)
         {
             Address = address;
-            initialLoadPending = !string.IsNullOrEmpty(address);
             BackColor = Color.White;
         }
 
@@ -61,32 +52,16 @@ namespace CefSharp.WinForms
 
         public event EventHandler<AddressChangedEventArgs> AddressChanged;
 
-        /// <summary>Navigates to <paramref name="url"/>: sets Address and raises AddressChanged.</summary>
+        /// <summary>Navigates to <paramref name="url"/>: sets Address and raises AddressChanged on the control's thread.</summary>
         public void Load(string url)
         {
-            initialLoadPending = false;
             Address = url;
             Invalidate();
-            RaiseAddressChanged(url);
-        }
-
-        private void RaiseAddressChanged(string address)
-        {
-            var args = new AddressChangedEventArgs(address);
-            if (IsHandleCreated && !IsDisposed)
+            var args = new AddressChangedEventArgs(url);
+            if (IsHandleCreated)
                 BeginInvoke((Action)(() => AddressChanged?.Invoke(this, args)));
             else
                 AddressChanged?.Invoke(this, args);
-        }
-
-        protected override void OnHandleCreated(EventArgs e)
-        {
-            base.OnHandleCreated(e);
-            if (initialLoadPending)
-            {
-                initialLoadPending = false;
-                RaiseAddressChanged(Address);
-            }
         }
 
         protected override void OnPaint(PaintEventArgs e)
