@@ -11,59 +11,26 @@ namespace Ownskit.Utils
 
     public class RawKeyEventArgs : EventArgs
     {
-        public RawKeyEventArgs(int vkCode, bool isSysKey)
+        public RawKeyEventArgs(int vkCode)
         {
-            VKCode = vkCode;
-            IsSysKey = isSysKey;
-            Key = KeyOf(vkCode);
+            // Letters, digits (D0-D9), F-keys, arrows, ... have the same names in both enums; others are Key.None.
+            string name = ((Keys)vkCode & Keys.KeyCode).ToString();
+            WpfKey key;
+            Key = Enum.TryParse(name, out key) && Enum.IsDefined(typeof(WpfKey), key) ? key : WpfKey.None;
         }
 
-        /// <summary>The Windows virtual-key code.</summary>
-        public int VKCode { get; }
-
-        /// <summary>The key as WPF names it (Key.None for codes it has no name for).</summary>
+        /// <summary>The key as WPF names it.</summary>
         public WpfKey Key { get; }
-
-        /// <summary>True for WM_SYSKEYDOWN (a key pressed with Alt, or F10).</summary>
-        public bool IsSysKey { get; }
-
-        public override string ToString() => Key.ToString();
-
-        private static WpfKey KeyOf(int vkCode)
-        {
-            Keys key = (Keys)vkCode & Keys.KeyCode;
-            switch (key)
-            {
-                case Keys.ControlKey: return WpfKey.LeftCtrl;
-                case Keys.ShiftKey: return WpfKey.LeftShift;
-                case Keys.Menu: return WpfKey.LeftAlt;
-                case Keys.LMenu: return WpfKey.LeftAlt;
-                case Keys.RMenu: return WpfKey.RightAlt;
-                case Keys.LControlKey: return WpfKey.LeftCtrl;
-                case Keys.RControlKey: return WpfKey.RightCtrl;
-                case Keys.LShiftKey: return WpfKey.LeftShift;
-                case Keys.RShiftKey: return WpfKey.RightShift;
-                case Keys.Return: return WpfKey.Return;
-                case Keys.Back: return WpfKey.Back;
-                case Keys.Next: return WpfKey.Next;
-                case Keys.Prior: return WpfKey.Prior;
-            }
-            // Letters, digits (D0-D9), F-keys, NumPad0-9, arrows, Tab, Space, Escape, ... share their names.
-            WpfKey wpfKey;
-            return Enum.TryParse(key.ToString(), false, out wpfKey) && Enum.IsDefined(typeof(WpfKey), wpfKey) ? wpfKey : WpfKey.None;
-        }
     }
 
-    public class KeyboardListener : IDisposable
+    public class KeyboardListener : IMessageFilter
     {
         private const int WM_KEYDOWN = 0x0100;
         private const int WM_SYSKEYDOWN = 0x0104;
-        private readonly Filter filter;
 
         public KeyboardListener()
         {
-            filter = new Filter(this);
-            Application.AddMessageFilter(filter);
+            Application.AddMessageFilter(this);
         }
 
         public event RawKeyEventHandler KeyDown;
@@ -74,39 +41,16 @@ namespace Ownskit.Utils
         /// <summary>Whether Alt was down when the last key went down.</summary>
         public bool IsDownKey_Alt { get; private set; }
 
-        /// <summary>Whether Shift was down when the last key went down.</summary>
-        public bool IsDownKey_Shift { get; private set; }
-
-        public void Dispose()
+        /// <summary>Never swallows the key: the window it was meant for still gets it.</summary>
+        bool IMessageFilter.PreFilterMessage(ref Message m)
         {
-            Application.RemoveMessageFilter(filter);
-        }
-
-        private void OnKeyMessage(ref Message m)
-        {
-            Keys modifiers = Control.ModifierKeys;
-            IsDownKey_Ctrl = (modifiers & Keys.Control) != 0;
-            IsDownKey_Alt = (modifiers & Keys.Alt) != 0;
-            IsDownKey_Shift = (modifiers & Keys.Shift) != 0;
-            KeyDown?.Invoke(this, new RawKeyEventArgs((int)(long)m.WParam, m.Msg == WM_SYSKEYDOWN));
-        }
-
-        private sealed class Filter : IMessageFilter
-        {
-            private readonly KeyboardListener owner;
-
-            public Filter(KeyboardListener owner)
+            if (m.Msg == WM_KEYDOWN || m.Msg == WM_SYSKEYDOWN)
             {
-                this.owner = owner;
+                IsDownKey_Ctrl = (Control.ModifierKeys & Keys.Control) != 0;
+                IsDownKey_Alt = (Control.ModifierKeys & Keys.Alt) != 0;
+                KeyDown?.Invoke(this, new RawKeyEventArgs((int)(long)m.WParam));
             }
-
-            /// <summary>Never swallows the key: the window it was meant for still gets it.</summary>
-            public bool PreFilterMessage(ref Message m)
-            {
-                if (m.Msg == WM_KEYDOWN || m.Msg == WM_SYSKEYDOWN)
-                    owner.OnKeyMessage(ref m);
-                return false;
-            }
+            return false;
         }
     }
 }
