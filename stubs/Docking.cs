@@ -1,11 +1,10 @@
 // Stand-in for the docking library (WeifenLuo.WinFormsUI.Docking, 2.x API with a settable Skin) and its
 // WeifenLuo.Colors.AppColors: no registry serves this version. Only the members the suite and
 // WinFormUserIterface.DialogHost use. Docking turns a DockContent into a child control of the DockPanel
-// (TopLevel = false, no border, DockStyle Left/Right/Top/Bottom/Fill), so it shows under Mono WinForms too.
+// (TopLevel = false, no border, DockStyle Left or Fill), so it shows under Mono WinForms too.
 // The skin objects only hold the colours they are given.
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Linq;
@@ -33,29 +32,8 @@ namespace WeifenLuo.WinFormsUI.Docking
     public enum DockState
     {
         Unknown,
-        Float,
-        DockTopAutoHide,
-        DockLeftAutoHide,
-        DockBottomAutoHide,
-        DockRightAutoHide,
         Document,
-        DockTop,
-        DockLeft,
-        DockBottom,
-        DockRight,
-        Hidden
-    }
-
-    /// <summary>Where a content may be shown.</summary>
-    [Flags]
-    public enum DockAreas
-    {
-        Float = 1,
-        DockLeft = 2,
-        DockRight = 4,
-        DockTop = 8,
-        DockBottom = 16,
-        Document = 32
+        DockLeft
     }
 
     public class DockPanelGradient
@@ -102,22 +80,16 @@ namespace WeifenLuo.WinFormsUI.Docking
     }
 
     /// <summary>
-    /// Holds the shown contents as child controls: side-docked ones along its edges (a quarter of its
-    /// width or height each), documents filling the rest, stacked with the last shown on top.
+    /// Holds the shown contents as child controls: left-docked ones along its left edge (a quarter of its
+    /// width each), documents filling the rest, stacked with the last shown on top.
     /// </summary>
     public class DockPanel : Panel
     {
         private const double SidePortion = 0.25;
         private readonly List<DockContent> contents = new List<DockContent>();
-        private DockPanelSkin skin = new DockPanelSkin();
         private Color dockBackColor = SystemColors.Control;
 
-        [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
-        public DockPanelSkin Skin
-        {
-            get { return skin; }
-            set { skin = value ?? new DockPanelSkin(); Invalidate(); }
-        }
+        public DockPanelSkin Skin { get; set; } = new DockPanelSkin();
 
         /// <summary>The colour of the area that no content covers.</summary>
         public Color DockBackColor
@@ -126,17 +98,10 @@ namespace WeifenLuo.WinFormsUI.Docking
             set { dockBackColor = value; Invalidate(); }
         }
 
-        /// <summary>Kept for the designer; auto-hide contents are shown docked here.</summary>
-        [Browsable(false)]
         public DockContent ActiveAutoHideContent { get; set; }
 
         /// <summary>Every content shown in this panel and not closed, in the order shown.</summary>
-        [Browsable(false)]
         public IReadOnlyList<DockContent> Contents => contents.ToList();
-
-        /// <summary>The contents shown as documents, in the order shown.</summary>
-        [Browsable(false)]
-        public IEnumerable<DockContent> Documents => contents.Where(c => c.DockState == DockState.Document).ToList();
 
         internal void Attach(DockContent content)
         {
@@ -155,7 +120,7 @@ namespace WeifenLuo.WinFormsUI.Docking
                 int own = Controls.GetChildIndex(content);
                 int innermost = -1;
                 foreach (Control control in Controls)
-                    if (control != content && control is DockContent && control.Dock != DockStyle.Fill && control.Dock != DockStyle.None)
+                    if (control != content && control is DockContent && control.Dock == DockStyle.Left)
                     {
                         int index = Controls.GetChildIndex(control);
                         if (innermost < 0 || index < innermost)
@@ -176,20 +141,8 @@ namespace WeifenLuo.WinFormsUI.Docking
 
         private void SizeSide(DockContent content)
         {
-            Size size = ClientSize;
-            switch (content.Dock)
-            {
-                case DockStyle.Left:
-                case DockStyle.Right:
-                    if (size.Width > 0)
-                        content.Width = (int)(size.Width * SidePortion);
-                    break;
-                case DockStyle.Top:
-                case DockStyle.Bottom:
-                    if (size.Height > 0)
-                        content.Height = (int)(size.Height * SidePortion);
-                    break;
-            }
+            if (content.Dock == DockStyle.Left && ClientSize.Width > 0)
+                content.Width = (int)(ClientSize.Width * SidePortion);
         }
 
         protected override void OnResize(EventArgs eventargs)
@@ -209,44 +162,9 @@ namespace WeifenLuo.WinFormsUI.Docking
     /// <summary>A form that can be shown docked in a DockPanel.</summary>
     public class DockContent : Form
     {
-        private DockState dockState = DockState.Unknown;
-        private string tabText;
+        private DockPanel dockPanel;
 
-        public DockContent()
-        {
-        }
-
-        [Browsable(false)]
-        public DockPanel DockPanel { get; private set; }
-
-        /// <summary>Setting it shows the content in that state in its DockPanel.</summary>
-        [Browsable(false)]
-        public DockState DockState
-        {
-            get { return dockState; }
-            set
-            {
-                if (DockPanel == null)
-                    dockState = value;
-                else
-                    Show(DockPanel, value);
-            }
-        }
-
-        /// <summary>The caption of its tab; the form's Text unless set.</summary>
-        public string TabText
-        {
-            get { return string.IsNullOrEmpty(tabText) ? Text : tabText; }
-            set { tabText = value; }
-        }
-
-        /// <summary>When true, closing only hides the content (state Hidden); it stays in the panel.</summary>
-        [DefaultValue(false)]
-        public bool HideOnClose { get; set; }
-
-        [DefaultValue(DockAreas.Float | DockAreas.DockLeft | DockAreas.DockRight | DockAreas.DockTop | DockAreas.DockBottom | DockAreas.Document)]
-        public DockAreas DockAreas { get; set; } =
-            DockAreas.Float | DockAreas.DockLeft | DockAreas.DockRight | DockAreas.DockTop | DockAreas.DockBottom | DockAreas.Document;
+        public DockState DockState { get; private set; }
 
         /// <summary>Shows the content as a document of the panel.</summary>
         public void Show(DockPanel dockPanel)
@@ -256,34 +174,10 @@ namespace WeifenLuo.WinFormsUI.Docking
 
         public void Show(DockPanel dockPanel, DockState dockState)
         {
-            if (dockPanel == null)
-                throw new ArgumentNullException(nameof(dockPanel));
-            if (dockState == DockState.Unknown)
-                throw new ArgumentException("Invalid dock state.", nameof(dockState));
-            DockAreas? area = AreaOf(dockState);
-            if (area.HasValue && (DockAreas & area.Value) == 0)
-                throw new InvalidOperationException("The content may not be shown in state " + dockState + ".");
-
-            if (DockPanel != null && DockPanel != dockPanel)
-                DockPanel.Detach(this);
-            DockPanel = dockPanel;
-            this.dockState = dockState;
-
-            if (dockState == DockState.Float)
-            {
-                // A floating content is an ordinary window owned by the panel's form.
-                DockPanel.Detach(this);
-                Dock = DockStyle.None;
-                if (!TopLevel)
-                    TopLevel = true;
-                FormBorderStyle = FormBorderStyle.SizableToolWindow;
-                Form owner = dockPanel.FindForm();
-                if (owner != null && owner != this)
-                    Owner = owner;
-                base.Show();
-                return;
-            }
-
+            if (this.dockPanel != null && this.dockPanel != dockPanel)
+                this.dockPanel.Detach(this);
+            this.dockPanel = dockPanel;
+            DockState = dockState;
             if (TopLevel)
             {
                 if (Visible)
@@ -291,51 +185,9 @@ namespace WeifenLuo.WinFormsUI.Docking
                 TopLevel = false;
             }
             FormBorderStyle = FormBorderStyle.None;
-            Dock = DockStyleOf(dockState);
+            Dock = dockState == DockState.DockLeft ? DockStyle.Left : DockStyle.Fill;
             dockPanel.Attach(this);
-            if (dockState == DockState.Hidden)
-                base.Hide();
-            else
-                base.Show();
-        }
-
-        private static DockStyle DockStyleOf(DockState state)
-        {
-            switch (state)
-            {
-                case DockState.DockLeft:
-                case DockState.DockLeftAutoHide:
-                    return DockStyle.Left;
-                case DockState.DockRight:
-                case DockState.DockRightAutoHide:
-                    return DockStyle.Right;
-                case DockState.DockTop:
-                case DockState.DockTopAutoHide:
-                    return DockStyle.Top;
-                case DockState.DockBottom:
-                case DockState.DockBottomAutoHide:
-                    return DockStyle.Bottom;
-                default:
-                    return DockStyle.Fill;
-            }
-        }
-
-        private static DockAreas? AreaOf(DockState state)
-        {
-            switch (state)
-            {
-                case DockState.Float: return DockAreas.Float;
-                case DockState.Document: return DockAreas.Document;
-                case DockState.DockLeft:
-                case DockState.DockLeftAutoHide: return DockAreas.DockLeft;
-                case DockState.DockRight:
-                case DockState.DockRightAutoHide: return DockAreas.DockRight;
-                case DockState.DockTop:
-                case DockState.DockTopAutoHide: return DockAreas.DockTop;
-                case DockState.DockBottom:
-                case DockState.DockBottomAutoHide: return DockAreas.DockBottom;
-                default: return null;
-            }
+            base.Show();
         }
 
         /// <summary>
@@ -352,29 +204,18 @@ namespace WeifenLuo.WinFormsUI.Docking
             base.SetBoundsCore(x, y, width, height, specified);
         }
 
-        protected override void OnFormClosing(FormClosingEventArgs e)
-        {
-            base.OnFormClosing(e);
-            if (!e.Cancel && HideOnClose && e.CloseReason == CloseReason.UserClosing)
-            {
-                e.Cancel = true;
-                dockState = DockState.Hidden;
-                base.Hide();
-            }
-        }
-
         protected override void OnFormClosed(FormClosedEventArgs e)
         {
             base.OnFormClosed(e);
-            DockPanel?.Detach(this);
+            dockPanel?.Detach(this);
         }
 
         protected override void Dispose(bool disposing)
         {
-            if (disposing && DockPanel != null)
+            if (disposing && dockPanel != null)
             {
-                DockPanel panel = DockPanel;
-                DockPanel = null;
+                DockPanel panel = dockPanel;
+                dockPanel = null;
                 panel.Detach(this);
             }
             base.Dispose(disposing);
