@@ -8,7 +8,7 @@
 # {"owners": [{"UserName": "", "Password": "", "CredentialID": "<guid>",
 #              "AppRegistrations": [{"SerialNumber": "", "ApplicationID": ""}]}],
 #  "apps": [{"ProductID": "<guid>", "AppID": "", "Rent": false,
-#            "NativeLocks": [{"LockID": "", "LockName": ""}]}],
+#            "NativeLocks": [{"LockID": ""}]}],
 #  "resourceGroups": [{"SerialNumber": "", "DeviceID": "", "ApplicationID": "", "CloudSQLConnectionString": ""}]}
 import json
 import sys
@@ -23,7 +23,7 @@ NIL_GUID = "00000000-0000-0000-0000-000000000000"
 # The members of each data contract that the suite reads, in the order the serializer expects (ordinal).
 MEMBERS = {
     "AppInfo": ["AppID", "NativeLocks", "Rent"],
-    "NativeLock": ["LockID", "LockName"],
+    "NativeLock": ["LockID"],
     "AppOwnerEntry": ["AppRegistrations"],
     "AppRegistrationEntry": ["ApplicationID", "SerialNumber"],
     "ResourceGroupEntry": ["CloudSQLConnectionString"],
