@@ -292,16 +292,8 @@ namespace PRESISTENTCOMLib
         /// <summary>Reads the stored values again.</summary>
         public virtual void Refresh()
         {
-            if (IntOID == 0)
-                return;
-            var generator = OpenDataBase();
-            var command = generator.Connection.CreateCommand();
-            command.CommandText = string.Format("SELECT * FROM [{0}] WHERE [IntOID] = @IntOID", TableName);
-            command.Parameters.AddWithValue("@IntOID", IntOID);
-            lock (command.Connection)
-                using (var reader = command.ExecuteReader())
-                    if (reader.Read())
-                        Load(reader);
+            if (IntOID != 0)
+                Select(() => this, "WHERE [IntOID] = @IntOID", command => command.Parameters.AddWithValue("@IntOID", IntOID));
         }
 
         /// <summary>The objects of the rows of the prototype's table that the condition selects, in id order.</summary>
@@ -338,16 +330,10 @@ namespace PRESISTENTCOMLib
 
         private static string Literal(object value)
         {
-            if (value == null || value == DBNull.Value)
+            if (value == DBNull.Value)
                 return "NULL";
-            if (value is Guid)
-                value = ((Guid)value).ToString("N");
             if (value is string)
                 return "N'" + ((string)value).Replace("'", "''") + "'";
-            if (value is bool)
-                return (bool)value ? "1" : "0";
-            if (value is DateTime)
-                return "'" + ((DateTime)value).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
             return Convert.ToString(value, CultureInfo.InvariantCulture);
         }
 
