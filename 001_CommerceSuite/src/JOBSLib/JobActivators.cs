@@ -51,7 +51,7 @@ namespace JOBSLib
 
         public void Run()
         {
-            var jobClass = ComClass.Find(type => type.IsDefined(typeof(GuidAttribute), false) && type.GUID == JobClass);
+            var jobClass = ComClass.Find(JobClass);
             Job = Activator.CreateInstance(jobClass ?? Type.GetTypeFromCLSID(JobClass, true));
             if (Job is IJob)
                 (Job as IJob).Run();

@@ -59,6 +59,12 @@ namespace PRESISTENTCOMLib
             }
             return null;
         }
+
+        /// <summary>The class of the loaded assemblies whose [Guid] is the given one.</summary>
+        public static Type Find(Guid clsid)
+        {
+            return Find(type => type.IsDefined(typeof(GuidAttribute), false) && type.GUID == clsid);
+        }
     }
 
     /// <summary>

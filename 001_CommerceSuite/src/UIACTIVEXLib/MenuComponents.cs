@@ -39,12 +39,6 @@ namespace UIACTIVEXLib
             }
             set { base.Name = value; }
         }
-
-        /// <summary>The class of the loaded assemblies whose [Guid] is the given one.</summary>
-        internal static Type FindClass(Guid clsid)
-        {
-            return ComClass.Find(type => type.IsDefined(typeof(GuidAttribute), false) && type.GUID == clsid);
-        }
     }
 
     [ComVisible(true), Guid("85A03A9C-1B61-11D4-A489-0000E847A92C"), ClassInterface(ClassInterfaceType.None)]
@@ -98,7 +92,7 @@ namespace UIACTIVEXLib
         /// <summary>Opens the view: the IDialog of the class whose [Guid] is TheViewGuid.</summary>
         public int View(object Object, int ParentWindow, int ViewInFrame)
         {
-            var viewClass = FindClass(TheViewGuid);
+            var viewClass = ComClass.Find(TheViewGuid);
             if (viewClass == null)
                 throw new COMException("Class not registered", unchecked((int)0x80040154));
             return (Activator.CreateInstance(viewClass) as IDialog).View(Object, ParentWindow, ViewInFrame);
