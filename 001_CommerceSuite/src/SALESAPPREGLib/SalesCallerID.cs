@@ -9,13 +9,8 @@ using PRESISTENTCOMLib;
 
 namespace SALESAPPREGLib
 {
-    public interface IAssociates
-    {
-        ORDERSERVERLib.IFinanceParty GetFirst();
-    }
-
     /// <summary>The finance parties whose phone number is the caller's.</summary>
-    public class Associates : IAssociates
+    public class Associates
     {
         private string Number;
 
@@ -48,7 +43,7 @@ namespace SALESAPPREGLib
             ConnectionPoint = new ISDNConnectionPoint(this);
         }
 
-        public IAssociates pAssociates { get; private set; }
+        public Associates pAssociates { get; private set; }
 
         public void Start()
         {
