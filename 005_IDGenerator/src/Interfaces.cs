@@ -23,11 +23,6 @@ namespace IDGenerator
     [Guid("0F6E2B52-8D8B-4C1B-9B2E-6A1D5C3E7F03")]
     public interface ITable
     {
-        string TableName { get; set; }
-        IConnectionData ConnectionData { get; set; }
-        void AddColumn(string columnName, string columnType, int size, bool isPrimaryKey);
-        void RemoveColumn(string columnName);
-        void UpDate(string sourceid, string sourcename, string factoryclass);
     }
 
     [ComVisible(true)]
