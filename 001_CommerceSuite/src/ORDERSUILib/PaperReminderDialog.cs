@@ -1,4 +1,3 @@
-using System;
 using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
