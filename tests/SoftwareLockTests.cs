@@ -169,6 +169,9 @@ namespace Tests
             // The lookup starts when the sole local database is OrderServer; its answer adds the Cloud tab.
             AppRegistry.CreateSubKey(@"HKEY_CURRENT_USER\SOFTWARE\ZaldavexSoftware\Commerce\Database\OrderServer")
                 .SetValue("ConnectionString", "SQLNET;Data Source=localhost;Initial Catalog=OrderServer;User ID=sa;Password=commerce");
+            // The lookup makes a LoginForm on a pool thread; under Mono that thread would keep the form's
+            // synchronization context, and later web calls continued there would never finish.
+            WindowsFormsSynchronizationContext.AutoInstall = false;
             using (var form = new BackupRestoreFrom())
             {
                 var tabs = Field<TabControl>(form, "tabControl1");
@@ -177,6 +180,7 @@ namespace Tests
                     Application.DoEvents();
                     System.Threading.Thread.Sleep(50);
                 }
+                WindowsFormsSynchronizationContext.AutoInstall = true;
                 Assert.Contains(Field<TabPage>(form, "MigrationTab"), tabs.TabPages.Cast<TabPage>());
                 Assert.Equal(new[] { "shop" }, Field<MasterDataMigrateForm>(form, "MigrateForm").CloudConnectionStrings.Keys);
             }
