@@ -106,11 +106,11 @@ namespace Tests
         [Fact]
         public void EnsureFirewallExceptionMakesTheSqlRulesOnce()
         {
+            var app = AppRegistry.ApplicationName;
             Assert.True(DataLock.EnsureFirewallException());
             Assert.True(DataLock.EnsureFirewallException());
-            var rules = FirewallManager.Instance.Rules.Where(r => r.Name.StartsWith(AppRegistry.ApplicationName + " SQL")).ToList();
-            Assert.Equal(4, rules.Count);
-            Assert.Equal(2, rules.Count(r => r.Protocol == FirewallProtocol.TCP));
+            Assert.Equal(new[] { app + " SQL", app + " SQL", app + " SQL Browser", app + " SQL Browser" },
+                FirewallManager.Instance.Rules.Select(r => r.Name).Where(name => name.StartsWith(app)));
         }
 
         [Fact]

@@ -41,11 +41,14 @@ namespace SoftwareLock
             }
         }
 
-        /// <summary>Makes the suite's SQL firewall rules, as the installer does, unless they are there.</summary>
+        /// <summary>
+        /// Makes the suite's SQL firewall rules, as the installer does, unless they are there; gives whether the
+        /// "&lt;app&gt; SQL" rule is in force afterwards.
+        /// </summary>
         public static bool EnsureFirewallException()
         {
             CommerceInsaller.Installer.AddFirewallException(CommerceSuite.AppRegistry.ApplicationName);
-            return true;
+            return WindowsFirewallHelper.FirewallManager.Instance.Rules.Any(r => r.Name == CommerceSuite.AppRegistry.ApplicationName + " SQL");
         }
 
         public bool IsLocked()
