@@ -30,10 +30,8 @@ namespace Tests
                 Thread.Sleep(500);
                 frame.BeginInvoke(new Action(() =>
                 {
-                    var tracker = typeof(Form).GetProperty("ActiveTracker", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frame);
-                    var menu = tracker.GetType().GetField("TopMenu").GetValue(tracker) as Menu;
+                    var menu = ShownMenu.Close(frame);
                     shown = menu.MenuItems.Cast<MenuItem>().Select(item => item.Text).ToArray();
-                    tracker.GetType().GetMethod("Deactivate", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tracker, null);
                     menu.MenuItems.Cast<MenuItem>().First(item => item.Text == "PropertiesSheet").PerformClick();
                 }));
                 Thread.Sleep(1000);

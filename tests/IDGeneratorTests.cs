@@ -31,17 +31,6 @@ namespace Tests
             return table;
         }
 
-        static object Scalar(string connectionString, string sql)
-        {
-            using (var connection = new SqlConnection(UniqueIDGenerator.GetConnectionString(connectionString)))
-            {
-                connection.Open();
-                var command = connection.CreateCommand();
-                command.CommandText = sql;
-                return command.ExecuteScalar();
-            }
-        }
-
         static void AddCommandText(string connectionString, string sql, int id, SQLCommandType type)
         {
             typeof(TransactionManager).GetMethod("AddCommandText", BindingFlags.NonPublic | BindingFlags.Static)
@@ -60,7 +49,7 @@ namespace Tests
             var database = NewDatabase();
             NewTable(database, "IntOID", "Price").UpDate("11111111111111111111111111111111", "Items", "f");
             NewTable(database, "IntOID", "Price", "Amount").UpDate("11111111111111111111111111111111", "Items", "f");
-            Scalar(database, "INSERT INTO Items (IntOID, Price, Amount) VALUES (1, 5, 7)");
+            TestDatabase.Scalar(database, "INSERT INTO Items (IntOID, Price, Amount) VALUES (1, 5, 7)");
 
             var generator = new UniqueIDGenerator();
             generator.SetDataBaseConnection(database);
@@ -68,7 +57,7 @@ namespace Tests
             Assert.True(recordset.MoveNext());
             Assert.Equal(7, Convert.ToInt32(recordset.GetValue("AMOUNT")));
             Assert.Equal(5, Convert.ToInt32(recordset.GetValue("price")));
-            Assert.Equal(1, Convert.ToInt32(Scalar(database, "SELECT COUNT(*) FROM orgsource WHERE sourcename = 'Items'")));
+            Assert.Equal(1, Convert.ToInt32(TestDatabase.Scalar(database, "SELECT COUNT(*) FROM orgsource WHERE sourcename = 'Items'")));
         }
 
         [Fact]
@@ -94,7 +83,7 @@ namespace Tests
             created.Update();
             stored.Name = "changed";
             stored.Update();
-            Func<int, string> name = id => Scalar(database, "SELECT Name FROM popupmenu WHERE IntOID = " + id) as string;
+            Func<int, string> name = id => TestDatabase.Scalar(database, "SELECT Name FROM popupmenu WHERE IntOID = " + id) as string;
             Assert.Null(name(created.IntOID));
             Assert.Equal("stored", name(stored.IntOID));
             new TransactionManager().Commit();
@@ -117,9 +106,9 @@ namespace Tests
             AddCommandText(database, "INSERT INTO Items (IntOID, Price) VALUES (2, 2)", 2, SQLCommandType.InsertObject);
             new TransactionManager().Commit();
 
-            WaitFor(() => Convert.ToInt32(Scalar(database, "SELECT COUNT(*) FROM Items")) == 2 && !TransactionManager.TransactionActive);
-            Assert.Equal(101, Convert.ToInt32(Scalar(database, "SELECT Price FROM Items WHERE IntOID = 1")));
-            Assert.Equal(2, Convert.ToInt32(Scalar(database, "SELECT Price FROM Items WHERE IntOID = 2")));
+            WaitFor(() => Convert.ToInt32(TestDatabase.Scalar(database, "SELECT COUNT(*) FROM Items")) == 2 && !TransactionManager.TransactionActive);
+            Assert.Equal(101, Convert.ToInt32(TestDatabase.Scalar(database, "SELECT Price FROM Items WHERE IntOID = 1")));
+            Assert.Equal(2, Convert.ToInt32(TestDatabase.Scalar(database, "SELECT Price FROM Items WHERE IntOID = 2")));
             var error = Assert.Throws<TargetInvocationException>(() => AddCommandText(database, "SELECT 1", 3, SQLCommandType.InsertObject));
             Assert.Equal("Invalid state of transaction", error.InnerException.Message);
         }

@@ -181,10 +181,8 @@ namespace Tests
                 Thread.Sleep(500);
                 form.BeginInvoke(new Action(() =>
                 {
-                    var tracker = typeof(Form).GetProperty("ActiveTracker", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-                    var menu = tracker.GetType().GetField("TopMenu").GetValue(tracker) as Menu;
+                    var menu = ShownMenu.Close(form);
                     shown = menu.MenuItems.Cast<MenuItem>().Select(item => item.Text).ToArray();
-                    tracker.GetType().GetMethod("Deactivate", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tracker, null);
                     menu.MenuItems[0].PerformClick();
                 }));
             }) { IsBackground = true }.Start();

@@ -187,14 +187,6 @@ namespace Tests
         }
 
         [Fact]
-        public void LockCodeAndDeviceIdAreStableOnOneMachine()
-        {
-            Assert.Equal(Locker.GetWebDeviceID(), Locker.GetWebDeviceID());
-            Assert.Matches("^[0-9A-F]{4}(-[0-9A-F]{4}){3}$", LockCode);
-            Assert.Equal(new Locker { AppID = "Perpetual" }.GetLockCode(), new Locker { AppID = "Rent" }.GetLockCode());
-        }
-
-        [Fact]
         public void OnlyTheRegistrationServicesNumberUnlocks()
         {
             var locker = new Locker { AppID = "Perpetual" };

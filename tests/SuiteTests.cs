@@ -24,23 +24,12 @@ namespace Tests
             AppRegistry.ApplicationName = "SuiteTest" + Guid.NewGuid().ToString("N");
         }
 
-        static object Sql(string database, string sql)
-        {
-            using (var connection = new SqlConnection(TestDatabase.ConnectionString(database)))
-            {
-                connection.Open();
-                var command = connection.CreateCommand();
-                command.CommandText = sql;
-                return command.ExecuteScalar();
-            }
-        }
-
         /// <summary>A database of the stand-in holding a table of two rows, registered as the installer does.</summary>
         static string NewDatabase(string logicalName)
         {
             var database = TestDatabase.Register(logicalName);
-            Sql(database, "CREATE TABLE [items]([IntOID] [int] NOT NULL CONSTRAINT [Constitems] PRIMARY KEY, [Name] [nvarchar](255) NULL, [Code] [nchar](8) NULL)");
-            Sql(database, "INSERT INTO [items] VALUES (1, N'first', N'A1'); INSERT INTO [items] VALUES (2, N'second', N'B2')");
+            TestDatabase.Scalar(TestDatabase.ConnectionString(database), "CREATE TABLE [items]([IntOID] [int] NOT NULL CONSTRAINT [Constitems] PRIMARY KEY, [Name] [nvarchar](255) NULL, [Code] [nchar](8) NULL)");
+            TestDatabase.Scalar(TestDatabase.ConnectionString(database), "INSERT INTO [items] VALUES (1, N'first', N'A1'); INSERT INTO [items] VALUES (2, N'second', N'B2')");
             return database;
         }
 
@@ -143,7 +132,7 @@ namespace Tests
             AppRegistry.OpenSubKey(DatabaseKey).SetValue("backupfolder", Folder);
             var form = new BackupRestoreFrom();
             Assert.Single(Answering(() => Handler(form, "BackupBtn_Click")));
-            Sql(orders, "DELETE FROM [items] WHERE [IntOID] = 1; UPDATE [items] SET [Name] = N'changed'");
+            TestDatabase.Scalar(TestDatabase.ConnectionString(orders), "DELETE FROM [items] WHERE [IntOID] = 1; UPDATE [items] SET [Name] = N'changed'");
 
             Assert.Empty(Answering(() => Handler(form, "RestoreBtn_Click")));
 
@@ -177,7 +166,7 @@ namespace Tests
         {
             var local = NewDatabase("OrderServer");
             var cloud = "Cloud" + Guid.NewGuid().ToString("N");
-            Sql(cloud, "CREATE TABLE [other]([x] [int] NULL)");
+            TestDatabase.Scalar(TestDatabase.ConnectionString(cloud), "CREATE TABLE [other]([x] [int] NULL)");
             var form = new MasterDataMigrateForm
             {
                 ConnectionStrings = new Dictionary<string, string> { { local.ToLower(), TestDatabase.ConnectionString(local) } },
@@ -190,7 +179,7 @@ namespace Tests
             Assert.Equal(local.ToLower() + ": 1 tables copied to clouduser.", form.Controls["StatusLB"].Text);
             Assert.Equal("first A1,second B2", Rows(cloud));
             // The key came along.
-            Assert.Throws<SqlException>(() => Sql(cloud, "INSERT INTO [items] ([IntOID]) VALUES (1)"));
+            Assert.Throws<SqlException>(() => TestDatabase.Scalar(TestDatabase.ConnectionString(cloud), "INSERT INTO [items] ([IntOID]) VALUES (1)"));
         }
     }
 }

@@ -1,5 +1,9 @@
 using System;
+using System.Data.SqlClient;
+using System.Reflection;
+using System.Windows.Forms;
 using CommerceSuite;
+using IDGenerator;
 
 namespace Tests
 {
@@ -30,6 +34,30 @@ namespace Tests
             var key = AppRegistry.OpenSubKey(@"HKEY_CURRENT_USER\SOFTWARE\ZaldavexSoftware\Commerce\Database\" + logicalName, true);
             key.SetValue("ConnectionString", "SQLNET;" + ConnectionString(database));
             return database;
+        }
+
+        /// <summary>Runs <paramref name="sql"/> on a database given by its connection string ("SQLNET;" first or not); gives the first value.</summary>
+        public static object Scalar(string connectionString, string sql)
+        {
+            using (var connection = new SqlConnection(UniqueIDGenerator.GetConnectionString(connectionString)))
+            {
+                connection.Open();
+                var command = connection.CreateCommand();
+                command.CommandText = sql;
+                return command.ExecuteScalar();
+            }
+        }
+    }
+
+    /// <summary>The context menu that Mono's WinForms shows on a form, through its internal menu tracker.</summary>
+    static class ShownMenu
+    {
+        /// <summary>Closes the menu shown on <paramref name="form"/> and gives it.</summary>
+        public static Menu Close(Form form)
+        {
+            var tracker = typeof(Form).GetProperty("ActiveTracker", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+            tracker.GetType().GetMethod("Deactivate", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tracker, null);
+            return tracker.GetType().GetField("TopMenu").GetValue(tracker) as Menu;
         }
     }
 }
