@@ -1,5 +1,5 @@
 // Stand-in for the embedded Chromium browser (CefSharp, CefSharp.WinForms): a renderer that can't run here.
-// It fetches nothing: the browser control only remembers the address it is asked to load, draws it, and
+// It fetches nothing: the browser control only remembers the address it is asked to load and
 // raises AddressChanged for it on the control's thread. Only the members the suite uses.
 using System;
 using System.Drawing;
@@ -56,19 +56,11 @@ namespace CefSharp.WinForms
         public void Load(string url)
         {
             Address = url;
-            Invalidate();
             var args = new AddressChangedEventArgs(url);
             if (IsHandleCreated)
                 BeginInvoke((Action)(() => AddressChanged?.Invoke(this, args)));
             else
                 AddressChanged?.Invoke(this, args);
-        }
-
-        protected override void OnPaint(PaintEventArgs e)
-        {
-            base.OnPaint(e);
-            TextRenderer.DrawText(e.Graphics, Address ?? string.Empty, Font, ClientRectangle, ForeColor,
-                TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter | TextFormatFlags.WordBreak);
         }
     }
 }

@@ -7,7 +7,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using System.Linq;
 using System.Windows.Forms;
 
 namespace WeifenLuo.Colors
@@ -31,7 +30,6 @@ namespace WeifenLuo.WinFormsUI.Docking
 {
     public enum DockState
     {
-        Unknown,
         Document,
         DockLeft
     }
@@ -80,8 +78,8 @@ namespace WeifenLuo.WinFormsUI.Docking
     }
 
     /// <summary>
-    /// Holds the shown contents as child controls: left-docked ones along its left edge (a quarter of its
-    /// width each), documents filling the rest, stacked with the last shown on top.
+    /// Holds the shown contents as child controls: a left-docked one along its left edge (a quarter of its
+    /// width), documents filling the rest, stacked with the last shown on top.
     /// </summary>
     public class DockPanel : Panel
     {
@@ -100,9 +98,6 @@ namespace WeifenLuo.WinFormsUI.Docking
 
         public DockContent ActiveAutoHideContent { get; set; }
 
-        /// <summary>Every content shown in this panel and not closed, in the order shown.</summary>
-        public IReadOnlyList<DockContent> Contents => contents.ToList();
-
         internal void Attach(DockContent content)
         {
             if (content.Parent != this)
@@ -110,25 +105,7 @@ namespace WeifenLuo.WinFormsUI.Docking
             if (!contents.Contains(content))
                 contents.Add(content);
             if (content.Dock == DockStyle.Fill)
-            {
                 content.BringToFront();   // first in z-order: laid out last, over the rest, shown on top
-            }
-            else
-            {
-                // Side contents are laid out before the documents, so they fill what is left; a new one goes
-                // inside those docked earlier (which keep their edges).
-                int own = Controls.GetChildIndex(content);
-                int innermost = -1;
-                foreach (Control control in Controls)
-                    if (control != content && control is DockContent && control.Dock == DockStyle.Left)
-                    {
-                        int index = Controls.GetChildIndex(control);
-                        if (innermost < 0 || index < innermost)
-                            innermost = index;
-                    }
-                if (innermost >= 0)
-                    Controls.SetChildIndex(content, own < innermost ? innermost - 1 : innermost);
-            }
             SizeSide(content);
         }
 
@@ -164,8 +141,6 @@ namespace WeifenLuo.WinFormsUI.Docking
     {
         private DockPanel dockPanel;
 
-        public DockState DockState { get; private set; }
-
         /// <summary>Shows the content as a document of the panel.</summary>
         public void Show(DockPanel dockPanel)
         {
@@ -177,7 +152,6 @@ namespace WeifenLuo.WinFormsUI.Docking
             if (this.dockPanel != null && this.dockPanel != dockPanel)
                 this.dockPanel.Detach(this);
             this.dockPanel = dockPanel;
-            DockState = dockState;
             if (TopLevel)
             {
                 if (Visible)

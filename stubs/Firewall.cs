@@ -10,19 +10,16 @@ namespace WindowsFirewallHelper
     public enum FirewallProfiles
     {
         Domain = 1,
-        Private = 2,
-        Public = 4
+        Private = 2
     }
 
     public enum FirewallAction
     {
-        Block,
         Allow
     }
 
     public enum FirewallProtocol
     {
-        Any,
         TCP,
         UDP
     }
@@ -30,7 +27,6 @@ namespace WindowsFirewallHelper
     public interface IRule
     {
         string Name { get; }
-        FirewallProtocol Protocol { get; }
     }
 
     public interface IFirewall
@@ -49,10 +45,6 @@ namespace WindowsFirewallHelper
         private sealed class PortRule : IRule
         {
             public string Name { get; set; }
-            public FirewallProfiles Profiles { get; set; }
-            public FirewallAction Action { get; set; }
-            public FirewallProtocol Protocol { get; set; }
-            public ushort LocalPort { get; set; }
         }
 
         private sealed class MemoryFirewall : IFirewall
@@ -61,7 +53,7 @@ namespace WindowsFirewallHelper
 
             public IRule CreatePortRule(FirewallProfiles profiles, string name, FirewallAction action, ushort portNumber, FirewallProtocol protocol)
             {
-                return new PortRule { Profiles = profiles, Name = name, Action = action, LocalPort = portNumber, Protocol = protocol };
+                return new PortRule { Name = name };
             }
         }
     }

@@ -34,22 +34,13 @@ namespace WebBrowserUpdate
         }
 
         /// <summary>
-        /// Makes the WebBrowser control of this program render as the installed version does (IE 11 when
-        /// none is found): HKCU FEATURE_BROWSER_EMULATION, a DWORD named after the program's file.
+        /// Makes the WebBrowser control of this program render as IE 11 (11001): HKCU FEATURE_BROWSER_EMULATION,
+        /// a DWORD named after the program's file.
         /// </summary>
         public static void FixBrowserVersion()
         {
-            int emulation;
-            switch (GetBrowserVersion())
-            {
-                case 7: emulation = 7000; break;
-                case 8: emulation = 8888; break;
-                case 9: emulation = 9999; break;
-                case 10: emulation = 10001; break;
-                default: emulation = 11001; break;
-            }
             using (RegistryKey key = Registry.CurrentUser.CreateSubKey(EmulationKey))
-                key.SetValue(ProgramFileName(), emulation, RegistryValueKind.DWord);
+                key.SetValue(ProgramFileName(), 11001, RegistryValueKind.DWord);
         }
 
         /// <summary>The program's file name, e.g. "CommerceSuite.exe" (not the runtime's, under Mono).</summary>
