@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Data.SqlClient;
 using System.Reflection;
 using System.Threading;
@@ -48,8 +49,15 @@ namespace Tests
         {
             var database = NewDatabase();
             NewTable(database, "IntOID", "Price").UpDate("11111111111111111111111111111111", "Items", "f");
-            NewTable(database, "IntOID", "Price", "Amount").UpDate("11111111111111111111111111111111", "Items", "f");
-            TestDatabase.Scalar(database, "INSERT INTO Items (IntOID, Price, Amount) VALUES (1, 5, 7)");
+            var table = NewTable(database, "IntOID", "Price", "Amount");
+            table.AddColumn("Title", "nvarchar", 30, false);
+            table.UpDate("11111111111111111111111111111111", "Items", "f");
+            TestDatabase.Scalar(database, "INSERT INTO Items (IntOID, Price, Amount, Title) VALUES (1, 5, 7, @p0)", new string('x', 20));
+            using (var connection = new SqlConnection(UniqueIDGenerator.GetConnectionString(database)))
+            {
+                var columns = typeof(Table).GetMethod("RetreiveTableColumns", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { "Items", connection });
+                Assert.Equal(30, (columns as System.Collections.Generic.List<Table.ColumnData>).Single(column => column.Name == "title").Length);
+            }
 
             var generator = new UniqueIDGenerator();
             generator.SetDataBaseConnection(database);

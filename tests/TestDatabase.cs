@@ -36,14 +36,19 @@ namespace Tests
             return database;
         }
 
-        /// <summary>Runs <paramref name="sql"/> on a database given by its connection string ("SQLNET;" first or not); gives the first value.</summary>
-        public static object Scalar(string connectionString, string sql)
+        /// <summary>
+        /// Runs <paramref name="sql"/> (its values as @p0, @p1, ...) on a database given by its connection string
+        /// ("SQLNET;" first or not); gives the first value.
+        /// </summary>
+        public static object Scalar(string connectionString, string sql, params object[] values)
         {
             using (var connection = new SqlConnection(UniqueIDGenerator.GetConnectionString(connectionString)))
             {
                 connection.Open();
                 var command = connection.CreateCommand();
                 command.CommandText = sql;
+                for (int i = 0; i < values.Length; i++)
+                    command.Parameters.AddWithValue("@p" + i, values[i]);
                 return command.ExecuteScalar();
             }
         }

@@ -182,6 +182,8 @@ namespace IDGenerator
                                 command += ",";
                             command += QuoteName(dataColumn.Value.ColumnName.ToLower()) + " " +
                                            QuoteName(dataColumn.Value.ColumnType); ;
+                            if (dataColumn.Value.Size > 0)
+                                command += "(" + dataColumn.Value.Size.ToString() + ")";
                         }
                         var sqlCommand = connection.CreateCommand();
                         sqlCommand.CommandText = command;

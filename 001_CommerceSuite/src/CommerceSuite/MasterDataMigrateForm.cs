@@ -101,8 +101,8 @@ namespace CommerceSuite
         /// <summary>
         /// The tables of the database (as sp_tables names them), their columns (sp_columns) and their
         /// primary keys (sp_pkeys). The model writes a size only for varchar and nvarchar, so a
-        /// fixed-length string keeps its size as varchar or nvarchar, and a string of no size (max)
-        /// becomes text or ntext.
+        /// fixed-length string keeps its size as varchar or nvarchar, a string of no size (max)
+        /// becomes text or ntext, and a decimal or numeric (a bare one has no fraction) becomes float.
         /// </summary>
         private static DataBase ReadDataBase(SqlConnection connection)
         {
@@ -126,6 +126,8 @@ namespace CommerceSuite
                             column.Length = Convert.ToInt32(reader["LENGTH"]) / (unicode ? 2 : 1);
                             typeName = (column.Length > 0 && column.Length < 50000) ? (unicode ? "nvarchar" : "varchar") : (unicode ? "ntext" : "text");
                         }
+                        else if (typeName == "decimal" || typeName == "numeric")
+                            typeName = "float";
                         column.DataType = typeName;
                     }
                 }

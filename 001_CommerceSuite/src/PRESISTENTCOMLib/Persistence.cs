@@ -60,10 +60,10 @@ namespace PRESISTENTCOMLib
             return null;
         }
 
-        /// <summary>The class of the loaded assemblies whose [Guid] is the given one.</summary>
+        /// <summary>The class of the loaded assemblies whose class id (ID) is the given one.</summary>
         public static Type Find(Guid clsid)
         {
-            return Find(type => type.IsDefined(typeof(GuidAttribute), false) && type.GUID == clsid);
+            return Find(type => ID(type) == clsid);
         }
     }
 
