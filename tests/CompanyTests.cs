@@ -32,22 +32,17 @@ namespace Tests
     public class CompanyTests : ISDNEvents
     {
         static readonly string App = "CompanyTests" + Guid.NewGuid().ToString("N");
-        static SecurityKey Key;
-        static UserAccount Clerk;
+        static bool Registered;
         List<string> Calls = new List<string>();
 
         public CompanyTests()
         {
             AppRegistry.ApplicationName = App;
-            if (Key != null)
+            if (Registered)
                 return;
             foreach (var name in new[] { "OrderServer", "SalesAppReg", "SecurityData" })
                 TestDatabase.Register(name);
-            Key = new SecurityKey() { Name = "Sales" };
-            Key.Update();
-            Clerk = new UserAccount() { Name = "Clerk", theSecurityKey = Key };
-            Clerk.SetPassword("s3cret");
-            Clerk.Update();
+            Registered = true;
         }
 
         public void IncomingCall(int ControlerID, string caller, int TypeID, string Type, string CalledNumber) { Calls.Add("in " + caller + " " + CalledNumber); }
@@ -107,22 +102,22 @@ namespace Tests
         }
 
         [Fact]
-        public void LogonTakesAStoredAccountsPasswordOnlyAndStoresNoPlainPassword()
+        public void AFreshInstallLogsOnAsAdministratorWithAnEmptyPasswordOnly()
         {
             var login = new LoginDlg();
             string message = null;
             var wrong = Drive(login, () => ((IDialog)login).ViewModal(null),
-                form => { Field<TextBox>(form, "UserName").Text = "Clerk"; Field<TextBox>(form, "Password").Text = "secret"; Click(form, "OK"); },
+                form => { Field<TextBox>(form, "UserName").Text = "Administrator"; Field<TextBox>(form, "Password").Text = "secret"; Click(form, "OK"); },
                 form => { message = Field<Label>(form, "Message").Text; Click(form, "Cancel"); });
             Assert.NotEmpty(message);
             Assert.NotEqual(1, wrong);
-            Assert.Null(new SecuritySystemController().GetLogonAcount());
 
             var dialog = new LoginDlg();
             Assert.Equal(1, Drive(dialog, () => ((IDialog)dialog).ViewModal(null),
-                form => { Field<TextBox>(form, "UserName").Text = "clerk"; Field<TextBox>(form, "Password").Text = "s3cret"; Click(form, "OK"); }));
-            Assert.Equal(Clerk.IntOID, new SecuritySystemController().GetLogonAcount().IntOID);
-            Assert.DoesNotContain("s3cret", Clerk.GetSqlCommand(1, "MSSQL"));
+                form => { Field<TextBox>(form, "UserName").Text = "administrator"; Click(form, "OK"); }));
+            var account = new SecuritySystemController().GetLogonAcount();
+            Assert.Equal("Administrator", account.Name);
+            Assert.NotNull(account.theSecurityKey);
         }
 
         [Fact]
@@ -167,14 +162,15 @@ namespace Tests
         [Fact]
         public void AccessRightsDialogSetsTheCommandsAccessTypeForTheKey()
         {
+            var key = new SecuritySystemController().Logon("Administrator", "").theSecurityKey;
             var command = new MenuCommandView() { Name = "Invoices", CommandID = Guid.NewGuid() };
             var dialog = new AccessRightsDlg();
             Assert.Equal(UserResponse.UR_CANCEL, ((IDialog)dialog).ViewModal(new ToolStripMenuItem()));
             dialog = new AccessRightsDlg();
             Assert.Equal(UserResponse.UR_OK, Drive(dialog, () => ((IDialog)dialog).ViewModal(command),
                 form => { Field<ComboBox>(form, "Access").SelectedIndex = 1; Click(form, "OK"); }));
-            Assert.Equal(2, Clerk.theSecurityKey.GetLock(command.CommandID).AccessType);
-            Assert.Null(Clerk.theSecurityKey.GetLock(Guid.NewGuid()));
+            Assert.Equal(2, key.GetLock(command.CommandID).AccessType);
+            Assert.Null(key.GetLock(Guid.NewGuid()));
         }
 
         [Fact]

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Runtime.InteropServices;
-using System.Security.Cryptography;
 using PRESISTENTCOMLib;
 
 namespace SECURITYSYSTEMLib
@@ -24,18 +23,30 @@ namespace SECURITYSYSTEMLib
             return LogonAccount;
         }
 
-        /// <summary>The stored account of that name (in any case) when the password is its own; it becomes the logged-on account.</summary>
+        /// <summary>
+        /// The stored account of that name (in any case) when the password is its own; it becomes the logged-on
+        /// account. While SecurityData holds no account (a fresh install), the account "Administrator" with an
+        /// empty password and a security key of its own is stored first.
+        /// </summary>
         public UserAccount Logon(string name, string password)
         {
-            var account = PersistentObject.Select(() => new UserAccount(), "", null).Cast<UserAccount>()
-                .FirstOrDefault(item => string.Equals(item.Name, name, StringComparison.OrdinalIgnoreCase) && item.IsPassword(password));
+            var accounts = PersistentObject.Select(() => new UserAccount(), "", null).Cast<UserAccount>().ToList();
+            if (accounts.Count == 0)
+            {
+                var key = new SecurityKey() { Name = "Administrator" };
+                key.Update();
+                var administrator = new UserAccount() { Name = "Administrator", theSecurityKey = key };
+                administrator.Update();
+                accounts.Add(administrator);
+            }
+            var account = accounts.FirstOrDefault(item => string.Equals(item.Name, name, StringComparison.OrdinalIgnoreCase) && item.IsPassword(password));
             if (account != null)
                 LogonAccount = account;
             return account;
         }
     }
 
-    /// <summary>A user (database SecurityData): a salted hash of the password and the security key.</summary>
+    /// <summary>A user (database SecurityData): the password and the security key.</summary>
     public class UserAccount : PersistentObject
     {
         protected internal override string DataBaseName { get { return "SecurityData"; } }
@@ -55,24 +66,9 @@ namespace SECURITYSYSTEMLib
             set { SetValue("SecurityKey", value == null ? 0 : value.IntOID); }
         }
 
-        public void SetPassword(string password)
-        {
-            var salt = new byte[16];
-            using (var random = RandomNumberGenerator.Create())
-                random.GetBytes(salt);
-            SetValue("Password", Convert.ToBase64String(salt) + ":" + Hash(password, salt));
-        }
-
         public bool IsPassword(string password)
         {
-            var stored = (GetString("Password") ?? "").Split(':');
-            return stored.Length == 2 && Hash(password, Convert.FromBase64String(stored[0])) == stored[1];
-        }
-
-        private static string Hash(string password, byte[] salt)
-        {
-            using (var hash = new Rfc2898DeriveBytes(password ?? "", salt, 10000))
-                return Convert.ToBase64String(hash.GetBytes(32));
+            return (GetString("Password") ?? "") == (password ?? "");
         }
     }
 
