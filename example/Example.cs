@@ -14,8 +14,8 @@ namespace Example
 {
     /// <summary>
     /// Plays the native host's part and no more: a frame with a docking panel whose right click shows
-    /// the stored start menu; each command opens its view through the suite's own classes.
-    /// "Example.exe --store-menu [connection string]" stores that menu first.
+    /// the stored start menu; each command opens its view through the suite's own classes. Like the start, it
+    /// begins behind the trial, the licence and the log-on. "Example.exe --store-menu [connection string]" stores that menu first.
     /// </summary>
     public static class Program
     {
@@ -38,14 +38,33 @@ namespace Example
                     Console.WriteLine("stored {0} {{{1}}}", view.FullName, view.GUID);
                 return 0;
             }
-            // As the start does before the main window: the product's app lockers, which the licence view reads.
-            DataLock.GetDataLockInfos();
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
+            if (!Start())
+                return 1;
             // What a menu or a view throws is shown, as the suite's frame shows it.
             Application.ThreadException += (sender, e) => MessageBox.Show(e.Exception.Message);
             Application.Run(new Frame());
             return 0;
+        }
+
+        /// <summary>
+        /// What the start does before the main window, in its order (SplashScreen_Shown, tmr_Tick): the product's
+        /// app lockers, which the licence view reads; the trial, whose end gives the licence dialog one chance;
+        /// the log-on. False where the start stops.
+        /// </summary>
+        public static bool Start()
+        {
+            DataLock.GetDataLockInfos();
+            var locker = new SOFTWARELOCKERLib.TimePeriodLocker();
+            locker.SetLock("{D9EFB322-22E6-4723-9A53-09F3C01B78C2}", 15);
+            if (locker.IsLocked() != 0)
+            {
+                new AppLicense().ShowDialog();
+                if (locker.IsLocked() != 0)
+                    return false;
+            }
+            return (new SECURITYSYSTEMUILib.LoginDlg() as UIACTIVEXLib.IDialog).ViewModal(null) == 1;
         }
 
         /// <summary>

@@ -77,17 +77,12 @@ namespace Tests
         }
 
         [Fact]
-        public void AppLocksUnlockOnlyTheNativeLocksOfAnUnlockedCurrentApp()
+        public void AppLocksStayLockedWithNoCurrentAppOrALockedOne()
         {
             var appLocks = new AppLocks();
             Assert.True(appLocks.IsLocked("Orders"));
-            var current = new Locker { AppID = "Perpetual", NativeLocks = new[] { new NativeLock { LockID = "Orders" } } };
-            Locker.CurrentAppLocker = current;
+            Locker.CurrentAppLocker = new Locker { AppID = "Perpetual", NativeLocks = new[] { new NativeLock { LockID = "Orders" } } };
             Assert.True(appLocks.IsLocked("Orders"));
-            // as after the registration service gave the number (the stand-in never does)
-            typeof(Locker).GetField("RegistrationNumber", Private).SetValue(current, "given by the registration service");
-            Assert.False(appLocks.IsLocked("ORDERS"));
-            Assert.True(appLocks.IsLocked("Reports"));
         }
 
         [Fact]

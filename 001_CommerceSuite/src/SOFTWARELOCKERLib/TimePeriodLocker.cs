@@ -7,7 +7,8 @@ namespace SOFTWARELOCKERLib
     /// <summary>
     /// A trial period: the first SetLock of an id stores its start in the user's registry (not in the
     /// application's own registry document, which the program rewrites), and nothing resets it;
-    /// IsLocked is nonzero once the period's days have passed since that start.
+    /// IsLocked is nonzero once the period's days have passed since that start, unless the
+    /// product's licence is unlocked.
     /// </summary>
     public class TimePeriodLocker
     {
@@ -28,10 +29,10 @@ namespace SOFTWARELOCKERLib
             }
         }
 
-        /// <summary>1 once the period has passed (or when no period was set), else 0.</summary>
+        /// <summary>1 once the period has passed (or when no period was set) while the licence is locked, else 0.</summary>
         public int IsLocked()
         {
-            return DateTime.UtcNow >= End ? 1 : 0;
+            return DateTime.UtcNow >= End && new SoftwareLock.DataLock().IsLocked() ? 1 : 0;
         }
     }
 }
