@@ -24,6 +24,15 @@ namespace Tests
         public int View(object Object, int ParentWindow, int ViewInFrame) { Viewed = Object ?? "none"; return 1; }
     }
 
+    /// <summary>A view whose class has no [Guid].</summary>
+    public class PlainView : IDialog
+    {
+        public static bool Viewed;
+        public string Caption { get; set; }
+        public int ViewModal(object Object) { return 0; }
+        public int View(object Object, int ParentWindow, int ViewInFrame) { Viewed = true; return 1; }
+    }
+
     [Guid("5B0C44E1-7F5E-4C55-9E0B-3A8B6C1D2E02")]
     public class TestParty { }
 
@@ -31,6 +40,7 @@ namespace Tests
     {
         static readonly string App = "MenuTests" + Guid.NewGuid().ToString("N");
         static Guid ListType = Guid.NewGuid(), ListMenuType = Guid.NewGuid(), MoreType = Guid.NewGuid(), OpenID = Guid.NewGuid();
+        static string MenuData;
         static PopUpMenu ListMenu, More;
         static MenuCommandView Open;
         static MenuCommand Other;
@@ -40,17 +50,26 @@ namespace Tests
             AppRegistry.ApplicationName = App;
             if (ListMenu != null)
                 return;
-            TestDatabase.Register("MenuData");
+            MenuData = TestDatabase.Register("MenuData");
             ListMenu = new PopUpMenu() { Name = "List", MenuType = ListMenuType };
             Open = new MenuCommandView() { Name = "Open", CommandID = OpenID, CommandType = 4, TheViewGuid = typeof(TestView).GUID };
             More = new PopUpMenu() { Name = "More", MenuType = MoreType };
             Other = new MenuCommand() { Name = "Other" };
+            foreach (var item in new object[] { ListMenu, Open, More, Other })
+                ((ISharePersistObj)item).Update();
             ListMenu.Add(Component(Open));
             ListMenu.Add(More);
             More.Add(Component(Other));
-            ListMenu.Update();
-            new MenuMap() { AccesorType = ListType, TheMenu = ListMenu }.Update();
-            new MenuMap() { AccesorType = typeof(TestParty).GUID, TheMenu = Open }.Update();
+            Map(ListType, ListMenu);
+            Map(typeof(TestParty).GUID, Open);
+        }
+
+        /// <summary>Stores the menu map of a type: its row keeps the menu's IntOID.</summary>
+        static void Map(Guid accesorType, object menu)
+        {
+            var map = new MenuMap() { AccesorType = accesorType };
+            map.Update();
+            TestDatabase.Scalar(TestDatabase.ConnectionString(MenuData), "UPDATE [menumap] SET [themenu] = @p0 WHERE [intoid] = @p1", ((ISharePersistObj)menu).IntOID, map.IntOID);
         }
 
         static IComponent Component(object item)
@@ -71,6 +90,51 @@ namespace Tests
         static int[] Ids(object items)
         {
             return (items as IPsetItemCol).ToList<ISharePersistObj>().Select(item => item.IntOID).ToArray();
+        }
+
+        [Fact]
+        public void AViewWhoseClassHasNoGuidOpensByItsClassID()
+        {
+            var classID = (Guid)typeof(MenuMap).Assembly.GetType("PRESISTENTCOMLib.ComClass").GetMethod("ID").Invoke(null, new object[] { typeof(PlainView) });
+            var commandID = Guid.NewGuid();
+            new MenuCommandView() { Name = "Plain", CommandID = commandID, TheViewGuid = classID }.Update();
+            var stored = new MenuCommandViewFactory().StrSeek(string.Format("WHERE (CommandID = '{0}')", commandID.ToString("N"))).Item(1);
+            Assert.Equal(1, (stored as MenuCommandView).View(null, 0, 0));
+            Assert.True(PlainView.Viewed);
+        }
+
+        [Fact]
+        public void ClickDoesNothingWithNoAccessAndOpensTheRightsDialogInAccessRightMode()
+        {
+            TestDatabase.Register("SecurityData");
+            var controller = new SECURITYSYSTEMLib.SecuritySystemController();
+            var command = new MenuCommandView() { Name = "Locked", CommandID = Guid.NewGuid(), TheViewGuid = typeof(TestView).GUID };
+            Action click = () => typeof(UIACTIVEXLib.TrackMenu).GetMethod("ClickMenuCommand").Invoke(new UIACTIVEXLib.TrackMenu(), new object[] { command });
+            TestView.Viewed = null;
+            bool rightsShown = false;
+            using (var timer = new System.Windows.Forms.Timer() { Interval = 100 })
+            {
+                timer.Tick += (sender, e) =>
+                {
+                    var dialog = Application.OpenForms.OfType<SECURITYSYSTEMUILib.AccessRightsDlg>().FirstOrDefault(form => form.Visible);
+                    rightsShown |= dialog != null;
+                    dialog?.Close();
+                };
+                timer.Start();
+                controller.InSetAccessRightMode = -1;
+                try
+                {
+                    click();
+                }
+                finally
+                {
+                    controller.InSetAccessRightMode = 0;
+                }
+            }
+            Assert.True(rightsShown);
+            controller.Logon("Administrator", "").theSecurityKey.SetLock(command.CommandID, 2);
+            click();
+            Assert.Null(TestView.Viewed);
         }
 
         [Fact]
@@ -99,14 +163,11 @@ namespace Tests
             Assert.Equal(new[] { "Open", "More" }, Names(Stored(ListMenuType).GetCollection()));
             var menuType = Guid.NewGuid();
             var menu = new PopUpMenu() { Name = "New", MenuType = menuType };
-            menu.Add(Component(new MenuCommand() { Name = "Unsaved" }));
-            Assert.Equal(new[] { "Unsaved" }, Names(menu.GetCollection()));
-            Assert.Null(Stored(menuType));
             menu.Update();
-            menu.Add(Component(new MenuCommand() { Name = "Later" }));
+            menu.Add(Component(Other));
             menu.Add(Component(Open));
             menu.Add(Component(Open));
-            Assert.Equal(new[] { "Unsaved", "Later", "Open" }, Names(Stored(menuType).GetCollection()));
+            Assert.Equal(new[] { "Other", "Open" }, Names(Stored(menuType).GetCollection()));
         }
 
         [Fact]
@@ -139,7 +200,9 @@ namespace Tests
             Assert.Null(trackMenu.GetListMenu(Guid.NewGuid()));
             Assert.Contains((trackMenu.ObjectViewMapCollection as IPsetItemCol).ToList<MenuMap>(), map => map.AccesorType == ListType);
             Assert.Equal(new[] { Open.IntOID, More.IntOID }, Ids(trackMenu.GetSubMenu(menu)));
-            Other.Add(Component(new MenuCommand() { Name = "After load" }));
+            var afterLoad = new MenuCommand() { Name = "After load" };
+            afterLoad.Update();
+            Other.Add(Component(afterLoad));
             Assert.Empty(Ids(trackMenu.GetSubMenu(Other)));
             Assert.Equal(new[] { Other.IntOID }, Ids(trackMenu.GetSubMenu(More)));
         }

@@ -259,11 +259,15 @@ namespace Tests
                 Pump(() => !UserInterfaceTranslator.Translate);
                 Assert.False(UserInterfaceTranslator.Translate);
 
-                var security = typeof(TabController).GetField("SecuritySystemController", Private);
+                TestDatabase.Register("SecurityData");
+                var controller = new SECURITYSYSTEMLib.SecuritySystemController();
+                controller.Logon("Administrator", "");
                 PressCtrlAlt(form, 'u');
-                Pump(() => security.GetValue(null) != null);
-                // Nobody is logged on as administrator here, so the mode stays off.
-                Assert.Equal(0, ((SECURITYSYSTEMLib.SecuritySystemController)security.GetValue(null)).InSetAccessRightMode);
+                Pump(() => controller.InSetAccessRightMode != 0);
+                Assert.Equal(-1, controller.InSetAccessRightMode);
+                PressCtrlAlt(form, 'u');
+                Pump(() => controller.InSetAccessRightMode == 0);
+                Assert.Equal(0, controller.InSetAccessRightMode);
             }
         }
 

@@ -69,9 +69,8 @@ namespace COMPOSITEINTRFLib
         }
 
         /// <summary>
-        /// Adds a child: a saved parent writes its row (saving the child first), an unsaved one keeps
-        /// the child until its first Update. A stored child that the parent holds already is not
-        /// added again.
+        /// Adds a child: a saved parent writes its row, an unsaved one keeps the child in memory. A
+        /// stored child that the parent holds already is not added again.
         /// </summary>
         public void Add(IComponent component)
         {
@@ -86,15 +85,6 @@ namespace COMPOSITEINTRFLib
             Children.Add(component);
         }
 
-        public override void Update()
-        {
-            bool isNew = IntOID == 0;
-            base.Update();
-            if (isNew && Children != null)
-                foreach (var child in Children)
-                    WriteLink(child);
-        }
-
         public override void Refresh()
         {
             base.Refresh();
@@ -105,8 +95,6 @@ namespace COMPOSITEINTRFLib
         private void WriteLink(IComponent component)
         {
             var child = component as ISharePersistObj;
-            if (child.IntOID == 0)
-                child.Update();
             var generator = OpenDataBase();
             if (IDGenerator.TransactionManager.TransactionActive)
             {

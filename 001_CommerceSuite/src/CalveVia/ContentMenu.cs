@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using SECURITYSYSTEMLib;
 using UIACTIVEXLib;
 using WinFormUserIterface;
 
@@ -117,36 +115,12 @@ namespace CalveVia
             }
         }
 
-        /// <summary>
-        /// Runs the command as the main menu does: in access-rights mode the rights dialog opens for
-        /// it instead, and a command the logged-on user may not use (access type 2) does nothing.
-        /// </summary>
+        /// <summary>Runs the command through the menu click handler, as the main menu does.</summary>
         private void CommandButton_Click(object sender, RoutedEventArgs e)
         {
-            MenuCommandView command = (sender as Button).Tag as MenuCommandView;
             try
             {
-                SecuritySystemController secController = (SecuritySystemController)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("3E13BBB2-9FAD-4CCC-98FF-462AD136E256")));
-                if (secController.InSetAccessRightMode != 0)
-                {
-                    IDialog accessRightsDialog =
-                        Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("D172A960-BA5B-4AE7-BD95-EAE7458E8F5F")))
-                            as IDialog;
-                    accessRightsDialog.ViewModal(command);
-                    return;
-                }
-                try
-                {
-                    SecurityLock theLock = secController.GetLogonAcount().theSecurityKey.GetLock(command.CommandID);
-                    if (theLock != null && theLock.AccessType == 2)
-                    {
-                        return;
-                    }
-                }
-                catch (Exception)
-                {
-                }
-                command.View(null, 0, 0);
+                new UIACTIVEXLib.TrackMenu().ClickMenuCommand((sender as Button).Tag as MenuCommandView);
             }
             catch (Exception ex)
             {

@@ -89,7 +89,7 @@ namespace UIACTIVEXLib
         public Guid TheViewGuid { get { return GetGuid("TheViewGuid"); } set { SetValue("TheViewGuid", value); } }
         public int ResourceID { get { return GetInt("ResourceID"); } set { SetValue("ResourceID", value); } }
 
-        /// <summary>Opens the view: the IDialog of the class whose [Guid] is TheViewGuid.</summary>
+        /// <summary>Opens the view: the IDialog of the class whose class id is TheViewGuid.</summary>
         public int View(object Object, int ParentWindow, int ViewInFrame)
         {
             var viewClass = ComClass.Find(TheViewGuid);
@@ -134,8 +134,6 @@ namespace UIACTIVEXLib
     /// <summary>The menu of a type of list or object (AccesorType).</summary>
     public class MenuMap : PersistentObject
     {
-        private object _TheMenu;
-
         protected internal override string DataBaseName { get { return "MenuData"; } }
         protected internal override string TableName { get { return "menumap"; } }
         protected internal override PersistentColumn[] Columns
@@ -150,44 +148,42 @@ namespace UIACTIVEXLib
         {
             get
             {
-                if (_TheMenu == null && GetInt("TheMenu") != 0)
-                {
-                    IComponent menu;
+                IComponent menu = null;
+                if (GetInt("TheMenu") != 0)
                     new PopUpMenu().ReadComponents("WHERE [IntOID] = @id", GetInt("TheMenu")).TryGetValue(GetInt("TheMenu"), out menu);
-                    _TheMenu = menu;
-                }
-                return _TheMenu;
+                return menu;
             }
-            set { _TheMenu = value; }
-        }
-
-        public override void Update()
-        {
-            var menu = _TheMenu as ISharePersistObj;
-            if (menu != null)
-            {
-                if (menu.IntOID == 0)
-                    menu.Update();
-                SetValue("TheMenu", menu.IntOID);
-            }
-            base.Update();
-        }
-
-        public override void Refresh()
-        {
-            base.Refresh();
-            _TheMenu = null;
         }
     }
 
-    /// <summary>The menu click handler: runs the clicked command.</summary>
+    /// <summary>
+    /// The menu click handler: runs the clicked command as the main window's menu does. In access-right mode
+    /// the rights dialog opens for it instead, and a command whose lock for the logged-on account's key is
+    /// 2 (no access) does nothing.
+    /// </summary>
     public class TrackMenu : IMenuClickIt
     {
         public void ClickMenuCommand(IMenuCommand The_Command)
         {
             var view = The_Command as MenuCommandView;
-            if (view != null)
-                view.View(null, 0, 0);
+            if (view == null)
+                return;
+            var secController = new SECURITYSYSTEMLib.SecuritySystemController();
+            if (secController.InSetAccessRightMode != 0)
+            {
+                (new SECURITYSYSTEMUILib.AccessRightsDlg() as IDialog).ViewModal(view);
+                return;
+            }
+            try
+            {
+                var theLock = secController.GetLogonAcount().theSecurityKey.GetLock(view.CommandID);
+                if (theLock != null && theLock.AccessType == 2)
+                    return;
+            }
+            catch (Exception)
+            {
+            }
+            view.View(null, 0, 0);
         }
     }
 }
