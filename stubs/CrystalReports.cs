@@ -1,6 +1,5 @@
-// Stand-in for Crystal Reports' automation library (CRAXDRT): a report renderer that isn't here. A Report holds a
-// title; Export writes it as a minimal RTF document to ExportOptions.DiskFileName. Only the members the suite uses,
-// plus the title to render.
+// Stand-in for Crystal Reports' automation library (CRAXDRT): a report renderer that isn't here. Export writes an
+// empty RTF document to ExportOptions.DiskFileName. Only the members the suite uses.
 using System.IO;
 using System.Text;
 
@@ -25,36 +24,12 @@ namespace CRAXDRT
 
     public class Report
     {
-        public string ReportTitle { get; set; } = string.Empty;
         public ExportOptions ExportOptions { get; } = new ExportOptions();
 
-        /// <summary>Writes the report to ExportOptions.DiskFileName (replacing the file); no dialog is shown.</summary>
+        /// <summary>Writes the report, an empty RTF document here, to ExportOptions.DiskFileName (replacing the file); no dialog is shown.</summary>
         public void Export(bool promptUser = true)
         {
-            var rtf = new StringBuilder();
-            rtf.Append(@"{\rtf1\ansi\ansicpg1252\deff0{\fonttbl{\f0\fswiss Arial;}}").Append("\r\n");
-            rtf.Append(@"\f0\fs20{\b\fs28 ").Append(RtfEscape(ReportTitle)).Append(@"}\par").Append("\r\n");
-            rtf.Append("}");
-            File.WriteAllText(ExportOptions.DiskFileName, rtf.ToString(), Encoding.ASCII);
-        }
-
-        private static string RtfEscape(string value)
-        {
-            var escaped = new StringBuilder();
-            foreach (char c in value ?? string.Empty)
-            {
-                if (c == '\\' || c == '{' || c == '}')
-                    escaped.Append('\\').Append(c);
-                else if (c == '\n')
-                    escaped.Append(@"\line ");
-                else if (c == '\r')
-                    continue;
-                else if (c > 127)
-                    escaped.Append(@"\u").Append((int)(short)c).Append('?');
-                else
-                    escaped.Append(c);
-            }
-            return escaped.ToString();
+            File.WriteAllText(ExportOptions.DiskFileName, @"{\rtf1\ansi\deff0{\fonttbl{\f0\fswiss Arial;}}\f0\fs20\par}", Encoding.ASCII);
         }
     }
 }
