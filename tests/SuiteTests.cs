@@ -28,8 +28,8 @@ namespace Tests
         static string NewDatabase(string logicalName)
         {
             var database = TestDatabase.Register(logicalName);
-            TestDatabase.Scalar(TestDatabase.ConnectionString(database), "CREATE TABLE [items]([IntOID] [int] NOT NULL CONSTRAINT [Constitems] PRIMARY KEY, [Name] [nvarchar](255) NULL, [Code] [nchar](8) NULL, [Price] [decimal](10, 2) NULL)");
-            TestDatabase.Scalar(TestDatabase.ConnectionString(database), "INSERT INTO [items] VALUES (1, N'first', N'A1', 12.50); INSERT INTO [items] VALUES (2, N'second', N'B2', 3.75)");
+            TestDatabase.Scalar(TestDatabase.ConnectionString(database), "CREATE TABLE [items]([IntOID] [int] NOT NULL CONSTRAINT [Constitems] PRIMARY KEY, [Name] [nvarchar](255) NULL, [Code] [nchar](8) NULL, [Price] [decimal](10, 2) NULL, [Memo] [nvarchar](max) NULL)");
+            TestDatabase.Scalar(TestDatabase.ConnectionString(database), "INSERT INTO [items] VALUES (1, N'first', N'A1', 12.50, N'a long memo'); INSERT INTO [items] VALUES (2, N'second', N'B2', 3.75, NULL)");
             return database;
         }
 
@@ -179,6 +179,7 @@ namespace Tests
             Assert.Equal(local.ToLower() + ": 1 tables copied to clouduser.", form.Controls["StatusLB"].Text);
             Assert.Equal("first A1,second B2", Rows(cloud));
             Assert.Equal(12.5, Convert.ToDouble(TestDatabase.Scalar(TestDatabase.ConnectionString(cloud), "SELECT [Price] FROM [items] WHERE [IntOID] = 1")));
+            Assert.Equal("a long memo", TestDatabase.Scalar(TestDatabase.ConnectionString(cloud), "SELECT [Memo] FROM [items] WHERE [IntOID] = 1"));
             // The key came along.
             Assert.Throws<SqlException>(() => TestDatabase.Scalar(TestDatabase.ConnectionString(cloud), "INSERT INTO [items] ([IntOID]) VALUES (1)"));
         }

@@ -6,7 +6,7 @@ any user and password, SQL batches, RPC sp_executesql, attention, the reset-conn
 No transaction is ever open.  T-SQL is translated for SQLite: database `x` is DATA_DIR/x.db (name case-insensitive,
 created on demand), `master` is master.db.  Statements: SELECT, INSERT, UPDATE, DELETE, CREATE TABLE (IDENTITY,
 CLUSTERED, ON [PRIMARY], WITH (...)), ALTER TABLE ADD, ALTER DATABASE (ignored), SET FMTONLY, EXEC of the procedures
-below, INSERT BULK.  Column types: int, nvarchar, nchar, varchar, text, decimal, float.  Identity columns live in the
+below, INSERT BULK.  Column types: int, nvarchar, nchar, varchar, text, ntext, decimal, float.  Identity columns live in the
 table __tds_identity plus an AFTER INSERT trigger per table (SCOPE_IDENTITY(), IDENT_INCR).  Answered here: sp_tables,
 sp_columns, sp_pkeys, sp_tablecollations_100, INFORMATION_SCHEMA.TABLES, sys.tables, master.dbo.sysdatabases (file
 names DATA_DIR/<name>.mdf), BACKUP / RESTORE DATABASE (a copy of the SQLite file; in Windows paths the drive letter
@@ -199,7 +199,7 @@ def decl_kind(decl):
         return FIXED_KINDS[t]
     if t == 'decimal':
         return ('decimal', min(n or 18, 38), s or 0)
-    if t in ('nvarchar', 'nchar', 'varchar'):
+    if t in ('nvarchar', 'nchar', 'varchar', 'text', 'ntext'):
         return ('nvarchar', n if n and 0 < n <= 4000 else -1)
     return None
 
@@ -238,9 +238,9 @@ def coerce(kind, v):
 
 def infer_kind(vals):
     vals = [v for v in vals if v is not None]
-    if all(isinstance(v, int) for v in vals):
+    if vals and all(isinstance(v, int) for v in vals):
         return ('int', 4) if all(-2 ** 31 <= v < 2 ** 31 for v in vals) else ('int', 8)
-    return ('varbinary', -1) if all(isinstance(v, bytes) for v in vals) else ('nvarchar', -1)
+    return ('varbinary', -1) if vals and all(isinstance(v, bytes) for v in vals) else ('nvarchar', -1)
 
 
 def finalize(kinds, rows):
@@ -342,6 +342,14 @@ def read_value(ti, b, p):
         if n == 0:
             return None, p + 1
         raw, p = b[p + 1:p + 1 + n], p + 1 + n
+    elif size == 0xFFFF:                                           # PLP (max): total length, chunks up to a 0 chunk
+        if struct.unpack_from('<Q', b, p)[0] == 2 ** 64 - 1:
+            return None, p + 8
+        raw, p = b'', p + 8
+        while struct.unpack_from('<I', b, p)[0]:
+            n = struct.unpack_from('<I', b, p)[0]
+            raw, p = raw + b[p + 4:p + 4 + n], p + 4 + n
+        p += 4
     else:
         n, p = struct.unpack_from('<H', b, p)[0], p + 2
         if n == 0xFFFF:
