@@ -3,6 +3,7 @@ using System.Configuration;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using CommerceSuite;
 using PRESISTENTCOMLib;
@@ -15,12 +16,13 @@ namespace Example
     /// <summary>
     /// Plays the native host's part and no more: a frame with a docking panel whose right click shows
     /// the stored start menu; each command opens its view through the suite's own classes. Like the start, it
-    /// begins behind the trial, the licence and the log-on. "Example.exe --store-menu [connection string]" stores that menu first.
+    /// begins behind the trial, the licence and the log-on. "Example.exe --store-menu [connection string]" stores that menu
+    /// (and registers the databases) first.
     /// </summary>
     public static class Program
     {
         const string StartMenuType = "2F47097A7E224A648F08C1834E6821BD";
-        const string MenuDataKey = @"HKEY_CURRENT_USER\SOFTWARE\ZaldavexSoftware\Commerce\Database\MenuData";
+        const string DatabaseKey = @"HKEY_CURRENT_USER\SOFTWARE\ZaldavexSoftware\Commerce\Database\";
         const string DefaultMenuData = "SQLNET;Data Source=localhost;Initial Catalog=MenuData;User ID=sa;Password=commerce";
 
         [STAThread]
@@ -68,15 +70,20 @@ namespace Example
         }
 
         /// <summary>
-        /// Registers MenuData when it is not yet registered, stores the start menu and one command view
+        /// Registers MenuData, and SecurityData (the same connection string with SecurityData as its database), where
+        /// they are not yet registered; stores the start menu and one command view
         /// per view of the suite (each IDialog class with a [Guid] but the access-rights dialog, which the
         /// main window opens on a command in access-right mode); the command's id is the view's.
         /// </summary>
         public static Type[] StoreMenu(string connectionString)
         {
-            var key = AppRegistry.OpenSubKey(MenuDataKey, true);
-            if (string.IsNullOrEmpty(key.GetValue("ConnectionString") as string))
-                key.SetValue("ConnectionString", connectionString);
+            var securityData = Regex.Replace(connectionString, @"(Initial Catalog|Database)=[^;]*", "$1=SecurityData", RegexOptions.IgnoreCase);
+            foreach (var database in new[] { Tuple.Create("MenuData", connectionString), Tuple.Create("SecurityData", securityData) })
+            {
+                var key = AppRegistry.OpenSubKey(DatabaseKey + database.Item1, true);
+                if (string.IsNullOrEmpty(key.GetValue("ConnectionString") as string))
+                    key.SetValue("ConnectionString", database.Item2);
+            }
             if (StartMenu() == null)
                 new UIACTIVEXLib.PopUpMenu() { Name = "Start", MenuType = StartMenuType }.Update();
 
