@@ -345,11 +345,10 @@ def read_value(ti, b, p):
     elif size == 0xFFFF:                                           # PLP (max): total length, chunks up to a 0 chunk
         if struct.unpack_from('<Q', b, p)[0] == 2 ** 64 - 1:
             return None, p + 8
-        raw, p = b'', p + 8
-        while struct.unpack_from('<I', b, p)[0]:
-            n = struct.unpack_from('<I', b, p)[0]
-            raw, p = raw + b[p + 4:p + 4 + n], p + 4 + n
-        p += 4
+        raw, n, p = b'', 1, p + 8
+        while n:
+            n, p = struct.unpack_from('<I', b, p)[0], p + 4
+            raw, p = raw + b[p:p + n], p + n
     else:
         n, p = struct.unpack_from('<H', b, p)[0], p + 2
         if n == 0xFFFF:
