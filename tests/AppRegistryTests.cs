@@ -44,5 +44,20 @@ namespace Tests
             var modules = Assert.Single(key.SubKeys);
             Assert.Equal("orders", Assert.Single(modules.SubKeys).GetValue("Name"));
         }
+
+        [Fact]
+        public void ConfigFolderTakesOverTheAllUsersFolderWithItsSubfolders()
+        {
+            var allUsers = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "arionsoftware", AppRegistry.ApplicationName);
+            Directory.CreateDirectory(Path.Combine(allUsers, "reports"));
+            File.WriteAllText(Path.Combine(allUsers, "RegisterOnDB.xml"), "<DBCreation/>");
+            File.WriteAllText(Path.Combine(allUsers, "reports", "sales.rpt"), "report");
+
+            var folder = AppRegistry.AppConfigFolder;
+
+            Assert.Equal("report", File.ReadAllText(Path.Combine(folder, "reports", "sales.rpt")));
+            Assert.Equal("<DBCreation/>", File.ReadAllText(Path.Combine(folder, "RegisterOnDB.xml")));
+            Assert.False(Directory.Exists(allUsers));
+        }
     }
 }

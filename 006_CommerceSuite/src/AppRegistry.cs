@@ -45,9 +45,10 @@ namespace CommerceSuite
                     {
                         // Files are copied one by one with overwrite, so files already in the new
                         // folder are replaced by the old copies; nested folders come along because
-                        // Replace keeps the relative part of each path.
+                        // Replace keeps the relative part of each path and each file's folder is made first.
                         foreach (string f in System.IO.Directory.GetFiles(OldAppConfigFolder, "*.*", System.IO.SearchOption.AllDirectories))
                         {
+                            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(f.Replace(OldAppConfigFolder, AppConfigFolder)));
                             System.IO.File.Copy(f, f.Replace(OldAppConfigFolder, AppConfigFolder), true);
                         }
 
@@ -246,7 +247,7 @@ namespace CommerceSuite
 
         public void SetValue(string name, object value)
         {
-            name = "V_" + name;
+            name = System.Xml.XmlConvert.EncodeName("V_" + name);
             System.Xml.XmlElement child = AppRegistry.GetElement(DocElement, name);
             if (child == null) child = DocElement.AppendChild(DocElement.OwnerDocument.CreateElement(name)) as System.Xml.XmlElement;
             // The value is stored as text through ToString, with its type name beside it; a null
@@ -266,7 +267,7 @@ namespace CommerceSuite
 
         public object GetValue(string name)
         {
-            name = "V_" + name;
+            name = System.Xml.XmlConvert.EncodeName("V_" + name);
             XmlElement child = AppRegistry.GetElement(DocElement, name);
             // A missing value returns null.
             if (child == null) return null;
