@@ -63,5 +63,14 @@ namespace Tests
             }
             Assert.Equal(server, ODBCManager.GetServer(application));
         }
+
+        [Fact]
+        public void InstallOdbcMakesNoDsnWhileOrderServerHasNoConnectionString()
+        {
+            ODBCManager.RemoveDSN("Commerce");
+            ODBCManager.InstallODBC("OdbcTest" + Guid.NewGuid().ToString("N"));
+            Assert.False(ODBCManager.DSNExists("Commerce"));
+            Assert.Null(Registry.LocalMachine.OpenSubKey(@"SOFTWARE\ODBC\ODBC.INI\ODBC Data Sources")?.GetValue("Commerce"));
+        }
     }
 }

@@ -30,7 +30,7 @@ namespace ODBC
             )
         {
             // ODBC Components
-            RegistryKey odbcInstalledDrivers = Registry.LocalMachine.CreateSubKey(ODBCINST_INI_REG_PATH + driverName);
+            RegistryKey odbcInstalledDrivers = Registry.LocalMachine.OpenSubKey(ODBCINST_INI_REG_PATH + driverName);
             if (odbcInstalledDrivers == null)
             {
                 throw new Exception(String.Format("ODBC Registry key for driver '{0}' does not exist", driverName));
@@ -103,8 +103,8 @@ namespace ODBC
         public static void InstallODBC(string AppName)
         {
             // An existing "Commerce" DSN is left untouched, so a changed server setting is not
-            // written to it.
-            if (ODBCManager.DSNExists("Commerce"))
+            // written to it; none is made while OrderServer's connection string names no server.
+            if (ODBCManager.DSNExists("Commerce") || ODBCManager.GetServer(AppName) == null)
             {
                 return;
             }
