@@ -9,15 +9,15 @@ namespace WinFormUserIterface
     internal class Api
     {
         /// <summary>
-        /// Module handle is kept as int, so it is only valid where the handle fits in 32 bits.
+        /// Module handle is kept as IntPtr, so it stays whole in a 64-bit process.
         /// </summary>
         [DllImport("kernel32.dll")]
-        public static extern int LoadLibrary([MarshalAs(UnmanagedType.LPStr)] string lpLibFileName);
+        public static extern IntPtr LoadLibrary([MarshalAs(UnmanagedType.LPStr)] string lpLibFileName);
 
         [DllImport("kernel32.dll")]
-        public static extern IntPtr GetProcAddress(int hModule, [MarshalAs(UnmanagedType.LPStr)] string lpProcName);
+        public static extern IntPtr GetProcAddress(IntPtr hModule, [MarshalAs(UnmanagedType.LPStr)] string lpProcName);
 
         [DllImport("kernel32.dll")]
-        public static extern bool FreeLibrary(int hModule);
+        public static extern bool FreeLibrary(IntPtr hModule);
     }
 }

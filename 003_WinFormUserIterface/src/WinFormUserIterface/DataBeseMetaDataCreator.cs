@@ -12,8 +12,8 @@ namespace WinFormUserIterface
         /// </summary>
         public static void CreateMetaData(string dllPath, string dataBaseLocation)
         {
-            int hModule = Api.LoadLibrary(dllPath);
-            if (hModule != 0)
+            IntPtr hModule = Api.LoadLibrary(dllPath);
+            if (hModule != IntPtr.Zero)
             {
                 IntPtr procAddress = Api.GetProcAddress(hModule, "DllCreateDatabase");
                 if (procAddress != IntPtr.Zero)
