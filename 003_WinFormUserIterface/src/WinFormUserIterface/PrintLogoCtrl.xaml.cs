@@ -151,7 +151,7 @@ namespace WinFormUserIterface
 
             using (var gr = System.Drawing.Graphics.FromImage(newBmp))
             {
-                gr.DrawImage(bmp, new System.Drawing.Rectangle(0, 0, bmp.Width, bmp.Height), rect, System.Drawing.GraphicsUnit.Pixel);
+                gr.DrawImage(bmp, new System.Drawing.Rectangle(0, 0, rect.Width, rect.Height), rect, System.Drawing.GraphicsUnit.Pixel);
             }
 
             bmp.Dispose();
