@@ -195,7 +195,7 @@ namespace Tests
                     var hosts = panel.Controls.OfType<DialogHost>().ToList();
                     Assert.Equal(3, hosts.Count);
                     Assert.All(hosts, h => Assert.Equal(DockStyle.Fill, h.Dock));
-                    Assert.Equal((false, DockStyle.Fill), (dialog.TopLevel, dialog.Dock));
+                    Assert.Equal((false, DockStyle.Fill, true), (dialog.TopLevel, dialog.Dock, dialog.Visible));
                     Assert.Contains(dialog.Parent, hosts.Select(h => h.DialogHostPanel));
                     Assert.Contains(hosts, h => h.Tag == other);
                     Assert.Contains(control.Parent, hosts.Select(h => h.DialogHostPanel));

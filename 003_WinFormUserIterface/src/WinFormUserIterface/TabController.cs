@@ -102,6 +102,7 @@ namespace WinFormUserIterface
                 if (dialog is Form)
                 {
                     (dialog as Form).TopLevel = false;
+                    (dialog as Form).Visible = true;
                     (dialog as Form).Dock = DockStyle.Fill;
                     dialogHost.DialogHostPanel.Controls.Add((dialog as Form));
                 }
