@@ -87,7 +87,7 @@ namespace WinFormUserIterface
             var regionNames = new List<string>();
             foreach (var culture in CultureInfo.GetCultures(CultureTypes.SpecificCultures))
             {
-                var region = new RegionInfo(culture.LCID);
+                var region = new RegionInfo(culture.Name);
                 if (!regionNames.Contains(region.EnglishName))
                 {
                     regionNames.Add(region.EnglishName);
