@@ -42,7 +42,7 @@ namespace Tests
         // A new start of the program: the translator reads its file or registry switch again.
         private static void Restart(string cache) => typeof(UserInterfaceTranslator).GetField(cache, Private).SetValue(null, null);
 
-        // The user's string table (nothing here writes it, and the translator needs it), with the entries added.
+        // The user's string table, with the entries added.
         private static void StringTable(params (string id, string value)[] entries)
         {
             Directory.CreateDirectory(Path.GetDirectoryName(Table));
@@ -75,6 +75,18 @@ namespace Tests
             T.SetStringTableEntryValue("new" + Id, "v2");
             Assert.Equal("v1", T.GetStringTableEntryValue("nEw" + Id));
             Assert.Equal("v1", (string)XDocument.Load(Table).Root.Elements().Single(e => (string)e.Attribute("StringID") == "new" + Id).Attribute("StringValue"));
+        }
+
+        [Fact]
+        public void FirstRunWithoutStringTableStartsOneWithTheAddedEntry()
+        {
+            File.Delete(Table);
+            Restart("OrgStringTableDoc");
+            Restart("_OrgStringTable");
+            T.SetStringTableEntryValue(Id, "first");
+            Assert.Equal("first", T.GetStringTableEntryValue(Id));
+            Restart("_OrgStringTable");
+            Assert.Equal("first", T.GetStringTableEntryValue(Id));
         }
 
         [Fact]

@@ -305,8 +305,8 @@ namespace WinFormUserIterface
         }
 
         /// <summary>
-        /// Loaded lazily on first use. If the file is missing or invalid OrgStringTableDoc stays
-        /// null and the loop below throws, leaving _OrgStringTable set but empty for later calls.
+        /// Loaded lazily on first use. If the file is missing or invalid the table starts empty, and
+        /// the first entry added writes the file.
         /// </summary>
         private Dictionary<string, string> OrgStringTable
         {
@@ -328,6 +328,7 @@ namespace WinFormUserIterface
                     }
                     catch (Exception)
                     {
+                        OrgStringTableDoc = XDocument.Parse("<Main></Main>");
                     }
 
                     var RemoveMe = new List<XElement>();
