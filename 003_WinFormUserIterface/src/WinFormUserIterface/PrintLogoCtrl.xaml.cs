@@ -164,6 +164,7 @@ namespace WinFormUserIterface
             catch (Exception)
             {
             }
+            newBmp.Dispose();
         }
 
         private void BrowseFileBtn_Click(object sender, System.Windows.RoutedEventArgs e)

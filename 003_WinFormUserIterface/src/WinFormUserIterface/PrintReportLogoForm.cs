@@ -121,7 +121,7 @@ namespace WinFormUserIterface
             if (logoKey != null)
             {   
                 logoCtrl.OrgLogoFileName = logoKey.GetValue("OrgLogoFileName") as string;
-                string strechOption = logoKey.GetValue("StrechOption") as string;
+                string strechOption = logoKey.GetValue("StretchOption") as string;
                 string hAlignmentOption = logoKey.GetValue("HAlignmentOption") as string;
                 // Each option is parsed on its own, so a bad stretch value does not block the
                 // alignment value.

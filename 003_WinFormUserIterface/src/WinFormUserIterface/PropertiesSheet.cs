@@ -81,6 +81,7 @@ namespace WinFormUserIterface
         {
             SolidBrush brush = new SolidBrush(BackColor);    
             e.Graphics.FillRectangle(brush, e.ClipRectangle);
+            brush.Dispose();
         }
 
         public UIACTIVEXLib.ICOMPropertyPage GetCurrentPage()
@@ -128,7 +129,6 @@ namespace WinFormUserIterface
                 Brush _foreBrush;
                 if (e.Index == this.tabControl.SelectedIndex)
                 {
-                    _tabFont = new Font(e.Font, FontStyle.Bold);
                     _tabFont = new Font(e.Font, FontStyle.Bold);
                     _backBrush = new SolidBrush(Color.FromArgb(231, 231, 231));
                     _foreBrush = Brushes.Black;

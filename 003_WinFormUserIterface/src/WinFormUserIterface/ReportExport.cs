@@ -73,6 +73,7 @@ namespace WinFormUserIterface
                 
                 StreamReader reader = new StreamReader(files[0].FullName, Encoding.Default);
                 result = reader.ReadToEnd();
+                reader.Close();
 
                 if (!string.IsNullOrEmpty(result))
                 {

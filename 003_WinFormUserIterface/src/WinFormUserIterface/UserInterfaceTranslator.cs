@@ -684,12 +684,11 @@ Select(config => config).FirstOrDefault(); ;
                 }
                 UILocaleCustomizationDocs[cultureInfo] = doc;
 
-                // Saved under the ApplicationName folder, while the file read above lives in the
-                // commerce folder, so the two paths match only when ApplicationName is "commerce".
+                // Saved back to the commerce folder, where the file above was read.
                 if (changed)
                 {
                     var sysFolder = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-                    sysFolder = sysFolder + @"\arionsoftware\" + ApplicationName;
+                    sysFolder = sysFolder + @"\arionsoftware\commerce";
                     if (!Directory.Exists(sysFolder)) Directory.CreateDirectory(sysFolder);
                     string url = sysFolder + "\\" + string.Format("CommerceStringTable.{0}.xml", cultureInfo.ThreeLetterISOLanguageName);
                     doc.Save(url);
