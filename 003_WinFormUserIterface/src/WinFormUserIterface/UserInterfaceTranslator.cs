@@ -87,7 +87,7 @@ namespace WinFormUserIterface
             var regionNames = new List<string>();
             foreach (var culture in CultureInfo.GetCultures(CultureTypes.SpecificCultures))
             {
-                var region = new RegionInfo(culture.LCID);
+                var region = new RegionInfo(culture.Name);
                 if (!regionNames.Contains(region.EnglishName))
                 {
                     regionNames.Add(region.EnglishName);
@@ -305,8 +305,8 @@ namespace WinFormUserIterface
         }
 
         /// <summary>
-        /// Loaded lazily on first use. If the file is missing or invalid OrgStringTableDoc stays
-        /// null and the loop below throws, leaving _OrgStringTable set but empty for later calls.
+        /// Loaded lazily on first use. If the file is missing or invalid the table starts empty, and
+        /// the first entry added writes the file.
         /// </summary>
         private Dictionary<string, string> OrgStringTable
         {
@@ -328,6 +328,7 @@ namespace WinFormUserIterface
                     }
                     catch (Exception)
                     {
+                        OrgStringTableDoc = XDocument.Parse("<Main></Main>");
                     }
 
                     var RemoveMe = new List<XElement>();
@@ -683,12 +684,11 @@ Select(config => config).FirstOrDefault(); ;
                 }
                 UILocaleCustomizationDocs[cultureInfo] = doc;
 
-                // Saved under the ApplicationName folder, while the file read above lives in the
-                // commerce folder, so the two paths match only when ApplicationName is "commerce".
+                // Saved back to the commerce folder, where the file above was read.
                 if (changed)
                 {
                     var sysFolder = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-                    sysFolder = sysFolder + @"\arionsoftware\" + ApplicationName;
+                    sysFolder = sysFolder + @"\arionsoftware\commerce";
                     if (!Directory.Exists(sysFolder)) Directory.CreateDirectory(sysFolder);
                     string url = sysFolder + "\\" + string.Format("CommerceStringTable.{0}.xml", cultureInfo.ThreeLetterISOLanguageName);
                     doc.Save(url);
