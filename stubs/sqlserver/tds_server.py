@@ -543,8 +543,8 @@ class Session:
         """cols: [(name, kind or None)]; appends COLMETADATA, ROWs and the DONE of a SELECT."""
         kinds, rows = finalize([k for _, k in cols], rows)
         self.out += b'\x81' + struct.pack('<H', len(cols))
-        for i, ((name, _), kind) in enumerate(zip(cols, kinds)):
-            self.out += struct.pack('<IH', 0, 0x01 | (0x10 if flags and flags[i] else 0)) + typeinfo(kind) + b_varchar(name[:128])
+        for i, ((name, _), kind) in enumerate(zip(cols, kinds)):       # nullable, updatable unknown (not read-only)
+            self.out += struct.pack('<IH', 0, 0x09 | (0x10 if flags and flags[i] else 0)) + typeinfo(kind) + b_varchar(name[:128])
         for r in rows:
             self.out += b'\xD1' + b''.join(encode_value(k, v) for k, v in zip(kinds, r))
         self.add_done(0x10, 0xC1, len(rows))
