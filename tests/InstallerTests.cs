@@ -2,10 +2,12 @@ using System;
 using System.Collections;
 using System.Configuration.Install;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using CommerceSuite;
 using Microsoft.Win32;
 using ODBC;
+using WindowsFirewallHelper;
 using Xunit;
 
 namespace Tests
@@ -76,6 +78,16 @@ namespace Tests
 
             Assert.Equal("oldhost", Registry.LocalMachine.OpenSubKey(@"SOFTWARE\ODBC\ODBC.INI\Commerce").GetValue("Server"));
             Assert.Equal("/srv/reports/", AppRegistry.OpenSubKey(@"Software\ZaldavexSoftware\{" + product + "}").GetValue("ReportFolder"));
+        }
+
+        [Fact]
+        public void InstallWithSqlServerPresentOpensTheBrowserPortOnBothProfiles()
+        {
+            ODBCManager.CreateDSN("Commerce", "Commerce", "dbhost", "user", ODBCManagerTests.Driver, true, "orderserver");
+            Registry.LocalMachine.CreateSubKey(@"SOFTWARE\MICROSOFT\Microsoft SQL Server");
+            Run(true);
+            Assert.Equal(new ushort[] { 1434, 1434 },
+                FirewallManager.Instance.Rules.Where(r => r.Name == application + " SQL Browser").Select(r => r.LocalPorts.Single()));
         }
 
         [Fact]
