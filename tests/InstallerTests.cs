@@ -1,10 +1,12 @@
 using System;
 using System.Collections;
 using System.Configuration.Install;
+using System.Data.OleDb;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using CommerceSuite;
+using IDGenerator;
 using Microsoft.Win32;
 using ODBC;
 using WindowsFirewallHelper;
@@ -88,6 +90,35 @@ namespace Tests
             Run(true);
             Assert.Equal(new ushort[] { 1434, 1434 },
                 FirewallManager.Instance.Rules.Where(r => r.Name == application + " SQL Browser").Select(r => r.LocalPorts.Single()));
+        }
+
+        /// <summary>The Access migration's copy of one table, modelled as the Access schema gives it; a stand-in database plays the Access file.</summary>
+        [Fact]
+        public void ATableCopyThatTheServerRefusesFails()
+        {
+            var source = TestDatabase.ConnectionString("Access" + Guid.NewGuid().ToString("N"));
+            var target = TestDatabase.ConnectionString("SalesAppReg" + Guid.NewGuid().ToString("N"));
+            TestDatabase.Scalar(source, "CREATE TABLE [salesgeninfo]([IntOID] [int] NOT NULL, [Title] [nvarchar](50) NULL); INSERT INTO [salesgeninfo] VALUES (5, N'Shop')");
+            TestDatabase.Scalar(target, "CREATE TABLE [UsedIDs]([SourceID] [int] IDENTITY(1,1) NOT NULL, [Auxiliary] [int] NULL); CREATE TABLE [salesgeninfo]([IntOID] [int] NOT NULL, [Title] [int] NULL)");
+            var assembly = typeof(CommerceInsaller.Installer).Assembly;
+            var dataBase = Activator.CreateInstance(assembly.GetType("CommerceInsaller.DataBase"), true);
+            var table = dataBase.GetType().GetMethod("GetTable").Invoke(dataBase, new object[] { "salesgeninfo", true });
+            foreach (var column in new[] { Tuple.Create("IntOID", OleDbType.Integer), Tuple.Create("Title", OleDbType.WChar) })
+            {
+                var model = table.GetType().GetMethod("GetColumn").Invoke(table, new object[] { column.Item1, true });
+                model.GetType().GetProperty("DataType").SetValue(model, column.Item2);
+            }
+            var ids = new UniqueIDGenerator();
+            ids.SetDataBaseConnection("sqlnet;" + target);
+
+            using (var access = new System.Data.SqlClient.SqlConnection(source))
+            using (var sql = new System.Data.SqlClient.SqlConnection(target))
+            {
+                sql.Open();
+                var copy = table.GetType().GetMethod("CopyData");
+                var error = Assert.Throws<TargetInvocationException>(() => copy.Invoke(table, new object[] { access, sql, false, ids }));
+                Assert.IsType<InvalidOperationException>(error.InnerException);
+            }
         }
 
         [Fact]

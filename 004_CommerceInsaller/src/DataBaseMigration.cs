@@ -13,7 +13,7 @@ public	class DataBaseMigration
 	{
 		/// <summary>
 		/// Copies four Access tables into SQL Server with new IDs. It does nothing if
-		/// invoicedialoginfo already exists there or if the SQL connection fails.
+		/// invoicedialoginfo already exists there; a failure is passed on to the caller.
 		/// </summary>
 		public static void TransferDataBase(string accessFileName, string sqlServerconnectionString)
 		{
@@ -35,12 +35,13 @@ public	class DataBaseMigration
 				// create duplicate tables.
 				if ((result is int) && ((int)result ==1))
 				{
+					mssqlConnection.Close();
 					return;
 				}
 			}
 			catch (Exception ex)
 			{
-				return;
+				throw;
 			}
 
 			var MSAccessConnection = new System.Data.OleDb.OleDbConnection();
@@ -50,8 +51,8 @@ public	class DataBaseMigration
 			MSAccessConnection.Open();
 			var MSAccessCommand = MSAccessConnection.CreateCommand();
 			MSAccessCommand.CommandText = "SELECT Max([SourceID]) AS SourceID FROM UsedIDs";
-			// MAX over an empty UsedIDs table returns DBNull, and this cast would then throw.
-			Int32 maxValue = (Int32)MSAccessCommand.ExecuteScalar();
+			// MAX over an empty UsedIDs table returns DBNull, which counts as 0.
+			Int32 maxValue = MSAccessCommand.ExecuteScalar() as Int32? ?? 0;
 			maxValue = maxValue + 1;
 			string UsedidScript = String.Format(@"CREATE TABLE [dbo].[UsedIDs](
 	[SourceID] [int] IDENTITY({0},1) NOT NULL,
@@ -95,7 +96,7 @@ public	class DataBaseMigration
 			{
 
 				// A table name that differs only in case from another throws a duplicate key
-				// error; a missing table throws KeyNotFound, which the empty catch hides.
+				// error; a missing table throws KeyNotFound, which the catch passes on.
 				var tablesDictionary = dbtest.Tables.ToDictionary(x => x.Name.ToLower());
 
 				var KeyTable = tablesDictionary["series"];
@@ -129,7 +130,9 @@ public	class DataBaseMigration
 			}
 			catch ( Exception ex)
 			{
-		
+				mssqlConnection.Close();
+				MSAccessConnection.Close();
+				throw;
 			}
 			
 

@@ -137,9 +137,10 @@ namespace CommerceInsaller
 					}
 					catch (Exception ex)
 					{
-						// Bulk copy errors are only written to the console, so a failed copy still
-						// counts as success.
+						// Bulk copy errors are written to the console and passed on, so a failed copy
+						// fails the migration.
 						Console.WriteLine(ex.Message);
+						throw;
 					}
 				}
 				// Closes the Access connection after each table; the next CopyData call reopens
