@@ -57,11 +57,11 @@ namespace CommerceInsaller
 			}
 			else if (_DataType == OleDbType.Date)
 			{
-				return "date";
+				return "datetime2";
 			}
 			else if (_DataType == OleDbType.Binary)
 			{
-				return "bit";
+				return "image";
 			}
 			else if (_DataType == OleDbType.Double)
 			{
@@ -69,7 +69,7 @@ namespace CommerceInsaller
 			}
 			else if (_DataType == OleDbType.DBTimeStamp)
 			{
-				return "date";
+				return "datetime2";
 			}
 			else
 				return null;
