@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
@@ -131,6 +132,10 @@ namespace Tests
                 }
             }
             Assert.True(rightsShown);
+            // No account has logged on: its lock can't be read.
+            typeof(SECURITYSYSTEMLib.SecuritySystemController).GetField("LogonAccount", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            click();
+            Assert.Null(TestView.Viewed);
             controller.Logon("Administrator", "").theSecurityKey.SetLock(command.CommandID, 2);
             click();
             Assert.Null(TestView.Viewed);
@@ -232,6 +237,8 @@ namespace Tests
         [Fact]
         public void ShownMenuClickOpensTheCommandsViewAndEditOpensTheObjectsView()
         {
+            TestDatabase.Register("SecurityData");
+            new SECURITYSYSTEMLib.SecuritySystemController().Logon("Administrator", "");
             var form = new Form();
             form.Show();
             WinFormUserIterface.TrackMenu.MainForm = form;

@@ -392,6 +392,7 @@ namespace CommerceSuite
                             }
                             catch (Exception)
                             {
+                                return;
                             }
                         }
                     }

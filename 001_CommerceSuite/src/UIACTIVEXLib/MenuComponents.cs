@@ -159,7 +159,7 @@ namespace UIACTIVEXLib
     /// <summary>
     /// The menu click handler: runs the clicked command as the main window's menu does. In access-right mode
     /// the rights dialog opens for it instead, and a command whose lock for the logged-on account's key is
-    /// 2 (no access) does nothing.
+    /// 2 (no access), or can't be read (no account has logged on), does nothing.
     /// </summary>
     public class TrackMenu : IMenuClickIt
     {
@@ -182,6 +182,7 @@ namespace UIACTIVEXLib
             }
             catch (Exception)
             {
+                return;
             }
             view.View(null, 0, 0);
         }
