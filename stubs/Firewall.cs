@@ -1,6 +1,6 @@
 // Stand-in for the Windows firewall library (WindowsFirewallHelper): there is no Windows firewall here.
 // The rules it is given are kept in memory (one list per process), so a later lookup finds them.
-// Only the members the suite uses.
+// A rule keeps its name and local port. Only the members the suite uses.
 using System;
 using System.Collections.Generic;
 
@@ -27,6 +27,7 @@ namespace WindowsFirewallHelper
     public interface IRule
     {
         string Name { get; }
+        ushort[] LocalPorts { get; }
     }
 
     public interface IFirewall
@@ -45,6 +46,7 @@ namespace WindowsFirewallHelper
         private sealed class PortRule : IRule
         {
             public string Name { get; set; }
+            public ushort[] LocalPorts { get; set; }
         }
 
         private sealed class MemoryFirewall : IFirewall
@@ -53,7 +55,7 @@ namespace WindowsFirewallHelper
 
             public IRule CreatePortRule(FirewallProfiles profiles, string name, FirewallAction action, ushort portNumber, FirewallProtocol protocol)
             {
-                return new PortRule { Name = name };
+                return new PortRule { Name = name, LocalPorts = new[] { portNumber } };
             }
         }
     }

@@ -106,6 +106,8 @@ namespace Tests
             Assert.True(DataLock.EnsureFirewallException());
             Assert.Equal(new[] { app + " SQL", app + " SQL", app + " SQL Browser", app + " SQL Browser" },
                 FirewallManager.Instance.Rules.Select(r => r.Name).Where(name => name.StartsWith(app)));
+            // The SQL Server Browser's port, on each profile.
+            Assert.All(FirewallManager.Instance.Rules.Where(r => r.Name == app + " SQL Browser"), r => Assert.Equal(new ushort[] { 1434 }, r.LocalPorts));
         }
 
         [Fact]

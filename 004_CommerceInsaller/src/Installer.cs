@@ -184,10 +184,10 @@ namespace CommerceInsaller
 			WindowsFirewallHelper.FirewallManager.Instance.Rules.Add(SQLFirewallRule);
 			SQLFirewallRule = WindowsFirewallHelper.FirewallManager.Instance.CreatePortRule(WindowsFirewallHelper.FirewallProfiles.Private, appName + " SQL", WindowsFirewallHelper.FirewallAction.Allow, sqlPortNumber, WindowsFirewallHelper.FirewallProtocol.TCP);
 			WindowsFirewallHelper.FirewallManager.Instance.Rules.Add(SQLFirewallRule);
-			// UDP 1434 is the SQL Server Browser port, opened here for the Private profile only.
+			// UDP 1434 is the SQL Server Browser port, opened for the Private and Domain profiles.
 			SQLFirewallRule = WindowsFirewallHelper.FirewallManager.Instance.CreatePortRule(WindowsFirewallHelper.FirewallProfiles.Private, appName + " SQL Browser", WindowsFirewallHelper.FirewallAction.Allow, 1434, WindowsFirewallHelper.FirewallProtocol.UDP);
 			WindowsFirewallHelper.FirewallManager.Instance.Rules.Add(SQLFirewallRule);
-			SQLFirewallRule = WindowsFirewallHelper.FirewallManager.Instance.CreatePortRule(WindowsFirewallHelper.FirewallProfiles.Domain, appName + " SQL Browser", WindowsFirewallHelper.FirewallAction.Allow, (ushort)50245, WindowsFirewallHelper.FirewallProtocol.UDP);
+			SQLFirewallRule = WindowsFirewallHelper.FirewallManager.Instance.CreatePortRule(WindowsFirewallHelper.FirewallProfiles.Domain, appName + " SQL Browser", WindowsFirewallHelper.FirewallAction.Allow, 1434, WindowsFirewallHelper.FirewallProtocol.UDP);
 			WindowsFirewallHelper.FirewallManager.Instance.Rules.Add(SQLFirewallRule);
 
 		}

@@ -111,7 +111,7 @@ namespace CommerceSuite
 
             rule = FirewallManager.Instance.CreatePortRule(FirewallProfiles.Private, AppRegistry.ApplicationName + " SQL Browser", FirewallAction.Allow, 1434, FirewallProtocol.UDP);
             FirewallManager.Instance.Rules.Add(rule);
-            rule = FirewallManager.Instance.CreatePortRule(FirewallProfiles.Domain, AppRegistry.ApplicationName + " SQL Browser", FirewallAction.Allow, 50245, FirewallProtocol.UDP);
+            rule = FirewallManager.Instance.CreatePortRule(FirewallProfiles.Domain, AppRegistry.ApplicationName + " SQL Browser", FirewallAction.Allow, 1434, FirewallProtocol.UDP);
             FirewallManager.Instance.Rules.Add(rule);
         }
 
