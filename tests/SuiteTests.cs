@@ -124,30 +124,38 @@ namespace Tests
         }
 
         [Fact]
-        public void RestoreBringsBackTheBackedUpRows()
+        public void RestoreBringsBackTheBackedUpRowsOfEachDatabaseAndSaysWhenTheUpdateAfterItFails()
         {
             var orders = NewDatabase("OrderServer");
+            var menus = NewDatabase("MenuData");
             Directory.CreateDirectory(Folder);
             // The restore folder is the remembered backup folder.
             AppRegistry.OpenSubKey(DatabaseKey).SetValue("backupfolder", Folder);
             var form = new BackupRestoreFrom();
             Assert.Single(Answering(() => Handler(form, "BackupBtn_Click")));
-            TestDatabase.Scalar(TestDatabase.ConnectionString(orders), "DELETE FROM [items] WHERE [IntOID] = 1; UPDATE [items] SET [Name] = N'changed'");
+            foreach (var database in new[] { orders, menus })
+                TestDatabase.Scalar(TestDatabase.ConnectionString(database), "DELETE FROM [items] WHERE [IntOID] = 1; UPDATE [items] SET [Name] = N'changed'");
 
-            Assert.Empty(Answering(() => Handler(form, "RestoreBtn_Click")));
+            // The product list that the update after the restore reads can't be had here.
+            var messages = Answering(() => Handler(form, "RestoreBtn_Click"));
 
+            Assert.Single(messages);
             Assert.Equal("first A1,second B2", Rows(orders));
+            Assert.Equal("first A1,second B2", Rows(menus));
         }
 
         [Fact]
         public void WithNoLocalDatabaseTheFormSaysSoAndCloses()
         {
+            var noDatabase = new[] { ":" + new UserInterfaceTranslator().GetControlData("C95C841D-FA02-46C2-B6E1-E4F602184226") };
+            // None registered yet.
+            Assert.Equal(noDatabase, Answering(() => (new BackupRestoreFrom() as UIACTIVEXLib.IDialog).ViewModal(null)));
             AppRegistry.OpenSubKey(DatabaseKey + "OrderServer", true).SetValue("ConnectionString", Remote);
             var form = new BackupRestoreFrom();
 
             var messages = Answering(() => (form as UIACTIVEXLib.IDialog).ViewModal(null));
 
-            Assert.Equal(new[] { ":" + new UserInterfaceTranslator().GetControlData("C95C841D-FA02-46C2-B6E1-E4F602184226") }, messages);
+            Assert.Equal(noDatabase, messages);
         }
 
         [Fact]

@@ -10,7 +10,8 @@ below, INSERT BULK.  Column types: int, nvarchar, nchar, varchar, text, ntext, d
 table __tds_identity plus an AFTER INSERT trigger per table (SCOPE_IDENTITY(), IDENT_INCR).  Answered here: sp_tables,
 sp_columns, sp_pkeys, sp_tablecollations_100, INFORMATION_SCHEMA.TABLES, sys.tables, master.dbo.sysdatabases (file
 names DATA_DIR/<name>.mdf), BACKUP / RESTORE DATABASE (a copy of the SQLite file; in Windows paths the drive letter
-goes, backslashes are folder separators, names match case-insensitively).
+goes, backslashes are folder separators, names match case-insensitively; MOVE takes the backup's logical file names,
+<name> and <name>_log).
 Standard library only, one thread per connection, prints nothing but its own failures, runs until killed.
 """
 import argparse, datetime, decimal, itertools, os, re, socket, socketserver, sqlite3, struct, sys
@@ -882,6 +883,12 @@ class Session:
         src, dst = sqlite3.connect(path, timeout=30), sqlite3.connect(target + '.tds-tmp')
         try:
             src.backup(dst)
+            # The logical file names: x and x_log as CREATE DATABASE x gives them; a restored database keeps its backup's.
+            name = os.path.basename(path)[:-3]
+            dst.execute('CREATE TABLE IF NOT EXISTS __tds_files (name)')
+            if not dst.execute('SELECT 1 FROM __tds_files').fetchone():
+                dst.executemany('INSERT INTO __tds_files VALUES (?)', [(name,), (name + '_log',)])
+            dst.commit()
         finally:
             src.close()
             dst.close()
@@ -898,6 +905,12 @@ class Session:
             dst.execute('ROLLBACK')
             src = sqlite3.connect('file:%s?mode=ro' % src_path, uri=True)
             try:
+                files = [r[0].lower() for r in src.execute('SELECT name FROM __tds_files')]
+                for j, t in enumerate(s[:-2]):                     # MOVE 'logical' TO 'path': a logical name of the backup
+                    logical = str(self.arg_value(s[j + 1:j + 2]))
+                    if W(t) == 'MOVE' and W(s[j + 2]) == 'TO' and logical.lower() not in files:
+                        raise SqlError(3234, "Logical file '%s' is not part of database '%s'. Use RESTORE FILELISTONLY "
+                                             "to list the logical file names." % (logical, os.path.basename(path)[:-3]))
                 src.backup(dst)                                    # other open connections see the new content
             finally:
                 src.close()

@@ -68,7 +68,7 @@ namespace CommerceSuite
 			CommerceSuite.AppRegistryKey connectionsRegistryKey = CommerceSuite.AppRegistry.OpenSubKey(@"HKEY_CURRENT_USER\SOFTWARE\" +
 											"ZaldavexSoftware\\" +
 											"Commerce\\" +
-											"Database\\");
+											"Database\\", true);
 			
 			foreach (var con in connectionsRegistryKey.SubKeys)
 			{
@@ -161,11 +161,13 @@ namespace CommerceSuite
             }
         }
 		/// <summary>
-		/// Returns true when any resolved address is loopback or belongs to this machine. Returns
-		/// false when the name cannot be resolved.
+		/// Returns true for the aliases "." and "(local)" and when any resolved address is loopback
+		/// or belongs to this machine. Returns false when the name cannot be resolved.
 		/// </summary>
 		private bool IsLocalHost(string input)
 		{
+			if (input == "." || input.ToLower() == "(local)")
+				return true;
 			IPAddress[] host;
 			try
 			{
@@ -371,12 +373,15 @@ namespace CommerceSuite
 
 						}
 						cmd = oconn.CreateCommand();
-						// The backup must contain logical files named orderserver and
-						// orderserver_log, or the MOVE clauses fail. REPLACE lets the restore
-						// overwrite an existing database of the same name.
+						// The backup must contain logical files named after the database, as
+						// CREATE DATABASE names them (for example orderserver and orderserver_log),
+						// or the MOVE clauses fail. REPLACE lets the restore overwrite an existing
+						// database of the same name.
 						cmd.CommandText=@"RESTORE DATABASE @database  
-                               FROM DISK = @disk  WITH  FILE = 1,  MOVE N'orderserver' TO @datafile,  MOVE N'orderserver_log' TO @logfile,  NOUNLOAD,  REPLACE,  STATS = 5";
+                               FROM DISK = @disk  WITH  FILE = 1,  MOVE @dataname TO @datafile,  MOVE @logname TO @logfile,  NOUNLOAD,  REPLACE,  STATS = 5";
 						cmd.Parameters.AddWithValue("@database", csb.InitialCatalog);
+						cmd.Parameters.AddWithValue("@dataname", csb.InitialCatalog);
+						cmd.Parameters.AddWithValue("@logname", csb.InitialCatalog + "_log");
 						if (bExistsBackup == true)
 						{
 							cmd.Parameters.AddWithValue("@disk", RestoreFolderText.Text + "\\" + csb.InitialCatalog + ".dat");
@@ -385,15 +390,22 @@ namespace CommerceSuite
 						{
 							cmd.Parameters.AddWithValue("@disk", RestoreFolderText.Text + "\\" + csb.InitialCatalog + ".bak");
 						}
-						cmd.Parameters.AddWithValue("@datafile", path + "OrderServer.mdf");
-						cmd.Parameters.AddWithValue("@logfile", path + "OrderServer_log.ldf");
-						cmd.ExecuteNonQuery();
-						cmd = oconn.CreateCommand();
-						// Reopens the database to all users after the restore.
-						cmd.CommandText=string.Format(@"ALTER DATABASE [{0}] SET Multi_User",csb.InitialCatalog.Replace("]", "]]"));
-						cmd.ExecuteNonQuery();
+						cmd.Parameters.AddWithValue("@datafile", path + csb.InitialCatalog + ".mdf");
+						cmd.Parameters.AddWithValue("@logfile", path + csb.InitialCatalog + "_log.ldf");
+						try
+						{
+							cmd.ExecuteNonQuery();
+						}
+						finally
+						{
+							cmd = oconn.CreateCommand();
+							// Reopens the database to all users after the restore, also when it
+							// failed.
+							cmd.CommandText=string.Format(@"ALTER DATABASE [{0}] SET Multi_User",csb.InitialCatalog.Replace("]", "]]"));
+							cmd.ExecuteNonQuery();
 
-						oconn.Close();
+							oconn.Close();
+						}
 					}
 				}
 				catch (Exception ex)
@@ -421,11 +433,12 @@ namespace CommerceSuite
 					var commerceFolder = new FileInfo(new Uri(this.GetType().Assembly.CodeBase).LocalPath).Directory.FullName;
 					Installer.UpdateDataBase(CommerceSuite.AppRegistry.AppConfigFolder + "\\RegisterOnDB.xml", commerceFolder);
 					string sMessage = new UserInterfaceTranslator().GetControlData("BB0B6C58-F419-4E2B-A308-BA8D742AF7BE");
-					MessageBox.Show("Close");
+					MessageBox.Show(sMessage);
 					WinFormUserIterface.TrackMenu.MainForm.Close();
 				}
 				catch (Exception ex)
 				{
+					MessageBox.Show(ex.Message);
 				}
 			}
 			else
