@@ -191,5 +191,40 @@ namespace Tests
             // The key came along.
             Assert.Throws<SqlException>(() => TestDatabase.Scalar(TestDatabase.ConnectionString(cloud), "INSERT INTO [items] ([IntOID]) VALUES (1)"));
         }
+
+        /// <summary>Copies the local database to the cloud one through the Cloud tab; gives its status line.</summary>
+        static string Migrate(string local, string cloud)
+        {
+            var form = new MasterDataMigrateForm
+            {
+                ConnectionStrings = new Dictionary<string, string> { { local.ToLower(), TestDatabase.ConnectionString(local) } },
+                CloudConnectionStrings = new Dictionary<string, ResourceGroupEntry>
+                    { { "clouduser", new ResourceGroupEntry { CloudSQLConnectionString = TestDatabase.ConnectionString(cloud) } } }
+            };
+            Handler(form, "MigrateBtn_Click");
+            return form.Controls["StatusLB"].Text;
+        }
+
+        [Fact]
+        public void MigratingCopiesATableWhoseNameHasASpace()
+        {
+            var local = "Local" + Guid.NewGuid().ToString("N");
+            var cloud = "Cloud" + Guid.NewGuid().ToString("N");
+            TestDatabase.Scalar(TestDatabase.ConnectionString(local), "CREATE TABLE [sold items]([IntOID] [int] NOT NULL, [Name] [nvarchar](255) NULL); INSERT INTO [sold items] VALUES (1, N'first')");
+
+            Assert.Equal(local.ToLower() + ": 1 tables copied to clouduser.", Migrate(local, cloud));
+            Assert.Equal("first", TestDatabase.Scalar(TestDatabase.ConnectionString(cloud), "SELECT [Name] FROM [sold items]"));
+        }
+
+        [Fact]
+        public void MigratingSaysSoWhenTheCloudTableRefusesTheRows()
+        {
+            var local = NewDatabase("OrderServer");
+            var cloud = "Cloud" + Guid.NewGuid().ToString("N");
+            TestDatabase.Scalar(TestDatabase.ConnectionString(cloud), "CREATE TABLE [items]([IntOID] [int] NOT NULL CONSTRAINT [Constitems] PRIMARY KEY, [Name] [nvarchar](255) NULL, [Code] [nchar](8) NULL, [Price] [float] NULL, [Memo] [ntext] NULL); INSERT INTO [items] ([IntOID], [Name]) VALUES (1, N'already')");
+
+            Assert.DoesNotContain("copied", Migrate(local, cloud));
+            Assert.Equal(1, Convert.ToInt32(TestDatabase.Scalar(TestDatabase.ConnectionString(cloud), "SELECT COUNT(*) FROM [items]")));
+        }
     }
 }

@@ -123,17 +123,17 @@ namespace CommerceSuite
 
                 using (SqlBulkCopy bulkCopy = new SqlBulkCopy(MSSQLConnection as SqlConnection))
                 {
-                    bulkCopy.DestinationTableName = this.Name;
+                    bulkCopy.DestinationTableName = "[" + this.Name + "]";
                     try
                     {
-                        // A failed bulk write is only printed to the console and does not reach
-                        // the caller. A failure while reading closes the source connection and
-                        // rethrows.
+                        // A failed bulk write is printed to the console and rethrown; like a failure
+                        // while reading, it closes the source connection on its way to the caller.
                         bulkCopy.WriteToServer(dataTable);
                     }
                     catch (System.Exception exp)
                     {
                         Console.WriteLine(exp.Message);
+                        throw;
                     }
                 }
                 sourceConnection.Close();
@@ -169,8 +169,8 @@ namespace CommerceSuite
                     result = result + "[" + column.Name + "]";
                 }
 
-                // The table name is appended without brackets, unlike the column names.
-                result = result + " FROM " + this.Name;
+                // The table name is bracketed like the column names.
+                result = result + " FROM [" + this.Name + "]";
 
                 return result;
             }
