@@ -150,9 +150,14 @@ namespace CommerceSuite
 
         private void LanguageSel_SelectedValueChanged(object sender, EventArgs e)
         {
+            if (LanguageSel.SelectedIndex == -1)
+            {
+                return;
+            }
             CultureInfo theSetCultureInfo = Cultures[LanguageSel.SelectedIndex];
             if (IsCultureInstalled(theSetCultureInfo))
             {
+                CurrentLangSelectionIndex = LanguageSel.SelectedIndex;
                 Thread.CurrentThread.CurrentCulture = new CultureInfo(LanguageSel.Text);
                 foreach (ToolStripMenuItem toolStrip in MainMenu.Items)
                 {
