@@ -124,30 +124,38 @@ namespace Tests
         }
 
         [Fact]
-        public void RestoreBringsBackTheBackedUpRows()
+        public void RestoreBringsBackTheBackedUpRowsOfEachDatabaseAndSaysWhenTheUpdateAfterItFails()
         {
             var orders = NewDatabase("OrderServer");
+            var menus = NewDatabase("MenuData");
             Directory.CreateDirectory(Folder);
             // The restore folder is the remembered backup folder.
             AppRegistry.OpenSubKey(DatabaseKey).SetValue("backupfolder", Folder);
             var form = new BackupRestoreFrom();
             Assert.Single(Answering(() => Handler(form, "BackupBtn_Click")));
-            TestDatabase.Scalar(TestDatabase.ConnectionString(orders), "DELETE FROM [items] WHERE [IntOID] = 1; UPDATE [items] SET [Name] = N'changed'");
+            foreach (var database in new[] { orders, menus })
+                TestDatabase.Scalar(TestDatabase.ConnectionString(database), "DELETE FROM [items] WHERE [IntOID] = 1; UPDATE [items] SET [Name] = N'changed'");
 
-            Assert.Empty(Answering(() => Handler(form, "RestoreBtn_Click")));
+            // The product list that the update after the restore reads can't be had here.
+            var messages = Answering(() => Handler(form, "RestoreBtn_Click"));
 
+            Assert.Single(messages);
             Assert.Equal("first A1,second B2", Rows(orders));
+            Assert.Equal("first A1,second B2", Rows(menus));
         }
 
         [Fact]
         public void WithNoLocalDatabaseTheFormSaysSoAndCloses()
         {
+            var noDatabase = new[] { ":" + new UserInterfaceTranslator().GetControlData("C95C841D-FA02-46C2-B6E1-E4F602184226") };
+            // None registered yet.
+            Assert.Equal(noDatabase, Answering(() => (new BackupRestoreFrom() as UIACTIVEXLib.IDialog).ViewModal(null)));
             AppRegistry.OpenSubKey(DatabaseKey + "OrderServer", true).SetValue("ConnectionString", Remote);
             var form = new BackupRestoreFrom();
 
             var messages = Answering(() => (form as UIACTIVEXLib.IDialog).ViewModal(null));
 
-            Assert.Equal(new[] { ":" + new UserInterfaceTranslator().GetControlData("C95C841D-FA02-46C2-B6E1-E4F602184226") }, messages);
+            Assert.Equal(noDatabase, messages);
         }
 
         [Fact]
@@ -182,6 +190,41 @@ namespace Tests
             Assert.Equal("a long memo", TestDatabase.Scalar(TestDatabase.ConnectionString(cloud), "SELECT [Memo] FROM [items] WHERE [IntOID] = 1"));
             // The key came along.
             Assert.Throws<SqlException>(() => TestDatabase.Scalar(TestDatabase.ConnectionString(cloud), "INSERT INTO [items] ([IntOID]) VALUES (1)"));
+        }
+
+        /// <summary>Copies the local database to the cloud one through the Cloud tab; gives its status line.</summary>
+        static string Migrate(string local, string cloud)
+        {
+            var form = new MasterDataMigrateForm
+            {
+                ConnectionStrings = new Dictionary<string, string> { { local.ToLower(), TestDatabase.ConnectionString(local) } },
+                CloudConnectionStrings = new Dictionary<string, ResourceGroupEntry>
+                    { { "clouduser", new ResourceGroupEntry { CloudSQLConnectionString = TestDatabase.ConnectionString(cloud) } } }
+            };
+            Handler(form, "MigrateBtn_Click");
+            return form.Controls["StatusLB"].Text;
+        }
+
+        [Fact]
+        public void MigratingCopiesATableWhoseNameHasASpace()
+        {
+            var local = "Local" + Guid.NewGuid().ToString("N");
+            var cloud = "Cloud" + Guid.NewGuid().ToString("N");
+            TestDatabase.Scalar(TestDatabase.ConnectionString(local), "CREATE TABLE [sold items]([IntOID] [int] NOT NULL, [Name] [nvarchar](255) NULL); INSERT INTO [sold items] VALUES (1, N'first')");
+
+            Assert.Equal(local.ToLower() + ": 1 tables copied to clouduser.", Migrate(local, cloud));
+            Assert.Equal("first", TestDatabase.Scalar(TestDatabase.ConnectionString(cloud), "SELECT [Name] FROM [sold items]"));
+        }
+
+        [Fact]
+        public void MigratingSaysSoWhenTheCloudTableRefusesTheRows()
+        {
+            var local = NewDatabase("OrderServer");
+            var cloud = "Cloud" + Guid.NewGuid().ToString("N");
+            TestDatabase.Scalar(TestDatabase.ConnectionString(cloud), "CREATE TABLE [items]([IntOID] [int] NOT NULL CONSTRAINT [Constitems] PRIMARY KEY, [Name] [nvarchar](255) NULL, [Code] [nchar](8) NULL, [Price] [float] NULL, [Memo] [ntext] NULL); INSERT INTO [items] ([IntOID], [Name]) VALUES (1, N'already')");
+
+            Assert.DoesNotContain("copied", Migrate(local, cloud));
+            Assert.Equal(1, Convert.ToInt32(TestDatabase.Scalar(TestDatabase.ConnectionString(cloud), "SELECT COUNT(*) FROM [items]")));
         }
     }
 }
