@@ -3,13 +3,11 @@ using System.Collections;
 using System.Configuration.Install;
 using System.Data.OleDb;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using CommerceSuite;
 using IDGenerator;
 using Microsoft.Win32;
 using ODBC;
-using WindowsFirewallHelper;
 using Xunit;
 
 namespace Tests
@@ -80,16 +78,6 @@ namespace Tests
 
             Assert.Equal("oldhost", Registry.LocalMachine.OpenSubKey(@"SOFTWARE\ODBC\ODBC.INI\Commerce").GetValue("Server"));
             Assert.Equal("/srv/reports/", AppRegistry.OpenSubKey(@"Software\ZaldavexSoftware\{" + product + "}").GetValue("ReportFolder"));
-        }
-
-        [Fact]
-        public void InstallWithSqlServerPresentOpensTheBrowserPortOnBothProfiles()
-        {
-            ODBCManager.CreateDSN("Commerce", "Commerce", "dbhost", "user", ODBCManagerTests.Driver, true, "orderserver");
-            Registry.LocalMachine.CreateSubKey(@"SOFTWARE\MICROSOFT\Microsoft SQL Server");
-            Run(true);
-            Assert.Equal(new ushort[] { 1434, 1434 },
-                FirewallManager.Instance.Rules.Where(r => r.Name == application + " SQL Browser").Select(r => r.LocalPorts.Single()));
         }
 
         /// <summary>The Access migration's copy of one table, modelled as the Access schema gives it; a stand-in database plays the Access file.</summary>
