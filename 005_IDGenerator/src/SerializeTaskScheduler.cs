@@ -21,7 +21,9 @@ namespace IDGenerator
                      {
                          try
                          {
-                             var function = Tasks.Dequeue();
+                             Func<Task<bool>> function;
+                             lock (Tasks)
+                                 function = Tasks.Dequeue();
                              // Waiting here keeps commits serialized; an exception from the
                              // function is swallowed and the loop moves on to the next one.
                              Task.Run(function).Wait();
@@ -44,7 +46,8 @@ namespace IDGenerator
 
         public void AddTask(Func<Task<bool>> function)
         {
-            Tasks.Enqueue(function);
+            lock (Tasks)
+                Tasks.Enqueue(function);
         }
     }
 }
