@@ -3,6 +3,7 @@ using System.Linq;
 using System.Data.SqlClient;
 using System.Reflection;
 using System.Threading;
+using System.Threading.Tasks;
 using CommerceSuite;
 using IDGenerator;
 using UIACTIVEXLib;
@@ -112,13 +113,58 @@ namespace Tests
             AddCommandText(database, "UPDATE Items SET Price = Price + 10 WHERE IntOID = 1", 1, SQLCommandType.UpdateObject);
             AddCommandText(database, "UPDATE Items SET Price = Price + 100 WHERE IntOID = 1", 1, SQLCommandType.UpdateObject);
             AddCommandText(database, "INSERT INTO Items (IntOID, Price) VALUES (2, 2)", 2, SQLCommandType.InsertObject);
-            new TransactionManager().Commit();
+            Assert.Throws<SqlException>(() => new TransactionManager().Commit());
 
             WaitFor(() => Convert.ToInt32(TestDatabase.Scalar(database, "SELECT COUNT(*) FROM Items")) == 2 && !TransactionManager.TransactionActive);
             Assert.Equal(101, Convert.ToInt32(TestDatabase.Scalar(database, "SELECT Price FROM Items WHERE IntOID = 1")));
             Assert.Equal(2, Convert.ToInt32(TestDatabase.Scalar(database, "SELECT Price FROM Items WHERE IntOID = 2")));
             var error = Assert.Throws<TargetInvocationException>(() => AddCommandText(database, "SELECT 1", 3, SQLCommandType.InsertObject));
             Assert.Equal("Invalid state of transaction", error.InnerException.Message);
+        }
+
+        [Fact]
+        public void CommitEndsBeforeTheNextTransactionStartsAndReportsAnObjectItCouldNotWrite()
+        {
+            var database = TestDatabase.ConnectionString(TestDatabase.Register("MenuData"));
+            Func<int, string> name = id => TestDatabase.Scalar(database, "SELECT Name FROM popupmenu WHERE IntOID = " + id) as string;
+            var stored = new PopUpMenu() { Name = "stored" };
+            stored.Update();
+            var manager = new TransactionManager();
+            manager.StartTransaction();
+            var created = new PopUpMenu() { Name = "created" };
+            created.Update();
+            stored.Name = "changed";
+            stored.Update();
+            manager.Commit();
+            Assert.Equal("changed", name(stored.IntOID));
+            Assert.Equal("created", name(created.IntOID));
+            manager.StartTransaction();
+
+            stored.Name = "lost";
+            stored.Update();
+            // A restore closes the application's open connections.
+            UniqueIDGenerator.ConnectionsPool[UniqueIDGenerator.GetConnectionString(database)].Close();
+            Assert.Throws<InvalidOperationException>(() => manager.Commit());
+        }
+
+        [Fact]
+        public void CommitWritesEveryEnlistedObjectWhileAnotherThreadStartsATransaction()
+        {
+            var database = TestDatabase.ConnectionString(TestDatabase.Register("MenuData"));
+            var menus = Enumerable.Range(0, 50).Select(i => new PopUpMenu() { Name = "stored" }).ToList();
+            var command = new MenuCommand() { Name = "stored" };
+            menus.ForEach(menu => menu.Update());
+            command.Update();
+            var manager = new TransactionManager();
+            manager.StartTransaction();
+            menus.ForEach(menu => { menu.Name = "changed"; menu.Update(); });
+            command.Name = "changed";
+            command.Update();
+            var other = Task.Run(() => { SpinWait.SpinUntil(() => !TransactionManager.TransactionActive); manager.StartTransaction(); });
+            manager.Commit();
+            other.Wait();
+            manager.Commit();
+            Assert.Equal("changed", TestDatabase.Scalar(database, "SELECT Name FROM menucommand WHERE IntOID = " + command.IntOID));
         }
     }
 }

@@ -48,15 +48,19 @@ namespace IDGenerator
         public void StartTransaction()
         {
             TransactionActive = true;
-            EnlistedObjects.Clear();
+            lock (EnlistedObjects)
+                EnlistedObjects.Clear();
         }
         public void Commit()
         {
-            // The commit runs later in the background; this method returns after a short pause and
-            // does not wait for the commit to complete or report its errors.
+            // The commit runs in the background after those queued before it; this method waits
+            // for it to end and throws the first error of a statement, an object or a connection.
+            Exception error = null;
+            using var committed = new ManualResetEvent(false);
             SerializeTaskScheduler.AddTask(async () =>
             {
                 lock (CommitLock)
+                lock (EnlistedObjects)
                 {
 
                     Dictionary<string, List<CommandData>> commandTexts = new Dictionary<string, List<CommandData>>();
@@ -71,14 +75,14 @@ namespace IDGenerator
                             // after the lock is released.
                             commandTexts[connectionString] = CommandsText[connectionString].ToList();
                         }
+                        CommandsText.Clear();
                     }
-                    CommandsText.Clear();
 
                     foreach (var connectionString in commandTexts.Keys)
                     {
                         try
                         {
-                            SqlConnection connection = new SqlConnection(connectionString);
+                            using SqlConnection connection = new SqlConnection(connectionString);
                             if (connection.State != ConnectionState.Open)
                                 connection.Open();
                             foreach (var sqlCommandText in (commandTexts[connectionString]))
@@ -95,7 +99,7 @@ namespace IDGenerator
                                 }
                                 catch (Exception e)
                                 {
-
+                                    error = error ?? e;
                                 }
 
                             }
@@ -103,6 +107,7 @@ namespace IDGenerator
                         }
                         catch (Exception e)
                         {
+                            error = error ?? e;
                             throw;
                         }
                     }
@@ -112,7 +117,9 @@ namespace IDGenerator
                     {
                         // Enlisted objects are written through the pooled connection for their
                         // connection string, one UPDATE per IntOID.
-                        var connection = UniqueIDGenerator.ConnectionsPool[UniqueIDGenerator.GetConnectionString(connectionString)];
+                        SqlConnection connection;
+                        lock (UniqueIDGenerator.ConnectionsPool)
+                            connection = UniqueIDGenerator.ConnectionsPool[UniqueIDGenerator.GetConnectionString(connectionString)];
                         foreach (var tableName in EnlistedObjects[connectionString].Keys)
                         {
                             foreach (var intOid in EnlistedObjects[connectionString][tableName].Keys)
@@ -127,10 +134,12 @@ namespace IDGenerator
                                     command += " WHERE IntOID = " + intOid.ToString();
                                     var sqlCommand = connection.CreateCommand();
                                     sqlCommand.CommandText = command;
-                                    sqlCommand.ExecuteNonQuery();
+                                    lock (connection)
+                                        sqlCommand.ExecuteNonQuery();
                                 }
                                 catch (Exception e)
                                 {
+                                    error = error ?? e;
                                 }
                             }
                         }
@@ -139,7 +148,11 @@ namespace IDGenerator
                 }
                 return true;
             });
-            Thread.Sleep(100);
+            // Tasks run in the order they were queued, so this one runs once the commit has ended.
+            SerializeTaskScheduler.AddTask(async () => committed.Set());
+            committed.WaitOne();
+            if (error != null)
+                throw error;
         }
 
 
