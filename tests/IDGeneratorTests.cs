@@ -123,6 +123,28 @@ namespace Tests
         }
 
         [Fact]
+        public void UpDateGivesTheErrorOfAServerItCannotReach()
+        {
+            var table = NewTable("sqlnet;Data Source=localhost,1;Initial Catalog=IdGen;User ID=sa;Password=commerce;Connect Timeout=2", "IntOID");
+            Assert.Throws<SqlException>(() => table.UpDate("44444444444444444444444444444444", "Items", "f"));
+        }
+
+        [Fact]
+        public void TableUpdatesAndCommitsGiveTheirConnectionsBack()
+        {
+            var database = NewDatabase() + ";Max Pool Size=1;Connect Timeout=3";
+            var manager = new TransactionManager();
+            for (int id = 1; id <= 2; id++)
+            {
+                NewTable(database, "IntOID").UpDate("55555555555555555555555555555555", "Items", "f");
+                manager.StartTransaction();
+                AddCommandText(database, "INSERT INTO Items (IntOID) VALUES (" + id + ")", id, SQLCommandType.InsertObject);
+                manager.Commit();
+            }
+            Assert.Equal(2, Convert.ToInt32(TestDatabase.Scalar(database, "SELECT COUNT(*) FROM Items")));
+        }
+
+        [Fact]
         public void CommitEndsBeforeTheNextTransactionStartsAndReportsAnObjectItCouldNotWrite()
         {
             var database = TestDatabase.ConnectionString(TestDatabase.Register("MenuData"));

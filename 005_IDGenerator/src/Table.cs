@@ -90,10 +90,9 @@ namespace IDGenerator
                 connectionString += ";Connect Timeout = 30";
             }
 
-            var connection = new SqlConnection(connectionString);
+            using var connection = new SqlConnection(connectionString);
             bool tableExists = false;
-            // GetTablesNames returns lower-cased names and an empty list on any failure, so a
-            // failed lookup is treated as if the table were missing.
+            // GetTablesNames returns lower-cased names and throws the error of a failed lookup.
             foreach (var table in GetTablesNames(connection))
             {
 
@@ -386,6 +385,7 @@ namespace IDGenerator
             }
             catch(Exception e)
             {
+                throw;
             }
             return tables;
         }
