@@ -1,5 +1,5 @@
 # Stand-in for the maker's web services (resource groups and sign-in, app registration, app policy) that the
-# licence code (007_SoftwareLock) calls: local HTTP answering SOAP 1.1 as the generated WCF clients send it
+# licence code (src/SoftwareLock) calls: local HTTP answering SOAP 1.1 as the generated WCF clients send it
 # (basicHttpBinding). Sign-in, the app owner's registrations, the resource groups and the product's app versions
 # come from a JSON data file that a test or a try writes; the registration number is always refused (empty).
 # Usage: python3 services_server.py DATA_FILE [--port N]   (port 8733 unless given)
