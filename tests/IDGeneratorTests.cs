@@ -56,7 +56,7 @@ namespace Tests
             TestDatabase.Scalar(database, "INSERT INTO Items (IntOID, Price, Amount, Title) VALUES (1, 5, 7, @p0)", new string('x', 20));
             using (var connection = new SqlConnection(UniqueIDGenerator.GetConnectionString(database)))
             {
-                var columns = typeof(Table).GetMethod("RetreiveTableColumns", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { "Items", connection });
+                var columns = typeof(Table).GetMethod("RetrieveTableColumns", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { "Items", connection });
                 Assert.Equal(30, (columns as System.Collections.Generic.List<Table.ColumnData>).Single(column => column.Name == "title").Length);
             }
 

@@ -35,15 +35,8 @@ namespace IDGenerator
 
         public bool MoveNext()
         {
-            try
-            {
-                // Current is valid only once MoveNext has returned true.
-                return RowsEnum.MoveNext();
-            }
-            catch (Exception e)
-            {
-                throw;
-            }
+            // Current is valid only once MoveNext has returned true.
+            return RowsEnum.MoveNext();
         }
 
         public object GetValue(string fieldName)
@@ -55,7 +48,7 @@ namespace IDGenerator
                 // An unknown field name, or a read before the first MoveNext, is swallowed, and
                 // the method returns null.
                 value = (RowsEnum.Current as DataRow)[ColumnsDictionary[fieldName]];
-                if (value is string && fieldName.ToLower(new CultureInfo(1033)) == "name")
+                if (value is string && fieldName == "name")
                     value = (value as string).TrimEnd(new char[] {});
             }
             catch (Exception e)

@@ -47,9 +47,9 @@ namespace IDGenerator
 
         public void AddColumn(string columnName, string columnType, int size, bool isPrimaryKey)
         {
-            if (columnType != null && columnType.ToLower() == "VARCHAR".ToLower())
+            if (columnType != null && columnType.ToLower() == "varchar")
                 columnType =  "nvarchar";
-            if (columnType != null && columnType.ToLower() == "TEXT".ToLower())
+            if (columnType != null && columnType.ToLower() == "text")
                 columnType = "ntext";
             Columns[columnName.ToLower(new CultureInfo(1033))] = new DataColumn()
                                                 {
@@ -62,7 +62,6 @@ namespace IDGenerator
 
         public void RemoveColumn(string columnName)
         {
-            columnName = columnName.ToLower(new CultureInfo(1033));
             Columns.Remove(columnName.ToLower(new CultureInfo(1033)));
         }
 
@@ -96,7 +95,7 @@ namespace IDGenerator
             foreach (var table in GetTablesNames(connection))
             {
 
-                if (table.ToLower(new CultureInfo(1033)) == _TableName.ToLower(new CultureInfo(1033)))
+                if (table == _TableName.ToLower(new CultureInfo(1033)))
                 {
                     tableExists = true;
                     break;
@@ -115,7 +114,7 @@ namespace IDGenerator
                     else
                         command += ",";
                     command += QuoteName(dataColumn.Value.ColumnName.ToLower()) + " " +
-                                   QuoteName(dataColumn.Value.ColumnType); ;
+                                   QuoteName(dataColumn.Value.ColumnType);
                     if (dataColumn.Value.Size > 0)
                         command += "(" + dataColumn.Value.Size.ToString() + ")";
                     if (dataColumn.Value.IsPrimaryKey)
@@ -128,31 +127,29 @@ namespace IDGenerator
 
                 //Update orgsources
                 command = "SELECT count(*) as rowscount FROM OrgSource WHERE SourceName = @sourceName";
-                var sqlCommand1 = connection.CreateCommand();
-                sqlCommand1.CommandText = command;
+                var countCommand = connection.CreateCommand();
+                countCommand.CommandText = command;
                 // The duplicate check matches on the table name, yet the row inserted below stores
                 // the sourcename argument, so both should agree.
-                sqlCommand1.Parameters.AddWithValue("@sourceName", _TableName);
+                countCommand.Parameters.AddWithValue("@sourceName", _TableName);
                 int rowsCount;
-                {
-                    var reader = sqlCommand1.ExecuteReader();
-                    reader.Read();
-                    rowsCount = (int)reader["rowscount"];
-                    reader.Close();
-                }
+                var reader = countCommand.ExecuteReader();
+                reader.Read();
+                rowsCount = (int)reader["rowscount"];
+                reader.Close();
 
                 if (rowsCount == 0)
                 {
                     command = "INSERT INTO orgsource (sourceid, sourcename, factoryclass) VALUES " +
                     "    (@sourceid, @sourcename, @factoryclass)";
-                    var sqlCommand2 = connection.CreateCommand();
-                    sqlCommand2.CommandText = command;
+                    var insertCommand = connection.CreateCommand();
+                    insertCommand.CommandText = command;
                     // Null arguments are stored as empty strings; sourceid is the non-null primary
                     // key of orgsource, so a repeated value makes the insert fail.
-                    sqlCommand2.Parameters.AddWithValue("@sourceid", sourceid ?? "");
-                    sqlCommand2.Parameters.AddWithValue("@sourcename", sourcename ?? "");
-                    sqlCommand2.Parameters.AddWithValue("@factoryclass", factoryclass ?? "");
-                    sqlCommand2.ExecuteNonQuery();
+                    insertCommand.Parameters.AddWithValue("@sourceid", sourceid ?? "");
+                    insertCommand.Parameters.AddWithValue("@sourcename", sourcename ?? "");
+                    insertCommand.Parameters.AddWithValue("@factoryclass", factoryclass ?? "");
+                    insertCommand.ExecuteNonQuery();
                 }
 
                 connection.Close();
@@ -160,7 +157,7 @@ namespace IDGenerator
 
             else
             {
-                var tableColumns = RetreiveTableColumns(this.TableName, connection);
+                var tableColumns = RetrieveTableColumns(this.TableName, connection);
                 // Existing columns are removed from a copy, case-insensitively, leaving only the
                 // columns still to be added with ALTER TABLE.
                 IDictionary<string, DataColumn> columnslist = new Dictionary<string, DataColumn>(Columns);
@@ -170,30 +167,23 @@ namespace IDGenerator
                 }
                 if (columnslist.Count > 0)
                 {
-                    try
+                    string command = null;
+                    foreach (var dataColumn in columnslist)
                     {
-                        string command = null;
-                        foreach (var dataColumn in columnslist)
-                        {
-                            if (command == null)
-                                command = "ALTER TABLE " + QuoteName(TableName.ToLower()) +"  ADD ";
-                            else
-                                command += ",";
-                            command += QuoteName(dataColumn.Value.ColumnName.ToLower()) + " " +
-                                           QuoteName(dataColumn.Value.ColumnType); ;
-                            if (dataColumn.Value.Size > 0)
-                                command += "(" + dataColumn.Value.Size.ToString() + ")";
-                        }
-                        var sqlCommand = connection.CreateCommand();
-                        sqlCommand.CommandText = command;
-                        sqlCommand.ExecuteNonQuery();
+                        if (command == null)
+                            command = "ALTER TABLE " + QuoteName(TableName.ToLower()) +"  ADD ";
+                        else
+                            command += ",";
+                        command += QuoteName(dataColumn.Value.ColumnName.ToLower()) + " " +
+                                       QuoteName(dataColumn.Value.ColumnType);
+                        if (dataColumn.Value.Size > 0)
+                            command += "(" + dataColumn.Value.Size.ToString() + ")";
+                    }
+                    var sqlCommand = connection.CreateCommand();
+                    sqlCommand.CommandText = command;
+                    sqlCommand.ExecuteNonQuery();
 
-                        connection.Close();
-                    }
-                    catch (Exception e)
-                    {
-                        throw;
-                    }
+                    connection.Close();
                 }
             }
         }
@@ -281,7 +271,7 @@ namespace IDGenerator
             }
         }
 
-        private static List<ColumnData> RetreiveTableColumns(string tableName, DbConnection connection)
+        private static List<ColumnData> RetrieveTableColumns(string tableName, DbConnection connection)
         {
             var columns = new List<ColumnData>();
             try{
@@ -359,12 +349,9 @@ namespace IDGenerator
         public static List<string> GetTablesNames(SqlConnection connection)
         {
             var tables = new List<string>();
-             try{
-
-
             if (connection.State != System.Data.ConnectionState.Open)
                 connection.Open();
-            var command = connection.CreateCommand() as DbCommand;
+            var command = connection.CreateCommand();
             // sp_tables also lists views and system tables; only TABLE_TYPE "TABLE" rows are kept,
             // and every name is stored lower-cased.
             command.CommandText = "exec sp_tables";
@@ -374,19 +361,10 @@ namespace IDGenerator
             while (reader.Read())
                 if ((string)reader["TABLE_TYPE"] == "TABLE")
                 {
-
-
-                    {
-                        string tableName = reader["TABLE_NAME"].ToString();
-                        tables.Add(tableName.ToLower(new CultureInfo(1033)));
-                    }
+                    string tableName = reader["TABLE_NAME"].ToString();
+                    tables.Add(tableName.ToLower(new CultureInfo(1033)));
                 }
             reader.Close();
-            }
-            catch(Exception e)
-            {
-                throw;
-            }
             return tables;
         }
     }

@@ -85,11 +85,10 @@ namespace IDGenerator
                             using SqlConnection connection = new SqlConnection(connectionString);
                             if (connection.State != ConnectionState.Open)
                                 connection.Open();
-                            foreach (var sqlCommandText in (commandTexts[connectionString]))
+                            foreach (var commandData in commandTexts[connectionString])
                             {
-                                var commandText = sqlCommandText.CommandText;
                                 var command = connection.CreateCommand();
-                                command.CommandText = commandText;
+                                command.CommandText = commandData.CommandText;
                                 try
                                 {
                                     // A failing statement is skipped and the rest still run; a
