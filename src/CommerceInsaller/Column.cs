@@ -29,45 +29,45 @@ namespace CommerceInsaller
 		/// Char longer than 0 become varchar, WChar over 50000 becomes text, and length 0 becomes
 		/// text.
 		/// </summary>
-		string GetSqlDataType(OleDbType _DataType)
+		string GetSqlDataType(OleDbType dataType)
 		{
-			if(_DataType == OleDbType.Integer)
+			if(dataType == OleDbType.Integer)
 			{
 				return "int";
 			}
-			else if (_DataType == OleDbType.WChar && Length > 50000)
+			else if (dataType == OleDbType.WChar && Length > 50000)
 			{
 				return "text";
 			}
-			else if (_DataType == OleDbType.WChar && Length > 0)
+			else if (dataType == OleDbType.WChar && Length > 0)
 			{
 				return "varchar";
 			}
-			else if (_DataType == OleDbType.WChar && Length == 0)
+			else if (dataType == OleDbType.WChar && Length == 0)
 			{
 				return "text";
 			}
-			else if (_DataType == OleDbType.Char && Length > 0)
+			else if (dataType == OleDbType.Char && Length > 0)
 			{
 				return "varchar";
 			}
-			else if (_DataType == OleDbType.Char && Length == 0)
+			else if (dataType == OleDbType.Char && Length == 0)
 			{
 				return "text";
 			}
-			else if (_DataType == OleDbType.Date)
+			else if (dataType == OleDbType.Date)
 			{
 				return "datetime2";
 			}
-			else if (_DataType == OleDbType.Binary)
+			else if (dataType == OleDbType.Binary)
 			{
 				return "image";
 			}
-			else if (_DataType == OleDbType.Double)
+			else if (dataType == OleDbType.Double)
 			{
 				return "float";
 			}
-			else if (_DataType == OleDbType.DBTimeStamp)
+			else if (dataType == OleDbType.DBTimeStamp)
 			{
 				return "datetime2";
 			}

@@ -20,28 +20,21 @@ public	class DataBaseMigration
 			SqlConnection mssqlConnection = null;
 			SqlCommand mssqlCommand = null;
 			UniqueIDGenerator IDGenerator = new UniqueIDGenerator();
-			try
-			{
-				// The generator gets the "sqlnet;" prefixed form, while SqlConnection gets the
-				// plain string.
-				IDGenerator.SetDataBaseConnection("sqlnet;" + sqlServerconnectionString);
-				mssqlConnection = new System.Data.SqlClient.SqlConnection(sqlServerconnectionString);
-				mssqlConnection.Open();
-				mssqlCommand = mssqlConnection.CreateCommand();
+			// The generator gets the "sqlnet;" prefixed form, while SqlConnection gets the
+			// plain string.
+			IDGenerator.SetDataBaseConnection("sqlnet;" + sqlServerconnectionString);
+			mssqlConnection = new System.Data.SqlClient.SqlConnection(sqlServerconnectionString);
+			mssqlConnection.Open();
+			mssqlCommand = mssqlConnection.CreateCommand();
 
-				mssqlCommand.CommandText = "SELECT count(*)  FROM sys.tables  where name = N'invoicedialoginfo'";
-				var result = mssqlCommand.ExecuteScalar();
-				// A count of 1 means an earlier migration already ran, so migrating again would
-				// create duplicate tables.
-				if ((result is int) && ((int)result ==1))
-				{
-					mssqlConnection.Close();
-					return;
-				}
-			}
-			catch (Exception ex)
+			mssqlCommand.CommandText = "SELECT count(*)  FROM sys.tables  where name = N'invoicedialoginfo'";
+			var result = mssqlCommand.ExecuteScalar();
+			// A count of 1 means an earlier migration already ran, so migrating again would
+			// create duplicate tables.
+			if ((result is int) && ((int)result ==1))
 			{
-				throw;
+				mssqlConnection.Close();
+				return;
 			}
 
 			var MSAccessConnection = new System.Data.OleDb.OleDbConnection();
@@ -58,14 +51,13 @@ public	class DataBaseMigration
 	[SourceID] [int] IDENTITY({0},1) NOT NULL,
 	[Auxiliary] [int] NULL)", maxValue);
 
-			// main step 1 is to retrive the metad data from MS Access 
 			DataTable tables = MSAccessConnection.GetSchema("Tables");
 			// Builds an in-memory schema from the OLE DB metadata: columns first, then primary-key
 			// index rows.
 			DataTable Columns = MSAccessConnection.GetSchema("Columns");
 			DataTable indexes = MSAccessConnection.GetSchema("Indexes");
 
-			DataBase dbtest = new DataBase();
+			DataBase accessDataBase = new DataBase();
 			foreach (var item in tables.Rows)
 			{
 			}
@@ -74,7 +66,7 @@ public	class DataBaseMigration
 				OleDbType dataType = (OleDbType)item["DATA_TYPE"];
 				Console.WriteLine("COLUMN_NAME :" + item["COLUMN_NAME"].ToString() + " ,  DATA_TYPE :" + dataType.ToString() + " ,  TABLE_NAME :" + item["TABLE_NAME"].ToString());
 
-				Column c = dbtest.GetTable(item["TABLE_NAME"] as string, true).GetColumn(item["COLUMN_NAME"] as string, true);
+				Column c = accessDataBase.GetTable(item["TABLE_NAME"] as string, true).GetColumn(item["COLUMN_NAME"] as string, true);
 				if (!(item["CHARACTER_OCTET_LENGTH"] is DBNull))
 				{
 					// CHARACTER_OCTET_LENGTH comes back as Int64 and is narrowed to int. Length
@@ -87,8 +79,8 @@ public	class DataBaseMigration
 			{
 				if (!(item["PRIMARY_KEY"] is DBNull) && (bool)item["PRIMARY_KEY"])
 				{
-					dbtest.GetTable(item["TABLE_NAME"] as string, true).GetColumn(item["COLUMN_NAME"] as string, true).IsPromaryKey = true;
-					dbtest.GetTable(item["TABLE_NAME"] as string, true).GetPrimaryKey(item["INDEX_NAME"] as string, true).Columns.Add(dbtest.GetTable(item["TABLE_NAME"] as string, true).GetColumn(item["COLUMN_NAME"] as string, true));
+					accessDataBase.GetTable(item["TABLE_NAME"] as string, true).GetColumn(item["COLUMN_NAME"] as string, true).IsPromaryKey = true;
+					accessDataBase.GetTable(item["TABLE_NAME"] as string, true).GetPrimaryKey(item["INDEX_NAME"] as string, true).Columns.Add(accessDataBase.GetTable(item["TABLE_NAME"] as string, true).GetColumn(item["COLUMN_NAME"] as string, true));
 				}
 
 			}
@@ -97,7 +89,7 @@ public	class DataBaseMigration
 
 				// A table name that differs only in case from another throws a duplicate key
 				// error; a missing table throws KeyNotFound, which the catch passes on.
-				var tablesDictionary = dbtest.Tables.ToDictionary(x => x.Name.ToLower());
+				var tablesDictionary = accessDataBase.Tables.ToDictionary(x => x.Name.ToLower());
 
 				var KeyTable = tablesDictionary["series"];
 

@@ -120,12 +120,12 @@ namespace CommerceInsaller
 					customBinding.SendTimeout = TimeSpan.FromSeconds(120);
 					customBinding.ReceiveTimeout = TimeSpan.FromSeconds(120);
 					customBinding.Elements.Add(new System.ServiceModel.Channels.BinaryMessageEncodingBindingElement());
-					var basicHttpTranport = new BasicHttpBinding();
-					basicHttpTranport.MaxReceivedMessageSize = 13107200L;
+					var basicHttpTransport = new BasicHttpBinding();
+					basicHttpTransport.MaxReceivedMessageSize = 13107200L;
 					// The service URL from the XML is used as a prefix, so it must end with a
 					// slash for "ResourceGroupManager.svc" to join correctly.
 					var ep = new EndpointAddress(serviceUrl + "ResourceGroupManager.svc");
-					_ResourceGroupManager = new ZaldavexAppStore.ResourceGroupManagerClient(basicHttpTranport, ep);
+					_ResourceGroupManager = new ZaldavexAppStore.ResourceGroupManagerClient(basicHttpTransport, ep);
 
 				}
 				return _ResourceGroupManager;
@@ -221,15 +221,15 @@ namespace CommerceInsaller
 			{
 				client.SetValue("installDirName", installDirName + @"\");
 			}
-			string lastArg = null;
+			string modulePath = null;
 			foreach (var module in doc.Root.Elements("Module"))
 			{
-				lastArg = installDirName + @"\" + module.Attribute("ModuleFileName").Value;
+				modulePath = installDirName + @"\" + module.Attribute("ModuleFileName").Value;
 
 			
                 // Argument order is module path, instance name twice, "MSSQL", then the
                 // application name, joined by commas.
-                string arguments = $@"{lastArg},{instanceName},{instanceName},MSSQL,{doc.Root.Attribute("ApplicationName").Value}";
+                string arguments = $@"{modulePath},{instanceName},{instanceName},MSSQL,{doc.Root.Attribute("ApplicationName").Value}";
 				System.Diagnostics.ProcessStartInfo psi = new System.Diagnostics.ProcessStartInfo(installDirName + @"\ModuleDBCreator.exe", arguments);
 				int ExitCode;
 				int counter;

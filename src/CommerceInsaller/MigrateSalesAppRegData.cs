@@ -30,10 +30,10 @@ namespace CommerceInsaller
 				
 				PRESISTENTCOMLib.DBmanipulator PDBMan = (PRESISTENTCOMLib.DBmanipulator)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("4F7095C6-C534-482D-A8CE-B62FE9B96814")));
 
-				IDGenerator.IConnectionData SalesAppRegConnetcion = PDBMan.Open("SalesAppReg") as IDGenerator.IConnectionData;
+				IDGenerator.IConnectionData salesAppRegConnection = PDBMan.Open("SalesAppReg") as IDGenerator.IConnectionData;
 				// Removes the 7-character "sqlnet;" prefix; this assumes the stored string always
 				// starts with it.
-				var destinationDatabaseConnection = SalesAppRegConnetcion.ConnectionString.Substring(("sqlnet;").Length);
+				var destinationDatabaseConnection = salesAppRegConnection.ConnectionString.Substring(("sqlnet;").Length);
 				IDGenerator.UniqueIDGenerator IDGenerator = new IDGenerator.UniqueIDGenerator();
 
 
@@ -70,7 +70,7 @@ namespace CommerceInsaller
 						{
 							dir = dir + "\\";
 						}
-						DataBaseMigration.TransferDataBase(dir + $@"salesappreg.mdb", destinationDatabaseConnection);
+						DataBaseMigration.TransferDataBase(dir + @"salesappreg.mdb", destinationDatabaseConnection);
 					}
 				}
 			}

@@ -34,9 +34,9 @@ namespace SoftwareLock
             {
                 if (_ResourceGroupManager == null)
                 {
-                    var basicHttpTranport = new BasicHttpBinding();
-                    basicHttpTranport.MaxReceivedMessageSize = 13107200L;
-                    _ResourceGroupManager = ServiceCall<IResourceGroupManager>.Of(new ResourceGroupManagerClient(basicHttpTranport, Locker.ServiceAddress("ResourceGroupManager.svc")));
+                    var basicHttpTransport = new BasicHttpBinding();
+                    basicHttpTransport.MaxReceivedMessageSize = 13107200L;
+                    _ResourceGroupManager = ServiceCall<IResourceGroupManager>.Of(new ResourceGroupManagerClient(basicHttpTransport, Locker.ServiceAddress("ResourceGroupManager.svc")));
                 }
                 return _ResourceGroupManager;
             }
