@@ -255,14 +255,7 @@ namespace CommerceSuite
             child.SetAttribute("Value", value.ToString());
             child.SetAttribute("Type", value.GetType().FullName);
 
-            try
-            {
-                child.OwnerDocument.Save(new Uri(child.OwnerDocument.BaseURI).LocalPath);
-            }
-            catch (Exception)
-            {
-                throw;
-            }
+            child.OwnerDocument.Save(new Uri(child.OwnerDocument.BaseURI).LocalPath);
         }
 
         public object GetValue(string name)

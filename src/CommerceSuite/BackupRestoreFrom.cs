@@ -116,14 +116,14 @@ namespace CommerceSuite
             }
 		}
 
-        private delegate void CallBackHande(IAsyncResult ar);
+        private delegate void CallBackHandle(IAsyncResult ar);
         void CheckForCloudSQLServiceCallback(IAsyncResult ar)
         {
             if (InvokeRequired)
             {
                 // The callback arrives on the pool thread, so it is re-posted to the UI thread
                 // before touching controls.
-                BeginInvoke(new CallBackHande(this.CheckForCloudSQLServiceCallback), new object[] { ar });
+                BeginInvoke(new CallBackHandle(this.CheckForCloudSQLServiceCallback), new object[] { ar });
                 return;
             }
             if (MigrateForm.CloudConnectionStrings != null && MigrateForm.CloudConnectionStrings.Count > 0)
@@ -326,14 +326,14 @@ namespace CommerceSuite
 						// "localhost\SQLEXPRESS" restarts the service "MSSQL$SQLEXPRESS". A
 						// default instance has no backslash and is not restarted.
 						var instanceNameIndex = csb.DataSource.IndexOf("\\");
-						var sqlDataSource = csb.DataSource;
+						var instanceName = csb.DataSource;
 						if (instanceNameIndex != -1)
 						{
-							sqlDataSource = csb.DataSource.Substring(instanceNameIndex + 1);
+							instanceName = csb.DataSource.Substring(instanceNameIndex + 1);
 
 							//Restart Service
 							ServiceController serviceController = new ServiceController(
-								String.Format("MSSQL${0}", sqlDataSource));
+								String.Format("MSSQL${0}", instanceName));
 							if (serviceController.Status == ServiceControllerStatus.Running)
 							{
 								serviceController.Stop();
@@ -418,7 +418,6 @@ namespace CommerceSuite
 				Cursor.Current = Cursors.WaitCursor;
 				try
 				{
-					Cursor.Current = Cursors.WaitCursor;
 					// RegisterOnDB.xml is created only once. It comes from the product entry whose
 					// Name equals ApplicationName, and First throws if there is none.
 					if (!File.Exists(CommerceSuite.AppRegistry.AppConfigFolder + "\\RegisterOnDB.xml"))

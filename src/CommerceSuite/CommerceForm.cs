@@ -59,25 +59,25 @@ namespace CommerceSuite
 
             DockPanel.Skin.AutoHideStripSkin.DockStripGradient.EndColor = AppColors.ControlLight;
             DockPanel.Skin.AutoHideStripSkin.DockStripGradient.StartColor = AppColors.ControlLight;
-            ((DockPanelGradient)this.DockPanel.Skin.AutoHideStripSkin.TabGradient).EndColor = AppColors.Control;
-            ((DockPanelGradient)this.DockPanel.Skin.AutoHideStripSkin.TabGradient).StartColor = AppColors.Control;
+            this.DockPanel.Skin.AutoHideStripSkin.TabGradient.EndColor = AppColors.Control;
+            this.DockPanel.Skin.AutoHideStripSkin.TabGradient.StartColor = AppColors.Control;
             this.DockPanel.Skin.AutoHideStripSkin.TabGradient.TextColor = AppColors.ControlDarkDark;
-            ((DockPanelGradient)this.DockPanel.Skin.DockPaneStripSkin.DocumentGradient.ActiveTabGradient).EndColor = AppColors.ControlLightLight;
-            ((DockPanelGradient)this.DockPanel.Skin.DockPaneStripSkin.DocumentGradient.ActiveTabGradient).StartColor = AppColors.ControlLightLight;
+            this.DockPanel.Skin.DockPaneStripSkin.DocumentGradient.ActiveTabGradient.EndColor = AppColors.ControlLightLight;
+            this.DockPanel.Skin.DockPaneStripSkin.DocumentGradient.ActiveTabGradient.StartColor = AppColors.ControlLightLight;
             this.DockPanel.Skin.DockPaneStripSkin.DocumentGradient.ActiveTabGradient.TextColor = AppColors.ControlText;
-            ((DockPanelGradient)this.DockPanel.Skin.DockPaneStripSkin.ToolWindowGradient.ActiveCaptionGradient).EndColor = AppColors.ActiveCaption;
-            ((DockPanelGradient)this.DockPanel.Skin.DockPaneStripSkin.ToolWindowGradient.ActiveCaptionGradient).StartColor = AppColors.GradientActiveCaption;
+            this.DockPanel.Skin.DockPaneStripSkin.ToolWindowGradient.ActiveCaptionGradient.EndColor = AppColors.ActiveCaption;
+            this.DockPanel.Skin.DockPaneStripSkin.ToolWindowGradient.ActiveCaptionGradient.StartColor = AppColors.GradientActiveCaption;
             this.DockPanel.Skin.DockPaneStripSkin.ToolWindowGradient.ActiveCaptionGradient.TextColor = AppColors.ActiveCaptionText;
-            ((DockPanelGradient)this.DockPanel.Skin.DockPaneStripSkin.ToolWindowGradient.InactiveCaptionGradient).EndColor = AppColors.GradientInactiveCaption;
-            ((DockPanelGradient)this.DockPanel.Skin.DockPaneStripSkin.ToolWindowGradient.InactiveCaptionGradient).StartColor = AppColors.GradientInactiveCaption;
+            this.DockPanel.Skin.DockPaneStripSkin.ToolWindowGradient.InactiveCaptionGradient.EndColor = AppColors.GradientInactiveCaption;
+            this.DockPanel.Skin.DockPaneStripSkin.ToolWindowGradient.InactiveCaptionGradient.StartColor = AppColors.GradientInactiveCaption;
             this.DockPanel.Skin.DockPaneStripSkin.ToolWindowGradient.InactiveCaptionGradient.TextColor = AppColors.ActiveCaptionText;
-            ((DockPaneStripGradient)this.DockPanel.Skin.DockPaneStripSkin.ToolWindowGradient).DockStripGradient.EndColor = AppColors.ControlLight;
-            ((DockPaneStripGradient)this.DockPanel.Skin.DockPaneStripSkin.ToolWindowGradient).DockStripGradient.StartColor = AppColors.ControlLight;
-            ((DockPanelGradient)((DockPaneStripGradient)this.DockPanel.Skin.DockPaneStripSkin.ToolWindowGradient).InactiveTabGradient).EndColor = Color.Transparent;
-            ((DockPanelGradient)((DockPaneStripGradient)this.DockPanel.Skin.DockPaneStripSkin.ToolWindowGradient).InactiveTabGradient).StartColor = Color.Transparent;
-            ((DockPaneStripGradient)this.DockPanel.Skin.DockPaneStripSkin.ToolWindowGradient).InactiveTabGradient.TextColor = AppColors.ControlDarkDark;
-            ((DockPanelGradient)((DockPaneStripGradient)this.DockPanel.Skin.DockPaneStripSkin.ToolWindowGradient).ActiveTabGradient).EndColor = Color.SeaGreen;
-            ((DockPanelGradient)((DockPaneStripGradient)this.DockPanel.Skin.DockPaneStripSkin.ToolWindowGradient).ActiveTabGradient).StartColor = Color.SeaGreen;
+            this.DockPanel.Skin.DockPaneStripSkin.ToolWindowGradient.DockStripGradient.EndColor = AppColors.ControlLight;
+            this.DockPanel.Skin.DockPaneStripSkin.ToolWindowGradient.DockStripGradient.StartColor = AppColors.ControlLight;
+            this.DockPanel.Skin.DockPaneStripSkin.ToolWindowGradient.InactiveTabGradient.EndColor = Color.Transparent;
+            this.DockPanel.Skin.DockPaneStripSkin.ToolWindowGradient.InactiveTabGradient.StartColor = Color.Transparent;
+            this.DockPanel.Skin.DockPaneStripSkin.ToolWindowGradient.InactiveTabGradient.TextColor = AppColors.ControlDarkDark;
+            this.DockPanel.Skin.DockPaneStripSkin.ToolWindowGradient.ActiveTabGradient.EndColor = Color.SeaGreen;
+            this.DockPanel.Skin.DockPaneStripSkin.ToolWindowGradient.ActiveTabGradient.StartColor = Color.SeaGreen;
             MainMenu.BackColor = Color.FromArgb(231, 231, 231);
             panel1.BackColor = Color.FromArgb(231, 231, 231);
 
@@ -137,8 +137,8 @@ namespace CommerceSuite
             PRESISTENTCOMLib.IPersistentSet theSet = menuFactory as IPersistentSet;
             IPsetItemCol NPSetCol = theSet.StrSeek(string.Format("WHERE (MenuType = '{0}')", "2F47097A7E224A648F08C1834E6821BD"));
             COMPOSITEINTRFLib.IComponent theStartMenu = NPSetCol.Item(1) as COMPOSITEINTRFLib.IComponent;
-            var childrens = theStartMenu.GetCollection().ToList<COMPOSITEINTRFLib.IComponent>();
-            foreach (COMPOSITEINTRFLib.IComponent menuData in childrens)
+            var children = theStartMenu.GetCollection().ToList<COMPOSITEINTRFLib.IComponent>();
+            foreach (COMPOSITEINTRFLib.IComponent menuData in children)
             {
                 ToolStripMenuItem tool = new ToolStripMenuItem(menuData.Name.Trim());
                 this.MainMenu.Items.Add(tool);
@@ -172,9 +172,9 @@ namespace CommerceSuite
         }
         public bool IsCultureInstalled(CultureInfo cultureInfo)
         {
-            foreach (object installedCulture in InputLanguage.InstalledInputLanguages)
+            foreach (object installedLanguage in InputLanguage.InstalledInputLanguages)
             {
-                if (((InputLanguage)installedCulture).Culture.ThreeLetterISOLanguageName == cultureInfo.ThreeLetterISOLanguageName)
+                if (((InputLanguage)installedLanguage).Culture.ThreeLetterISOLanguageName == cultureInfo.ThreeLetterISOLanguageName)
                 {
                     return true;
                 }
@@ -251,8 +251,8 @@ namespace CommerceSuite
         private void Timer_Tick(object sender, EventArgs e)
         {
             Timer.Enabled = false;
-            SALESAPPREGLib.SalesGenInfo PaperReminder = (Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("7567E218-0808-42F7-88DA-1A92CAB7F126"))) as PRESISTENTCOMLib.IPersistentSet).GetPsetItemCol().Item(1) as SALESAPPREGLib.SalesGenInfo;
-            if (PaperReminder != null && PaperReminder.ShowRemainder == 1)
+            SALESAPPREGLib.SalesGenInfo salesGenInfo = (Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("7567E218-0808-42F7-88DA-1A92CAB7F126"))) as PRESISTENTCOMLib.IPersistentSet).GetPsetItemCol().Item(1) as SALESAPPREGLib.SalesGenInfo;
+            if (salesGenInfo != null && salesGenInfo.ShowRemainder == 1)
             {
                 IDialog dialog = (Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("CB7221E4-F0C3-444A-9145-129C02864530"))) as IDialog);
                 {
@@ -374,7 +374,7 @@ namespace CommerceSuite
                     }
                     else
                     {
-                        string id = ((sender as ToolStripMenuItem).Tag as IMenuCommand).CommandID.ToString().ToString().Replace("{", "").Replace("}", "").Replace("-", "");
+                        string id = ((sender as ToolStripMenuItem).Tag as IMenuCommand).CommandID.ToString().Replace("{", "").Replace("}", "").Replace("-", "");
                         userInterfaceTranslator.Edit(id, ((sender as ToolStripMenuItem).Tag as IComponent).Name);
                         if (userInterfaceTranslator.TranslateOn)
                         {
@@ -449,9 +449,9 @@ namespace CommerceSuite
                 {
                     theCol = theSet.GetPsetItemCol();
                 }
-                catch (Exception CommunicationException)
+                catch (Exception connectionError)
                 {
-                    if ((CommunicationException is System.Runtime.InteropServices.COMException) && (CommunicationException as System.Runtime.InteropServices.COMException).ErrorCode == -2146232060)
+                    if ((connectionError is System.Runtime.InteropServices.COMException) && (connectionError as System.Runtime.InteropServices.COMException).ErrorCode == -2146232060)
                     {
                         //The Connection to the database could not be established.
                         BackupRestoreFrom dlg = new BackupRestoreFrom();
@@ -490,9 +490,9 @@ namespace CommerceSuite
                 if (GenInfo == null)
                 {
                     GenInfo = (Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("C45AC5E8-A9BA-4F71-BFC9-DFA222CE8780"))) as SALESAPPREGLib.SalesGenInfo);
-                    IDialog hello = (Activator.CreateInstance(Type.GetTypeFromProgID("OrdersUI.ownerd")) as IDialog);
+                    IDialog ownerDetailsDialog = (Activator.CreateInstance(Type.GetTypeFromProgID("OrdersUI.ownerd")) as IDialog);
 
-                    if (hello.ViewModal(GenInfo) == UserResponse.UR_CANCEL)
+                    if (ownerDetailsDialog.ViewModal(GenInfo) == UserResponse.UR_CANCEL)
                     {
                         return false;
                     }
@@ -512,8 +512,8 @@ namespace CommerceSuite
 
                     if(string.IsNullOrWhiteSpace(GenInfo.Title))
                     {
-                        IDialog hello = (Activator.CreateInstance(Type.GetTypeFromProgID("OrdersUI.ownerd")) as IDialog);
-                        if (hello.ViewModal(GenInfo) == UserResponse.UR_CANCEL)
+                        IDialog ownerDetailsDialog = (Activator.CreateInstance(Type.GetTypeFromProgID("OrdersUI.ownerd")) as IDialog);
+                        if (ownerDetailsDialog.ViewModal(GenInfo) == UserResponse.UR_CANCEL)
                         {
                             return false;
                         }

@@ -203,10 +203,10 @@ namespace CommerceSuite
         /// </summary>
         public Column GetColumn(string name, bool create)
         {
-            foreach (Column Column in this.Columns)
+            foreach (Column column in this.Columns)
             {
-                if (Column.Name == name)
-                    return Column;
+                if (column.Name == name)
+                    return column;
             }
 
             if (create)
@@ -270,36 +270,36 @@ namespace CommerceSuite
         /// The checks run in order: a WChar longer than 50000 becomes text before the varchar rule
         /// is tested.
         /// </summary>
-        private string GetSqlDataType(OleDbType _DataType)
+        private string GetSqlDataType(OleDbType dataType)
         {
-            if (_DataType == OleDbType.Integer)
+            if (dataType == OleDbType.Integer)
                 return "int";
 
-            if ((_DataType == OleDbType.WChar) && (this.Length > 50000))
+            if ((dataType == OleDbType.WChar) && (this.Length > 50000))
                 return "text";
 
-            if ((_DataType == OleDbType.WChar) && (this.Length > 0))
+            if ((dataType == OleDbType.WChar) && (this.Length > 0))
                 return "varchar";
 
-            if ((_DataType == OleDbType.WChar) && (this.Length == 0))
+            if ((dataType == OleDbType.WChar) && (this.Length == 0))
                 return "text";
 
-            if ((_DataType == OleDbType.Char) && (this.Length > 0))
+            if ((dataType == OleDbType.Char) && (this.Length > 0))
                 return "varchar";
 
-            if ((_DataType == OleDbType.Char) && (this.Length == 0))
+            if ((dataType == OleDbType.Char) && (this.Length == 0))
                 return "text";
 
-            if (_DataType == OleDbType.Date)
+            if (dataType == OleDbType.Date)
                 return "date";
 
-            if (_DataType == OleDbType.Binary)
+            if (dataType == OleDbType.Binary)
                 return "bit";
 
-            if (_DataType == OleDbType.Double)
+            if (dataType == OleDbType.Double)
                 return "float";
 
-            if (_DataType == OleDbType.DBTimeStamp)
+            if (dataType == OleDbType.DBTimeStamp)
                 return "date";
 
             return null;

@@ -21,7 +21,7 @@ namespace CommerceSuite
             InitializeComponent();
             Bitmap image = (Bitmap)(System.Drawing.Image.FromFile(AppDomain.CurrentDomain.BaseDirectory + "splash.png", true));
             this.Size = new Size(image.Width, image.Height);
-            this.pictureBox1.Image = (Image)image;
+            this.pictureBox1.Image = image;
         } 
 
         private void SplashScreen_Shown(object sender, EventArgs e)

@@ -30,14 +30,14 @@ namespace ODBC
             )
         {
             // ODBC Components
-            RegistryKey odbcInstalledDrivers = Registry.LocalMachine.OpenSubKey(ODBCINST_INI_REG_PATH + driverName);
-            if (odbcInstalledDrivers == null)
+            RegistryKey driverKey = Registry.LocalMachine.OpenSubKey(ODBCINST_INI_REG_PATH + driverName);
+            if (driverKey == null)
             {
                 throw new Exception(String.Format("ODBC Registry key for driver '{0}' does not exist", driverName));
             }
             // The driver key's "Driver" value is the path of the driver library. The DSN stores
             // this path, while "ODBC Data Sources" stores the driver's display name.
-            String driverObjectName = odbcInstalledDrivers.GetValue("Driver").ToString();
+            String driverPath = driverKey.GetValue("Driver").ToString();
 
             RegistryKey odbcRegSource = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\ODBC\ODBC.INI\ODBC Data Sources");
             if (odbcRegSource == null)
@@ -55,17 +55,16 @@ namespace ODBC
             }
             odbcRegKey.SetValue("Database", database);
             odbcRegKey.SetValue("Description", description);
-            odbcRegKey.SetValue("Driver", driverObjectName);
+            odbcRegKey.SetValue("Driver", driverPath);
             odbcRegKey.SetValue("LastUser", user);
             odbcRegKey.SetValue("Server", server);
-            odbcRegKey.SetValue("Database", database);
             // ODBC expects the text "Yes" or "No" here, not a boolean.
             odbcRegKey.SetValue("Trusted_Connection", trustedConnection ? "Yes" : "No");
         }
 
         public static List<String> GetSystemDriverList()
         {
-            List<String> arr = new List<String>();
+            List<String> driverNames = new List<String>();
             RegistryKey pRegistry = Registry.LocalMachine.OpenSubKey("Software");
             if (pRegistry != null)
             {
@@ -79,10 +78,9 @@ namespace ODBC
                         pRegistry = pRegistry.OpenSubKey("ODBC Drivers");
                         if (pRegistry != null)
                         {
-                            string[] lstValues = pRegistry.GetValueNames();
-                            foreach (string sValue in lstValues)
+                            foreach (string sValue in pRegistry.GetValueNames())
                             {
-                                arr.Add(sValue);
+                                driverNames.Add(sValue);
                             }
                             
                         }
@@ -97,7 +95,7 @@ namespace ODBC
                 }
 
             }
-            return arr;
+            return driverNames;
         }
 
         public static void InstallODBC(string AppName)
@@ -190,18 +188,18 @@ namespace ODBC
             {
                 // The search runs on a lowercased copy of the string. Its positions are then used
                 // on the original, which relies on both strings having the same length.
-                var pos1 = connString.ToLower().IndexOf("data source");
-                if (pos1 >= 0)
+                var dataSourcePos = connString.ToLower().IndexOf("data source");
+                if (dataSourcePos >= 0)
                 {
-                    var pos2 = connString.IndexOf("=", pos1);
-                    var pos3 = connString.IndexOf(";", pos2);
-                    if (pos3 < 0)
+                    var equalsPos = connString.IndexOf("=", dataSourcePos);
+                    var endPos = connString.IndexOf(";", equalsPos);
+                    if (endPos < 0)
                     {
-                        pos3 = connString.Length;
+                        endPos = connString.Length;
                     }
-                    // For "Data Source=srv1;Initial Catalog=x", pos2 is 11 and pos3 is 16, giving
+                    // For "Data Source=srv1;Initial Catalog=x", equalsPos is 11 and endPos is 16, giving
                     // "srv1". With no trailing ';' the value runs to the end of the string.
-                    server = connString.Substring(pos2 + 1, pos3 - pos2 - 1);
+                    server = connString.Substring(equalsPos + 1, endPos - equalsPos - 1);
                 }
             }
             // Returns null when there is no stored connection string or it has no "data source"
