@@ -185,8 +185,7 @@ namespace WinFormUserIterface
             // "All Files" is appended last, so it is never the default filter.
             dialog.Filter = String.Format("{0}{1}{2} ({3})|{3}", dialog.Filter, sep, "All Files", "*.*");
             dialog.DefaultExt = ".png";
-            var a = dialog.ShowDialog();
-            switch (a)
+            switch (dialog.ShowDialog())
             {
                 // ShowDialog returns a nullable bool; only true means a file was chosen.
                 case true:

@@ -121,15 +121,15 @@ namespace WinFormUserIterface
             if (logoKey != null)
             {   
                 logoCtrl.OrgLogoFileName = logoKey.GetValue("OrgLogoFileName") as string;
-                string strechOption = logoKey.GetValue("StretchOption") as string;
+                string stretchOption = logoKey.GetValue("StretchOption") as string;
                 string hAlignmentOption = logoKey.GetValue("HAlignmentOption") as string;
                 // Each option is parsed on its own, so a bad stretch value does not block the
                 // alignment value.
-                if (!string.IsNullOrEmpty(strechOption))
+                if (!string.IsNullOrEmpty(stretchOption))
                 {
                     try
                     {
-                        logoCtrl.SelectedStrechOption = (System.Windows.Media.Stretch)Enum.Parse(typeof(System.Windows.Media.Stretch), strechOption);
+                        logoCtrl.SelectedStrechOption = (System.Windows.Media.Stretch)Enum.Parse(typeof(System.Windows.Media.Stretch), stretchOption);
                     }
                     catch (Exception)
                     { }

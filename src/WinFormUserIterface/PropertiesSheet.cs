@@ -167,7 +167,7 @@ namespace WinFormUserIterface
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message.ToString(), "Error Occured", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MessageBox.Show(ex.Message, "Error Occured", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
         }
 

@@ -95,7 +95,6 @@ namespace WinFormUserIterface
                 // Create necessary Word objects.
                 //Missing object for optional paramters
                 object oMissing = System.Reflection.Missing.Value;
-                object oTrue = true;
                 object oFalse = false;
 
                 //start Word and open the document.
@@ -106,7 +105,7 @@ namespace WinFormUserIterface
                 oWord.Visible = false;
                 object oRTFInputPath = rtfInput;
                 object oPDFFilePath = pdfFile;
-                object filehtm = 17; //17 = PDF format
+                object oPDFFormat = 17; //17 = PDF format
 
                 oDoc = oWord.Documents.Open(
                 ref oRTFInputPath,
@@ -126,7 +125,7 @@ namespace WinFormUserIterface
                 ref oMissing,
                 ref oMissing);
 
-                oDoc.SaveAs(ref oPDFFilePath, ref filehtm, ref oMissing, ref oMissing, ref oMissing, ref oMissing,
+                oDoc.SaveAs(ref oPDFFilePath, ref oPDFFormat, ref oMissing, ref oMissing, ref oMissing, ref oMissing,
                 ref oMissing, ref oMissing, ref oMissing, ref oMissing, ref oMissing, ref oMissing, ref oMissing,
                 ref oMissing, ref oMissing, ref oMissing);
 
@@ -184,15 +183,15 @@ namespace WinFormUserIterface
                     mail.IsBodyHtml = true;
 
                     string fileName = "";
-                    string fileExtensionRtf = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + string.Format("\\Invoices\\Invoice{0}.rtf", hashCode);
-                    string fileExtensionPdf = Path.ChangeExtension(fileExtensionRtf,".pdf");
-                    if (ConvertRTFtoPDF(fileExtensionRtf, fileExtensionPdf))                 
+                    string rtfFilePath = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + string.Format("\\Invoices\\Invoice{0}.rtf", hashCode);
+                    string pdfFilePath = Path.ChangeExtension(rtfFilePath,".pdf");
+                    if (ConvertRTFtoPDF(rtfFilePath, pdfFilePath))                 
                     {
-                        fileName = fileExtensionPdf;
+                        fileName = pdfFilePath;
                     }
                     else
                     {
-                        fileName = fileExtensionRtf;
+                        fileName = rtfFilePath;
                     }
                     
                     string extension = System.IO.Path.GetExtension(fileName);

@@ -43,7 +43,7 @@ namespace WinFormUserIterface
         /// "administrator" in any letter case. Failures are ignored. ~ swaps 0 and -1; other values
         /// do not map to either.
         /// </summary>
-        private static void ToggleAccessRighToggleSetup()
+        private static void ToggleAccessRightSetup()
         {
             try
             {
@@ -57,9 +57,9 @@ namespace WinFormUserIterface
                 {
                     return;
                 }
-                string stringValues = userAccount.Name;
-                stringValues = stringValues.ToLower();
-                if (stringValues != "administrator")
+                string userName = userAccount.Name;
+                userName = userName.ToLower();
+                if (userName != "administrator")
                     return;
 
                 SecuritySystemController.InSetAccessRightMode = ~SecuritySystemController.InSetAccessRightMode;
@@ -74,7 +74,7 @@ namespace WinFormUserIterface
         {
             if (e.KeyChar == 21)
             {
-                ToggleAccessRighToggleSetup();
+                ToggleAccessRightSetup();
             }
 
             if (e.KeyChar == 20)
@@ -108,7 +108,7 @@ namespace WinFormUserIterface
                 }
                 else
                 {
-                    (dialogHost as Control).Tag = dialog;
+                    dialogHost.Tag = dialog;
                 }
                 dialogHost.Show(DockPanel);
             }
@@ -121,7 +121,7 @@ namespace WinFormUserIterface
 			{
 				if (args.Key == System.Windows.Input.Key.U)
 				{
-					ToggleAccessRighToggleSetup();
+					ToggleAccessRightSetup();
 				}
 
 				if (args.Key == System.Windows.Input.Key.T)

@@ -76,15 +76,15 @@ namespace WinFormUserIterface
         /// </summary>
         public void ShowMenu(int pointX, int pointY)
         {
-            System.Windows.Forms.ContextMenu contextMenu1 = new System.Windows.Forms.ContextMenu();
+            System.Windows.Forms.ContextMenu contextMenu = new System.Windows.Forms.ContextMenu();
             // The COM collection is 1-based, so index i reads Item(i + 1).
             for (int i = 0; i != MenuData.GetCollection().Count(); i++)
             {
                 
-                    LoadSubMenu(contextMenu1, MenuData.GetCollection().Item(i + 1) as COMPOSITEINTRFLib.IComponent);
+                    LoadSubMenu(contextMenu, MenuData.GetCollection().Item(i + 1) as COMPOSITEINTRFLib.IComponent);
                
             }
-            contextMenu1.Show(MainForm, MainForm.PointToClient(new System.Drawing.Point(pointX, pointY)));
+            contextMenu.Show(MainForm, MainForm.PointToClient(new System.Drawing.Point(pointX, pointY)));
         }
 
         /// <summary>
@@ -150,13 +150,13 @@ namespace WinFormUserIterface
             if ((sender as System.Windows.Forms.Menu).Tag is System.Windows.Forms.MenuItem)
             {
                 var menuItem = (sender as System.Windows.Forms.Menu).Tag as System.Windows.Forms.MenuItem;
-                var block = menuItem.Tag as UIACTIVEXLib.IPopUpMenu;
-                string blockType = block.MenuType.ToString();
+                var popupMenu = menuItem.Tag as UIACTIVEXLib.IPopUpMenu;
+                string menuType = popupMenu.MenuType.ToString();
                 // Strips braces and dashes from the type GUID text, e.g. "{12AB-34CD}" becomes
                 // "12AB34CD".
-                var blockTypeID = blockType.ToString().Replace("{", "").Replace("}", "").Replace("-", "");
+                var menuTypeID = menuType.Replace("{", "").Replace("}", "").Replace("-", "");
                 var userInterfaceTranslator = new UserInterfaceTranslator();
-                var edit = userInterfaceTranslator.Edit(blockTypeID, menuItem.Text);
+                var edit = userInterfaceTranslator.Edit(menuTypeID, menuItem.Text);
                 var menuPersistObj = menuItem.Tag as ISharePersistObj;
                 menuPersistObj.Refresh();
                 var MenuItemText = menuPersistObj.Name;
@@ -181,11 +181,11 @@ namespace WinFormUserIterface
             // no list.
             if (ListsMenus == null)
                 GetListMenu(Guid.NewGuid());
-            ISharePersistObj block = popupMenu as ISharePersistObj;
+            ISharePersistObj popup = popupMenu as ISharePersistObj;
             PsetItemColForLoad pSet = new PRESISTENTCOMLib.PsetItemColForLoad();
-            if (SubMenus.ContainsKey(block.IntOID))
+            if (SubMenus.ContainsKey(popup.IntOID))
             {
-                foreach (var menuItem in SubMenus[block.IntOID])
+                foreach (var menuItem in SubMenus[popup.IntOID])
                 {
                     pSet.AddItem(menuItem as IPSetObject);
                 }
@@ -211,47 +211,47 @@ namespace WinFormUserIterface
                 var connection = db.Open("MenuData") as IDGenerator.ConnectionData;
                 if (connection != null)
                 {
-                    var menuFactories = new List<ISharePersistObj>();
+                    var menuObjects = new List<ISharePersistObj>();
                     var menuCommandFactory = new UIACTIVEXLib.MenuCommandFactory() as IPersistentSet;
                     foreach (var item in menuCommandFactory.GetPsetItemCol().ToList<ISharePersistObj>())
-                        menuFactories.Add(item);
+                        menuObjects.Add(item);
                     var menuCommandEditFactory = new UIACTIVEXLib.MenuCommandEditFactory() as IPersistentSet;
                     foreach (var item in menuCommandEditFactory.GetPsetItemCol().ToList<ISharePersistObj>())
-                        menuFactories.Add(item);
+                        menuObjects.Add(item);
                     var menuCommandViewFactory = new UIACTIVEXLib.MenuCommandViewFactory() as IPersistentSet;
                     foreach (var item in menuCommandViewFactory.GetPsetItemCol().ToList<ISharePersistObj>())
-                        menuFactories.Add(item);
+                        menuObjects.Add(item);
                     var menuCommandNewFactory = new UIACTIVEXLib.MenuCommandNewFactory() as IPersistentSet;
                     foreach (var item in menuCommandNewFactory.GetPsetItemCol().ToList<ISharePersistObj>())
-                        menuFactories.Add(item);
+                        menuObjects.Add(item);
                     var popUpMenuFactory = new UIACTIVEXLib.PopUpMenuFactory() as IPersistentSet;
                     foreach (var item in popUpMenuFactory.GetPsetItemCol().ToList<ISharePersistObj>())
-                        menuFactories.Add(item);
+                        menuObjects.Add(item);
                     var newCategoryCommandFactory = new ORDERSUILib.NewCategoryCommandFactory() as IPersistentSet;
                     foreach (var item in newCategoryCommandFactory.GetPsetItemCol().ToList<ISharePersistObj>())
-                        menuFactories.Add(item);
+                        menuObjects.Add(item);
                     // Later factories overwrite earlier ones on duplicate IntOID.
-                    foreach (var menuItem in menuFactories)
+                    foreach (var menuItem in menuObjects)
                         menuItems[menuItem.IntOID] = menuItem;
                     var uniqueIDGenerator = new IDGenerator.UniqueIDGenerator();
                     uniqueIDGenerator.SetDataBaseConnection(connection.ConnectionString);
                     var recordset = uniqueIDGenerator.ExecuteReader("SELECT [firstintid],[secondintid] FROM [compoundcomponents]");
                     while (recordset.MoveNext())
                     {
-                        int key = (int)recordset.GetValue("firstintid");
-                        int value = (int)recordset.GetValue("secondintid");
+                        int parentID = (int)recordset.GetValue("firstintid");
+                        int childID = (int)recordset.GetValue("secondintid");
                         // Rows whose child is not a loaded menu object are skipped; a parent may
                         // have no loaded object itself.
-                        if (menuItems.ContainsKey(value))
+                        if (menuItems.ContainsKey(childID))
 
                         {
                             List<ISharePersistObj> children = null;
-                            if (!SubMenus.TryGetValue(key, out children))
+                            if (!SubMenus.TryGetValue(parentID, out children))
                             {
                                 children = new List<ISharePersistObj>();
-                                SubMenus[key] = children;
+                                SubMenus[parentID] = children;
                             }
-                            children.Add(menuItems[value]);
+                            children.Add(menuItems[childID]);
                         }
                     }
                     recordset.Close();
@@ -287,31 +287,31 @@ namespace WinFormUserIterface
             // comparison throws.
             XDocument reportsDoc = XDocument.Load(reportsXml);
             // GUID match is case-insensitive by lowering both sides.
-            var spesificReport = reportsDoc.Root.Elements().Where(element => element.Attribute("ID").Value.ToLower() == listGuid.ToString().ToLower()).FirstOrDefault();
-            if (spesificReport != null)
+            var specificReport = reportsDoc.Root.Elements().Where(element => element.Attribute("ID").Value.ToLower() == listGuid.ToString().ToLower()).FirstOrDefault();
+            if (specificReport != null)
             {
-                if (spesificReport.Elements("Report").Count() == 1)
+                if (specificReport.Elements("Report").Count() == 1)
                 {
                     var menuCommand = new UIACTIVEXLib.MenuCommand() as UIACTIVEXLib.IMenuCommand;
-                    MenuReportName[menuCommand] = spesificReport.Element("Report").Attribute("ReportName").Value;
+                    MenuReportName[menuCommand] = specificReport.Element("Report").Attribute("ReportName").Value;
                     // Command type 7 marks a print-report command.
                     menuCommand.CommandType = 7;
 
-                    var reportDisplayName = new UserInterfaceTranslator().GetControlData(spesificReport.Element("Report").Attribute("ID").Value);
+                    var reportDisplayName = new UserInterfaceTranslator().GetControlData(specificReport.Element("Report").Attribute("ID").Value);
                     // Falls back to the Name attribute when no translated text exists for the
                     // report ID.
                     if (String.IsNullOrWhiteSpace(reportDisplayName))
-                        reportDisplayName = spesificReport.Element("Report").Attribute("Name").Value;
+                        reportDisplayName = specificReport.Element("Report").Attribute("Name").Value;
                     (menuCommand as ISharePersistObj).Name = reportDisplayName;
                     ListsPrintMenus[listGuid] = menuCommand;
                     return menuCommand;
                 }
-                else if (spesificReport.Elements("Report").Count() > 1)//add a sub menu
+                else if (specificReport.Elements("Report").Count() > 1)//add a sub menu
                 {
                     var popUpMenu = new UIACTIVEXLib.PopUpMenu() as UIACTIVEXLib.IPopUpMenu;
                     var subMenuName = new UserInterfaceTranslator().GetControlData("41b7abdc-46d3-4003-8e0a-d7deb80ae3a7");
                     (popUpMenu as ISharePersistObj).Name = subMenuName;
-                    foreach (var report in spesificReport.Elements("Report"))
+                    foreach (var report in specificReport.Elements("Report"))
                     {
                         var menuCommand = new UIACTIVEXLib.MenuCommand() as UIACTIVEXLib.IMenuCommand;
                         MenuReportName[menuCommand] = report.Attribute("ReportName").Value;

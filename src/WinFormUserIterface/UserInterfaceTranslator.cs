@@ -42,8 +42,8 @@ namespace WinFormUserIterface
                         // The registry switch is read once per process and cached in
                         // IsTranslateOn; a missing key, a non-string value or any exception leaves
                         // translation off until restart.
-                        var v = CommerceSuite.AppRegistry.OpenSubKey(@"Software\ZaldavexSoftware\{" + ProductGuid.ToString() + "}");
-                        if (v != null && v.GetValue("TranslateOn") as string == "True")
+                        var productKey = CommerceSuite.AppRegistry.OpenSubKey(@"Software\ZaldavexSoftware\{" + ProductGuid.ToString() + "}");
+                        if (productKey != null && productKey.GetValue("TranslateOn") as string == "True")
                         {
                             IsTranslateOn = true;
                         }
@@ -278,30 +278,23 @@ namespace WinFormUserIterface
         /// </summary>
         public static string GetTitle(CultureInfo cultureInfo, string controlID)
         {
-            try
-            {
-                controlID = controlID.ToLower();
+            controlID = controlID.ToLower();
 
-                XDocument doc = null;
-                UILocaleCustomizationDocs.TryGetValue(cultureInfo, out doc);
+            XDocument doc = null;
+            UILocaleCustomizationDocs.TryGetValue(cultureInfo, out doc);
 
-                if (doc == null)
-                {                    
-                    doc = LoadData(cultureInfo);                    
-                }
-
-                if (!ControlsData[cultureInfo].ContainsKey(controlID))
-                {
-                     return null;
-                }
-
-                return ControlsData[cultureInfo][controlID].Attribute("StringValue").Value;
-
+            if (doc == null)
+            {                    
+                doc = LoadData(cultureInfo);                    
             }
-            catch (Exception)
-			{
-				throw;
-			}
+
+            if (!ControlsData[cultureInfo].ContainsKey(controlID))
+            {
+                 return null;
+            }
+
+            return ControlsData[cultureInfo][controlID].Attribute("StringValue").Value;
+
         }
 
         /// <summary>
@@ -331,7 +324,7 @@ namespace WinFormUserIterface
                         OrgStringTableDoc = XDocument.Parse("<Main></Main>");
                     }
 
-                    var RemoveMe = new List<XElement>();
+                    var duplicates = new List<XElement>();
 
                     // The first entry for a lower-cased ID wins; later duplicates are removed from
                     // the document and the file is rewritten once.
@@ -339,16 +332,16 @@ namespace WinFormUserIterface
                     {
                         if (_OrgStringTable.ContainsKey(e.Attribute("StringID").Value.ToLower()))                        
                         {
-                            RemoveMe.Add(e); //Duplicated
+                            duplicates.Add(e); //Duplicated
                             continue;
                         }
                        
                         _OrgStringTable[e.Attribute("StringID").Value.ToLower()] = e.Attribute("StringValue").Value;
                     }
 
-                    if (RemoveMe.Count > 0)
+                    if (duplicates.Count > 0)
                     {
-                        foreach (var e in RemoveMe)
+                        foreach (var e in duplicates)
                         {
                             e.Remove();
                         }
@@ -378,8 +371,7 @@ namespace WinFormUserIterface
 
                     try
                     {
-                        var doc = XDocument.Load(@"http://translations.example/language-stringtables/Commerce/languages.xml");
-                        LanguagesDoc = doc;
+                        LanguagesDoc = XDocument.Load(@"http://translations.example/language-stringtables/Commerce/languages.xml");
                     }
                     catch (Exception e)
                     {
@@ -408,12 +400,11 @@ namespace WinFormUserIterface
                     var ISONames = LanguagesDoc.Root.Elements().Select(languageElement => languageElement.Value).ToList();
 
                     var languages = new List<CultureInfo>();
-                    var CapableCulWrappers = CultureInfo.GetCultures(CultureTypes.NeutralCultures)
-                        .Select(culture => culture);
+                    var neutralCultures = CultureInfo.GetCultures(CultureTypes.NeutralCultures);
 
                     foreach (var languageISOName in ISONames)
                     {
-                        var culture = CapableCulWrappers.Where(cult => cult.ThreeLetterISOLanguageName == languageISOName).FirstOrDefault();
+                        var culture = neutralCultures.Where(cult => cult.ThreeLetterISOLanguageName == languageISOName).FirstOrDefault();
                         if (culture != null) languages.Add(culture);
                     }
 
@@ -433,11 +424,10 @@ namespace WinFormUserIterface
             var SalesDepartment = CollectionExtender.ToList<ORDERSERVERLib.SalesDepartment>((new ORDERSERVERLib.SalesDepartmentFactory() as IPersistentSet).GetPsetItemCol())[0];
             if (CollectionExtender.ToList<IUnit>(SalesDepartment.GetCurrency()).Count == 0)
             {
-                // If no region matches, defRegionIsoLetter is null and the later
+                // If no region matches, defaultRegion is null and the later
                 // CurrencyEnglishName read throws; inside the loop the same null is swallowed by
                 // the catch.
-                var defRegionIsoLetter = Countries.Where(city => (city.ThreeLetterISORegionName == threeIsoLetter)).
-Select(config => config).FirstOrDefault(); ;
+                var defaultRegion = Countries.Where(region => (region.ThreeLetterISORegionName == threeIsoLetter)).FirstOrDefault();
                 // Stays 2 when no culture maps to the region.
                 int decPoints = 2;
                 var CulturesList = CultureInfo.GetCultures(CultureTypes.AllCultures);
@@ -447,7 +437,7 @@ Select(config => config).FirstOrDefault(); ;
                     {
                         // RegionInfo throws for neutral and invariant cultures, which the catch
                         // skips.
-                        if (new RegionInfo(Culture.Name).GeoId == defRegionIsoLetter.GeoId)
+                        if (new RegionInfo(Culture.Name).GeoId == defaultRegion.GeoId)
                         {
                             decPoints = Culture.NumberFormat.CurrencyDecimalDigits;
                             break;
@@ -461,7 +451,7 @@ Select(config => config).FirstOrDefault(); ;
                 var maUnit = new UNITMEASURELib.Unit() as IUnit;
                 maUnit.DefaultUnitType = UNIT_TYPE.UT_MONEY;
                 maUnit.ReferTo = 2;
-                maUnit.Name = defRegionIsoLetter.CurrencyEnglishName;
+                maUnit.Name = defaultRegion.CurrencyEnglishName;
                 maUnit.DecPoints = decPoints;
                 maUnit.DefaultUnitType = UNIT_TYPE.UT_DEFAULT;
                 ((ISharePersistObj)maUnit).Update();
@@ -476,15 +466,14 @@ Select(config => config).FirstOrDefault(); ;
             var SalesDepartment = CollectionExtender.ToList<ORDERSERVERLib.SalesDepartment>((new SalesDepartmentFactory() as IPersistentSet).GetPsetItemCol())[0];
             if (CollectionExtender.ToList<IUnit>(SalesDepartment.GetCurrency()).Count == 0)
             {
-                var defRegionIsoLetter = Countries.Where(city => (city.GeoId == countryCode)).
-Select(config => config).FirstOrDefault(); ;
+                var defaultRegion = Countries.Where(region => (region.GeoId == countryCode)).FirstOrDefault();
                 int decPoints = 2;
                 var CulturesList = CultureInfo.GetCultures(CultureTypes.AllCultures);
                 foreach (var Culture in CulturesList)
                 {
                     try
                     {
-                        if (new RegionInfo(Culture.Name).GeoId == defRegionIsoLetter.GeoId)
+                        if (new RegionInfo(Culture.Name).GeoId == defaultRegion.GeoId)
                         {
                             decPoints = Culture.NumberFormat.CurrencyDecimalDigits;
                             break;
@@ -498,7 +487,7 @@ Select(config => config).FirstOrDefault(); ;
                 var maUnit = new UNITMEASURELib.Unit() as IUnit;
                 maUnit.DefaultUnitType = UNIT_TYPE.UT_MONEY;
                 maUnit.ReferTo = 2;
-                maUnit.Name = defRegionIsoLetter.CurrencyEnglishName;
+                maUnit.Name = defaultRegion.CurrencyEnglishName;
                 maUnit.DecPoints = decPoints;
                 maUnit.DefaultUnitType = UNIT_TYPE.UT_DEFAULT;
                 ((ISharePersistObj)maUnit).Update();
@@ -564,12 +553,12 @@ Select(config => config).FirstOrDefault(); ;
 
                 XDocument updatedDoc = null;                               
                 
-                var sysFolder1 = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-                sysFolder1 += @"\arionsoftware\commerce";
-                if (!Directory.Exists(sysFolder1)) Directory.CreateDirectory(sysFolder1);
-                string url1 = sysFolder1 + "\\" + string.Format("CommerceStringTable.{0}.xml", cultureInfo.ThreeLetterISOLanguageName);
+                var commerceFolder = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+                commerceFolder += @"\arionsoftware\commerce";
+                if (!Directory.Exists(commerceFolder)) Directory.CreateDirectory(commerceFolder);
+                string localFileName = commerceFolder + "\\" + string.Format("CommerceStringTable.{0}.xml", cultureInfo.ThreeLetterISOLanguageName);
 
-                if (!File.Exists(url1))
+                if (!File.Exists(localFileName))
                 {
                     //get this file to local directory of ApplicationData.
                     try
@@ -579,7 +568,7 @@ Select(config => config).FirstOrDefault(); ;
                             string url = string.Format(@"https://translations.example/language-stringtables/{0}/CommerceStringTable.{1}.xml", ProductName, cultureInfo.ThreeLetterISOLanguageName);
 
                             doc = XDocument.Load(url);
-                            doc.Save(url1);
+                            doc.Save(localFileName);
                         
 
                         
@@ -587,12 +576,12 @@ Select(config => config).FirstOrDefault(); ;
                     catch (Exception e)
                     {
                         doc = XDocument.Parse("<Main></Main>");
-                        doc.Save(url1);
+                        doc.Save(localFileName);
                     }
                 }
                 else
                 {
-                    doc = XDocument.Load(url1);
+                    doc = XDocument.Load(localFileName);
                     {
                         try
                         {

@@ -12,9 +12,7 @@ namespace WinFormUserIterface
         {
             get
             {
-                var v= base.Site;
-
-                return v;
+                return base.Site;
             }
             set
             {
