@@ -315,11 +315,11 @@ namespace SoftwareLock
                 setupModules.Root.SetAttributeValue("InstanceName", "localhost\\" + theAppDBSettings.Attribute("instance").Value);
                 setupModules.Root.SetAttributeValue("ApplicationName", theAppDBSettings.Attribute("Name").Value);
                 setupModules.Root.SetAttributeValue("ProductGuid", theAppDBSettings.Attribute("guid").Value);
-                setupModules.Save("" + cloudXMLFileName + "");
+                setupModules.Save(cloudXMLFileName);
             }
 
             var installDirName = new System.IO.FileInfo(new Uri(this.GetType().Assembly.CodeBase).LocalPath).Directory.FullName;
-            UpdateDataBase("" + CommerceSuite.AppRegistry.AppConfigFolder + "\\RegisterOnDB.xml", installDirName);
+            UpdateDataBase(CommerceSuite.AppRegistry.AppConfigFolder + "\\RegisterOnDB.xml", installDirName);
         }
 
         public static void UpdateDataBase(string appConfingFileName, string installDirName)
@@ -330,11 +330,11 @@ namespace SoftwareLock
             foreach (var moduleElement in moduleLaunchDoc.Root.Elements("Module"))
             {
                 moduleFileName = installDirName + @"\" + moduleElement.Attribute("ModuleFileName").Value;
-                var conString = moduleFileName + "," + instance + "," + instance + ",MSSQL," + moduleLaunchDoc.Root.Attribute("ApplicationName").Value;
+                var arguments = moduleFileName + "," + instance + "," + instance + ",MSSQL," + moduleLaunchDoc.Root.Attribute("ApplicationName").Value;
 
                 var moduleCreator = installDirName + @"\ModuleDBCreator.exe";
 
-                var ProcStart = new System.Diagnostics.ProcessStartInfo(moduleCreator, QuoteArgument(conString));
+                var ProcStart = new System.Diagnostics.ProcessStartInfo(moduleCreator, QuoteArgument(arguments));
                 var creatorExitCode = 0;
                 var exitCodeTries = 6;
                 do
